@@ -1,0 +1,67 @@
+using System;
+using System.Windows.Data;
+using System.Globalization;
+using EvdeVex.Common.Models;
+
+namespace Valtano.Frameworks.ScreenManager.Converters
+{
+    /// <summary>
+    /// Turns a scale enum into its label, such as SCALE_10U into "10U"; UNKNOWN and any value not
+    /// listed give an empty string.
+    /// </summary>
+    public class DeviceScaleConverter : IValueConverter
+    {
+        #region IValueConverter 成员
+
+        public object Convert(object value, Type targeType, object parameter, CultureInfo culture)
+        {
+            AthenaII_ScaleType scale = AthenaII_ScaleType.UNKNOWN;
+            // The boxed value must be an AthenaII_ScaleType or its underlying type, otherwise the
+            // cast throws.
+            scale = (AthenaII_ScaleType)value;
+            string retValue = string.Empty;
+            switch (scale)
+            {
+                case AthenaII_ScaleType.SCALE_2U:
+                    retValue = "2U";
+                    break;
+
+                case AthenaII_ScaleType.SCALE_4U:
+                    retValue = "4U";
+                    break;
+
+                case AthenaII_ScaleType.SCALE_10U:
+                    retValue = "10U";
+                    break;
+
+                case AthenaII_ScaleType.SCALE_16U:
+                    retValue = "16U";
+                    break;
+
+                case AthenaII_ScaleType.SCALE_28U:
+                    retValue = "28U";
+                    break;
+
+                case AthenaII_ScaleType.SCALE_28eU:
+                    retValue = "28eU";
+                    break;
+
+                case AthenaII_ScaleType.UNKNOWN:
+                    retValue = string.Empty;
+                    break;
+
+                default:
+                    break;
+            }
+
+            return retValue;
+        }
+
+        public object ConvertBack(object value, Type targeType, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Windows.Data;
+using System.Globalization;
+using System.Windows;
+using EvdeVex.Common.DefineKeys;
+using EvdeVex.Core.Datas;
+using EvdeVex.Common.Models;
+using EvdeVex.Core.Services;
+
+namespace Valtano.Frameworks.ScreenManager.Converters
+{
+    /// <summary>
+    /// Shows this screen menu only for SCREEN items while the application type is
+    /// ATHENA_II_XIO_IFLY; ATHENA_II_XIO_IFLY_II is not included.
+    /// </summary>
+    public class DeviceTopoApolloScreenMenuConverter : IValueConverter
+    {
+        #region IValueConverter 成员
+
+        public object Convert(object value, Type targeType, object parameter, CultureInfo culture)
+        {
+            Visibility retValue = Visibility.Collapsed;
+            DeviceType type = (DeviceType)value;
+            if (type == DeviceType.SCREEN && AthenaIIService.CurrentApplicationType == ApplicationType.ATHENA_II_XIO_IFLY)
+            {
+                retValue = Visibility.Visible;
+            }
+
+            return retValue;
+        }
+
+        public object ConvertBack(object value, Type targeType, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+
+
+
+        #endregion
+    }
+}

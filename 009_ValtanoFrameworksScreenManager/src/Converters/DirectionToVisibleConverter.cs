@@ -1,0 +1,46 @@
+using System;
+using System.Windows.Data;
+using System.Globalization;
+using System.Windows;
+
+namespace Valtano.Frameworks.ScreenManager.Converters
+{
+    /// <summary>
+    /// Visible for direction values 0 and 1, collapsed for all others; a non-int value throws.
+    /// </summary>
+    public class DirectionToVisibleConverter : IValueConverter
+    {
+        #region IValueConverter 成员
+
+        public object Convert(object value, Type targeType, object parameter, CultureInfo culture)
+        {
+            Visibility retValue = Visibility.Collapsed;
+
+            int flag = (int)value;
+            switch (flag)
+            {
+                case 0:
+                case 1:
+                    {
+                        retValue = Visibility.Visible;
+                    }
+                    break;
+
+                default:
+                    {
+                        retValue = Visibility.Collapsed;
+                    }
+                    break;
+            }
+
+            return retValue;
+        }
+
+        public object ConvertBack(object value, Type targeType, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+
+        #endregion
+    }
+}

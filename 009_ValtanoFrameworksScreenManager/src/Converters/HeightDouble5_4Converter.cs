@@ -1,0 +1,30 @@
+using System;
+using System.Windows.Data;
+using System.Globalization;
+
+namespace Valtano.Frameworks.ScreenManager.Converters
+{
+    /// <summary>
+    /// Takes four fifths of a double height, so 500 becomes 400; a non-double value throws on the
+    /// cast.
+    /// </summary>
+    public class HeightDouble5_4Converter : IValueConverter
+    {
+        #region IValueConverter 成员
+
+        public object Convert(object value, Type targeType, object parameter, CultureInfo culture)
+        {
+            Double retValue = 100;
+            Double tempValue = (Double)value;
+            retValue = tempValue * 4 / 5;
+            return retValue;
+        }
+
+        public object ConvertBack(object value, Type targeType, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+
+        #endregion
+    }
+}

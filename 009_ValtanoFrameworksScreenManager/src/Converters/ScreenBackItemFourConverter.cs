@@ -1,0 +1,33 @@
+using System;
+using System.Windows.Data;
+using System.Globalization;
+
+namespace Valtano.Frameworks.ScreenManager.Converters
+{
+    /// <summary>
+    /// Divides a double size by four, so 400 becomes 100; zero is returned as the boxed int 0, not
+    /// a double.
+    /// </summary>
+    public class ScreenBackItemFourConverter : IValueConverter
+    {
+        #region IValueConverter 成员
+
+        public object Convert(object value, Type targeType, object parameter, CultureInfo culture)
+        {
+            Double tempValue = (Double)value;
+            if (tempValue == 0)
+            {
+                return 0;
+            }
+            Double retValue = tempValue / 4;
+            return retValue;
+        }
+
+        public object ConvertBack(object value, Type targeType, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,82 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using EvdeVex.Common.Containers;
+using EvdeVex.Core.Datas;
+using EvdeVex.Core.Services;
+using EvdeVex.Core.ViewModels;
+using Valtano.Frameworks.ScreenManager.Views.Dialogs;
+
+namespace Valtano.Frameworks.ScreenManager.UserControls
+{
+    public partial class NetBoardItemControl5
+    {
+        /// <summary>
+        /// Default 15 means no board fitted, and EnabledChanged hides head and body for it.
+        /// </summary>
+        public static readonly DependencyProperty BoardIDProperty =
+        DependencyProperty.Register(
+            "BoardID",
+            typeof(int),
+            typeof(NetBoardItemControl5),
+            new FrameworkPropertyMetadata(
+                15,  //기본값
+                OnPropertyChanged));
+
+        public int BoardID
+        {
+            get { return (int)GetValue(BoardIDProperty); }
+            set { SetValue(BoardIDProperty, value); }
+        }
+
+        private static void OnPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
+        {
+            (obj as NetBoardItemControl5).EnabledChanged();
+        }
+
+        public NetBoardItemControl5()
+        {
+            InitializeComponent();
+        }
+
+        public void EnabledChanged()
+        {
+            // In test mode the card stops taking clicks and returns early, leaving visibility as
+            // it was.
+            if (AthenaIIService.CurrentApplicationType == EvdeVex.Common.DefineKeys.ApplicationType.TESTER)
+            {
+                baseBoard.IsHitTestVisible = false;
+                return;
+            }
+
+            // Only the low four bits are compared: 0x2E masks to 14 and shows the card, while 0x0F
+            // masks to 15 and hides it.
+            int boardID = this.BoardID & 15;
+            if (boardID < 15)
+            {
+                head.Visibility = System.Windows.Visibility.Visible;
+                body.Visibility = System.Windows.Visibility.Visible;
+            }
+            else
+            {
+                head.Visibility = System.Windows.Visibility.Hidden;
+                body.Visibility = System.Windows.Visibility.Hidden;
+            }
+        }
+
+        private void netBoard_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            // Only a double-click opens the dialog. Handling the event stops further bubbling, and
+            // ShowDialog blocks until closed.
+            if (e.ClickCount == 2)
+            {
+                e.Handled = true;
+                AthenaPage_BoardInfoDialog abInfo = new AthenaPage_BoardInfoDialog(AthenaIIData.AthenaIIInfo, 1, 0) { ShowInTaskbar = false, Owner = Application.Current.MainWindow };
+                if (abInfo != null)
+                {
+                    bool? result = abInfo.ShowDialog();
+                }
+            }
+        }
+    }
+}
