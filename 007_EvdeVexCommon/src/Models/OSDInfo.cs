@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EvdeVex.Common.Utils;
 
 namespace EvdeVex.Common.Models
 {

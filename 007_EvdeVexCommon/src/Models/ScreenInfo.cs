@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 
-using EvdeVex.Common.Utils;
 
 namespace EvdeVex.Common.Models
 {

@@ -1,4 +1,3 @@
-using EvdeVex.Common.DefineKeys.SourceType;
 
 
 namespace EvdeVex.Common.Models

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using EvdeVex.Common.CompressManager.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using EvdeVex.Common.LoggerManager;
 
 namespace EvdeVex.Common.Utilitys

@@ -1,3 +1,5 @@
+using ICSharpCode.SharpZipLib.Zip;
+
 using System.IO;
 
 namespace EvdeVex.Common.CompressManager.Zip

@@ -1,3 +1,5 @@
+using ICSharpCode.SharpZipLib.Zip;
+
 namespace EvdeVex.Common.CompressManager.Zip
 {
 	/// <summary>
