@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using EvdeVex.Common.DefineKeys.AthenaII;
 using EvdeVex.Common.MVVM;
-using EvdeVex.UIElements.Utils;
 
 
 namespace Valtano.Frameworks.ScreenManager.UserControls

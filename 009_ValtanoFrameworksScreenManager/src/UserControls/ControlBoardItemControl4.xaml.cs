@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using EvdeVex.UIElements;
 using EvdeVex.Core.Services;
 using EvdeVex.Core.Datas;
 using Valtano.Frameworks.ScreenManager.Views.Dialogs;
@@ -19,7 +18,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
             // In AthenaPage mode the RF image and the network and USB indicators are hidden.
             // Hidden keeps their layout space, unlike Collapsed.
-            if(AthenaIIService.CurrentApplicationType == Foundations.Common.DefineKeys.ApplicationType.AthenaPage)
+            if(AthenaIIService.CurrentApplicationType == EvdeVex.Common.DefineKeys.ApplicationType.AthenaPage)
             {
                 this.rfImage.Visibility = Visibility.Hidden;
                 this.net1.Visibility = Visibility.Hidden;
@@ -37,7 +36,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 e.Handled = true;
 
                 // AthenaPage mode goes straight to IP setup and skips the board info dialog.
-                if(AthenaIIService.CurrentApplicationType == Foundations.Common.DefineKeys.ApplicationType.AthenaPage)
+                if(AthenaIIService.CurrentApplicationType == EvdeVex.Common.DefineKeys.ApplicationType.AthenaPage)
                 {
                     AthenaPage_DeviceIPSetupDialog setupDialog = new AthenaPage_DeviceIPSetupDialog();
                     // Owning it by the main window keeps it above that window. It also gets no

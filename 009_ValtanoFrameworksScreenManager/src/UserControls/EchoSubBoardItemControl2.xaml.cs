@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using EvdeVex.UIElements.Utils;
 using EvdeVex.Common.DefineKeys.AthenaII;
 using EvdeVex.Common.MVVM;
 using Valtano.Frameworks.ScreenManager.Views.Dialogs;

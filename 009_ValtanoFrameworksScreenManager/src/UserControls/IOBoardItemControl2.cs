@@ -12,9 +12,7 @@ using System.Windows.Media.Animation;
 using EvdeVex.Common.DefineKeys;
 using EvdeVex.Common.DefineKeys.AthenaII;
 using EvdeVex.Core;
-using EvdeVex.Core.Interface;
 using EvdeVex.Core.Services;
-using EvdeVex.Core.Helpers;
 using EvdeVex.Core.Datas;
 using Valtano.Frameworks.ScreenManager.Views.Dialogs;
 namespace Valtano.Frameworks.ScreenManager.UserControls

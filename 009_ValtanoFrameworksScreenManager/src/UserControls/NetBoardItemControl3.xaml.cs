@@ -1,10 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using EvdeVex.Common.Containers;
 using EvdeVex.Core.Datas;
 using EvdeVex.Core.Services;
-using EvdeVex.Core.ViewModels;
 using Valtano.Frameworks.ScreenManager.Views.Dialogs;
 
 namespace Valtano.Frameworks.ScreenManager.UserControls

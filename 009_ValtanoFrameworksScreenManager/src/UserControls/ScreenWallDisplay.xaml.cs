@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.Models;
-using EvdeVex.CRC;
 
 namespace Valtano.Frameworks.ScreenManager.UserControls
 {

@@ -57,7 +57,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /*逻辑卡_槽位号_窗口对象Dictionary*/
         private Dictionary<int, ScreenWindowSignalItem> WindowIDItemMapping = new Dictionary<int, ScreenWindowSignalItem>();
         private bool IsInit = false;//判断是否这次是第一次初始化
-        private static Foundations.Common.LoggerManager.ValtanoLogger logger = new Foundations.Common.LoggerManager.ValtanoLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+        private static EvdeVex.Common.LoggerManager.ValtanoLogger logger = new EvdeVex.Common.LoggerManager.ValtanoLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         public RatioType ScreenRatioType;//屏幕长宽比类型
         private Point StartPoint = new Point();//鼠标拉动起始点（相对当前Root）
         private Point EndPoint = new Point();//鼠标拉动终点（相对当前Root）
@@ -395,11 +395,11 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 // Only the list for this control's SlotID is read, and adding follows list order,
                 // which sets the stacking order. With no list for the slot, the windows are
                 // cleared elsewhere and none are added here.
-                if (Foundations.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.ContainsKey(this.SlotID))
+                if (EvdeVex.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.ContainsKey(this.SlotID))
                 {
                     this.ClearScreenWindowItem();
-                    List<Foundations.Common.Models.InputCardWinInfo> windowInfoList = Foundations.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList[this.SlotID];
-                    foreach (Foundations.Common.Models.InputCardWinInfo winInfo in windowInfoList)
+                    List<EvdeVex.Common.Models.InputCardWinInfo> windowInfoList = EvdeVex.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList[this.SlotID];
+                    foreach (EvdeVex.Common.Models.InputCardWinInfo winInfo in windowInfoList)
                     {
                         // An ID that is already shown is skipped, so duplicate IDs in the list
                         // produce a single window.
@@ -434,7 +434,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// 新建一个屏幕窗口
         /// </summary>
         /// <param name="winInfo"></param>
-        private void AddScreenWindowItem(Foundations.Common.Models.InputCardWinInfo winInfo)
+        private void AddScreenWindowItem(EvdeVex.Common.Models.InputCardWinInfo winInfo)
         {
             if (winInfo != null && !this.WindowIDItemMapping.ContainsKey(winInfo.ID))
             {
@@ -498,7 +498,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// 移除一个窗口
         /// </summary>
         /// <param name="winInfo"></param>
-        private void RemoveScreenWindowItem(Foundations.Common.Models.InputCardWinInfo winInfo)
+        private void RemoveScreenWindowItem(EvdeVex.Common.Models.InputCardWinInfo winInfo)
         {
             if (winInfo != null && this.WindowIDItemMapping.ContainsKey(winInfo.ID))
             {
@@ -532,7 +532,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         private int GetNewOpenZindex(int slotID)
         {
             //每张卡单独区间，按槽位号从Zindex最大值依次往下划分
-            int newIndex = Foundations.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowLayerMaxValue - slotID * Foundations.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowSingleCardMaxValue;
+            int newIndex = EvdeVex.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowLayerMaxValue - slotID * EvdeVex.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowSingleCardMaxValue;
             foreach (var windowItem in this.WindowIDItemMapping.Values)
             {
                 if (windowItem.SlotID == slotID)
@@ -653,7 +653,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 // The top of the slot's band is its base plus count-1. A window already there
                 // returns early, so ModifyWindowListZindex is not called and the shared list is
                 // left untouched.
-                if (curZindex >= (Foundations.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowLayerMaxValue - curItem.SlotID * Foundations.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowSingleCardMaxValue + (count - 1)))
+                if (curZindex >= (EvdeVex.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowLayerMaxValue - curItem.SlotID * EvdeVex.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowSingleCardMaxValue + (count - 1)))
                 {
                     return;
                 }
@@ -697,7 +697,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 ScreenWindowSignalItem curItem = this.WindowIDItemMapping[winID];
                 int curZindex = curItem.GetZIndex();
                 int newIndex = curZindex;
-                int lastIndexBound = Foundations.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowLayerMaxValue - curItem.SlotID * Foundations.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowSingleCardMaxValue;
+                int lastIndexBound = EvdeVex.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowLayerMaxValue - curItem.SlotID * EvdeVex.Common.DefineKeys.AthenaIIScreenManagerDefineKeys.ScreenWindowSingleCardMaxValue;
                 // The band start is the lowest value a window of this slot can hold, so a window
                 // already there returns without touching the shared list.
                 if (curZindex <= lastIndexBound)
@@ -813,10 +813,10 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 // open request is sent.
                 if (Math.Abs(EndPoint.Y - StartPoint.Y) >= 9 && Math.Abs(EndPoint.X - StartPoint.X) >= 16)
                 {
-                    if (CurrentSignalInfo != null && Foundations.Core.Datas.AthenaIIData.SignalInfoList.ContainsKey(CurrentSignalInfo.ID))
+                    if (CurrentSignalInfo != null && EvdeVex.Core.Datas.AthenaIIData.SignalInfoList.ContainsKey(CurrentSignalInfo.ID))
                     {
-                        Foundations.Common.Models.SignalInfo signalInfo = Foundations.Core.Datas.AthenaIIData.SignalInfoList[CurrentSignalInfo.ID];
-                        Foundations.Common.Models.InputCardWinInfo winInfo = new Foundations.Common.Models.InputCardWinInfo();
+                        EvdeVex.Common.Models.SignalInfo signalInfo = EvdeVex.Core.Datas.AthenaIIData.SignalInfoList[CurrentSignalInfo.ID];
+                        EvdeVex.Common.Models.InputCardWinInfo winInfo = new EvdeVex.Common.Models.InputCardWinInfo();
 
                         winInfo.ID = 0;     //添加窗口默认为0，由大卡给窗口分配ID
                         //作画起始点和最终点在拉近该Item中的位置
@@ -912,19 +912,19 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
         #region 工作线程
         //窗口打开请求事件
-        public delegate void OpenNewWindowHandler(Foundations.Common.Models.InputCardWinInfo winInfo, int SlotID);
+        public delegate void OpenNewWindowHandler(EvdeVex.Common.Models.InputCardWinInfo winInfo, int SlotID);
         public event OpenNewWindowHandler OpenNewWindowEvent;
         //窗口关闭请求事件
         public delegate void CloseWindowHandler(int winID);
         public event CloseWindowHandler CloseWindowEvent;
         //窗口修改参数请求事件
-        public delegate void ModifyWinParamHandler(Foundations.Common.Models.InputCardWinInfo winInfo);
+        public delegate void ModifyWinParamHandler(EvdeVex.Common.Models.InputCardWinInfo winInfo);
         public event ModifyWinParamHandler ModifyWinParamEvent;
         //窗口Zindex请求事件
         public delegate void ModifyWinZIndexHandler(int winID, string indexCmd);
         public event ModifyWinZIndexHandler ModifyWinZIndexEvent;
         //添加窗口请求
-        public void OpenNewWindowRequest(Foundations.Common.Models.InputCardWinInfo winInfo)
+        public void OpenNewWindowRequest(EvdeVex.Common.Models.InputCardWinInfo winInfo)
         {
             // Requests are dropped when no one is subscribed. They only go out to the processor,
             // and the view changes when the matching response arrives.
@@ -943,7 +943,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             }
         }
         //修改窗口参数请求（移动、放大）后
-        public void ModifyWinParamRequest(Foundations.Common.Models.InputCardWinInfo winInfo)
+        public void ModifyWinParamRequest(EvdeVex.Common.Models.InputCardWinInfo winInfo)
         {
             if (winInfo != null && this.ModifyWinParamEvent != null)
             {
@@ -963,36 +963,36 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// <summary>
         /// 收到大屏处理器发出的，添加窗口响应
         /// </summary>
-        public void OpenNewWindowResponse(Foundations.Common.Models.InputCardWinInfo winInfo)
+        public void OpenNewWindowResponse(EvdeVex.Common.Models.InputCardWinInfo winInfo)
         {
             // The window is appended to the shared list for its slot, and the list is created on
             // first use, before the window is added to the view.
-            if (Foundations.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.ContainsKey(winInfo.SlotID))
+            if (EvdeVex.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.ContainsKey(winInfo.SlotID))
             {
-                Foundations.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList[winInfo.SlotID].Add(winInfo);
+                EvdeVex.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList[winInfo.SlotID].Add(winInfo);
             }
             else
             {
-                List<Foundations.Common.Models.InputCardWinInfo> arrayList = new List<Foundations.Common.Models.InputCardWinInfo>();
+                List<EvdeVex.Common.Models.InputCardWinInfo> arrayList = new List<EvdeVex.Common.Models.InputCardWinInfo>();
                 arrayList.Add(winInfo);
-                Foundations.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.Add(winInfo.SlotID, arrayList);
+                EvdeVex.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.Add(winInfo.SlotID, arrayList);
             }
             this.AddScreenWindowItem(winInfo);
         }
         /// <summary>
         /// 关闭某个具体窗口资源处理
         /// </summary>
-        public void CloseWindowResponse(Foundations.Common.Models.InputCardWinInfo winInfo)
+        public void CloseWindowResponse(EvdeVex.Common.Models.InputCardWinInfo winInfo)
         {
             // The view is updated first, so the other windows of the slot are renumbered before
             // the entry leaves the shared list. Only the first entry with a matching ID is
             // removed.
             this.RemoveScreenWindowItem(winInfo);
-            if (Foundations.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.ContainsKey(winInfo.SlotID))
+            if (EvdeVex.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.ContainsKey(winInfo.SlotID))
             {
-                Foundations.Common.Models.InputCardWinInfo finder = null;
-                List<Foundations.Common.Models.InputCardWinInfo> arrayList = Foundations.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList[winInfo.SlotID];
-                foreach (Foundations.Common.Models.InputCardWinInfo winItem in arrayList)
+                EvdeVex.Common.Models.InputCardWinInfo finder = null;
+                List<EvdeVex.Common.Models.InputCardWinInfo> arrayList = EvdeVex.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList[winInfo.SlotID];
+                foreach (EvdeVex.Common.Models.InputCardWinInfo winItem in arrayList)
                 {
                     if (winItem.ID == winInfo.ID)
                     {
@@ -1009,7 +1009,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// <summary>
         /// 修改参数成功应答
         /// </summary>
-        public void ModifyWindowParamResponse(bool isSuccess, bool isSynchronization, Foundations.Common.Models.InputCardWinInfo winInfo)
+        public void ModifyWindowParamResponse(bool isSuccess, bool isSynchronization, EvdeVex.Common.Models.InputCardWinInfo winInfo)
         {
             bool isLockForStack = false;
             try
@@ -1029,11 +1029,11 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     Monitor.Exit(this.WindowIDItemMapping);
             }
             //同步修改数据列表中的位置
-            if (Foundations.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.ContainsKey(winInfo.SlotID))
+            if (EvdeVex.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.ContainsKey(winInfo.SlotID))
             {
-                Foundations.Common.Models.InputCardWinInfo finder = null;
-                List<Foundations.Common.Models.InputCardWinInfo> arrayList = Foundations.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList[winInfo.SlotID];
-                foreach (Foundations.Common.Models.InputCardWinInfo winItem in arrayList)
+                EvdeVex.Common.Models.InputCardWinInfo finder = null;
+                List<EvdeVex.Common.Models.InputCardWinInfo> arrayList = EvdeVex.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList[winInfo.SlotID];
+                foreach (EvdeVex.Common.Models.InputCardWinInfo winItem in arrayList)
                 {
                     if (winItem.ID == winInfo.ID)
                     {
@@ -1086,11 +1086,11 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             // skipped here. Only the entry whose ID matches winID is written.
             if (zindex >= 0 && slotID >= 0)
             {
-                if (Foundations.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.ContainsKey(slotID))
+                if (EvdeVex.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList.ContainsKey(slotID))
                 {
-                    Foundations.Common.Models.InputCardWinInfo finder = null;
-                    List<Foundations.Common.Models.InputCardWinInfo> arrayList = Foundations.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList[slotID];
-                    foreach (Foundations.Common.Models.InputCardWinInfo winItem in arrayList)
+                    EvdeVex.Common.Models.InputCardWinInfo finder = null;
+                    List<EvdeVex.Common.Models.InputCardWinInfo> arrayList = EvdeVex.Core.Datas.AthenaIIData.SlotIDCascadeWindowItemsList[slotID];
+                    foreach (EvdeVex.Common.Models.InputCardWinInfo winItem in arrayList)
                     {
                         if (winItem.ID == winID)
                         {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using EvdeVex.Common.Helpers;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.DefineKeys;
 using EvdeVex.Common.Models;

@@ -334,7 +334,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                     return;
                 }
 
-                DeviceTopo_AddScreenDialog dialog = new DeviceTopo_AddScreenDialog(DialogType.Type_AddScreen, add_screen_id);
+                DeviceTopo_AddScreenDialog dialog = new DeviceTopo_AddScreenDialog(DialogType.Type_NewScreen, add_screen_id);
                 dialog.Owner = Application.Current.MainWindow;
                 dialog.ShowInTaskbar = false;
                 dialog.ShowDialog();

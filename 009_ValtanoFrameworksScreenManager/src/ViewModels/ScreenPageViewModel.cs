@@ -11,8 +11,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Threading;
 
-using EvdeVex.Common.MQManager;
-using EvdeVex.Common.MQManager.MQSenderInfo;
 using EvdeVex.Common.Models;
 using EvdeVex.Common.Utilitys;
 using EvdeVex.Common.DefineKeys;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Valtano.Frameworks.Theme.Controls;
-using EvdeVex.Common.ColorPickerManager.Dialogs;
 using System.ComponentModel;
 using EvdeVex.Common.ColorPickerManager;
 

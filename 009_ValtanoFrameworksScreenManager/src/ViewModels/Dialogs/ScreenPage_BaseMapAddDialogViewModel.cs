@@ -190,7 +190,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                         // 5000 x 4098; Width and Height are set from this thread.
                         if (Width % 2 != 0) Width--;
                         if (Height % 2 != 0) Height--;
-                        AthenaIIService.UploadBasemapSourceInfo(new Foundations.Common.Models.BasemapImage()
+                        AthenaIIService.UploadBasemapSourceInfo(new EvdeVex.Common.Models.BasemapImage()
                         {
                             ID = id,
                             ImageType = (ushort)ImageType,
@@ -214,7 +214,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                 // UpdateImage or its Length throws.
                 ImageType = 0;
                 UploadImageData = ImageData;
-                AthenaIIService.UploadBasemapSourceInfo(new Foundations.Common.Models.BasemapImage()
+                AthenaIIService.UploadBasemapSourceInfo(new EvdeVex.Common.Models.BasemapImage()
                 {
                     ID = id,
                     ImageType = (ushort)ImageType,

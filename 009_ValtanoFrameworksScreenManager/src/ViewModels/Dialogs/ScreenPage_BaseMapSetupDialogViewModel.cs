@@ -12,7 +12,6 @@ using EvdeVex.Common.Models;
 using EvdeVex.Core.Datas;
 using EvdeVex.Core.Services;
 using Valtano.Frameworks.ScreenManager.Models;
-using Valtano.Frameworks.ScreenManager.Resources;
 using Valtano.Frameworks.ScreenManager.Views.Dialogs;
 using Utilitys = EvdeVex.Core.Utilitys;
 

@@ -12,7 +12,6 @@ using EvdeVex.Core.Datas;
 using EvdeVex.Core.Utilitys;
 using EvdeVex.Common.MVVM;
 using EvdeVex.Common.LoggerManager;
-using EvdeVex.Common.Extension;
 using EvdeVex.Common.DefineKeys;
 
 namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs

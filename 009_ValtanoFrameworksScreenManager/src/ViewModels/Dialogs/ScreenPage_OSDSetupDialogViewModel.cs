@@ -9,11 +9,9 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
     using System.Windows.Controls;
 
     using EvdeVex.Core.Services;
-    using EvdeVex.Core.Commands;
     using EvdeVex.Common.MVVM;
     using EvdeVex.Core.Utilitys;
     using Valtano.Frameworks.ScreenManager.Models;
-    using Valtano.Frameworks.ScreenManager.Services;
     using Valtano.Frameworks.ScreenManager.Views.Dialogs;
     using EvdeVex.Common.LoggerManager;
 using EvdeVex.Core.Datas;

@@ -106,11 +106,11 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
         {
             if (AthenaIIService.CurrentApplicationType == ApplicationType.Athena)
             {
-                AthenaIIService.EditSceneInfo(sceneInfo, Foundations.Common.Models.EditDeviceType.Name, Name);
+                AthenaIIService.EditSceneInfo(sceneInfo, EvdeVex.Common.Models.EditDeviceType.Name, Name);
             }
             else if (AthenaIIService.CurrentApplicationType == ApplicationType.Apollo)
             {
-                AthenaIIService.EditApolloSceneInfo(sceneInfo, Foundations.Common.Models.EditDeviceType.Name, Name);
+                AthenaIIService.EditApolloSceneInfo(sceneInfo, EvdeVex.Common.Models.EditDeviceType.Name, Name);
             }
         }
 

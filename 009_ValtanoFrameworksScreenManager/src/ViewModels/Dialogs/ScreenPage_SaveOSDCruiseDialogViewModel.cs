@@ -14,8 +14,6 @@ using Valtano.Frameworks.ScreenManager.Models;
 using EvdeVex.Common.MVVM;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.DefineKeys;
-using EvdeVex.Common.CommandHelper;
-using EvdeVex.Common.CommandHelper.Models;
 
 namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
 {

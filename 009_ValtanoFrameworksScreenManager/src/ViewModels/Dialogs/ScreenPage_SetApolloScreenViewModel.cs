@@ -404,7 +404,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
         }
         public void QueryOSDCruise(int screenID)
         {
-            AthenaIIService.QueryOSDCruise(screenID, Foundations.Common.DefineKeys.AthenaIIOSDCruiseQueryType.QueryAll, -1);
+            AthenaIIService.QueryOSDCruise(screenID, EvdeVex.Common.DefineKeys.AthenaIIOSDCruiseQueryType.QueryAll, -1);
         }
 
         /// <summary>

@@ -3,10 +3,8 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Common.SystemIP;
 using EvdeVex.Common.LoggerManager;
 using Valtano.Frameworks.Theme.Controls;
-using Valtano.Frameworks.ScreenManager.Model;
 #endregion
 
 

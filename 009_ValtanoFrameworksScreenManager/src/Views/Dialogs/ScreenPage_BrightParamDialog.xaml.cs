@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using Valtano.Frameworks.Theme.Resources;
 using Valtano.Frameworks.Theme.Controls;
 
 namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
@@ -12,7 +11,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
     /// </summary>
     public partial class ScreenPage_BrightParamDialog : BaseDialog
     {
-        private Foundations.Common.LoggerManager.ValtanoLogger logger = new Foundations.Common.LoggerManager.ValtanoLogger(MethodBase.GetCurrentMethod().DeclaringType);
+        private EvdeVex.Common.LoggerManager.ValtanoLogger logger = new EvdeVex.Common.LoggerManager.ValtanoLogger(MethodBase.GetCurrentMethod().DeclaringType);
         private ScreenPage_BrightParamDialogViewModel viewModel = new ScreenPage_BrightParamDialogViewModel();
 
         public ScreenPage_BrightParamDialog(int port, int logicalID)

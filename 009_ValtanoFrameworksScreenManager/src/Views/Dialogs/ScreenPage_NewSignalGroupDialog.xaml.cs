@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using Valtano.Frameworks.ScreenManager.Lang;
 using Valtano.Frameworks.Theme.Controls;
 using EvdeVex.Common.LoggerManager;
 

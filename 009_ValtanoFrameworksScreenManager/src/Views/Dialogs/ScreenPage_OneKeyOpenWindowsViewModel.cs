@@ -6,7 +6,6 @@ using System.Windows;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.Models;
 using EvdeVex.Common.MVVM;
-using EvdeVex.Common.Util;
 using EvdeVex.Core.Datas;
 using EvdeVex.Core.Services;
 using Valtano.Frameworks.Theme.Controls;

@@ -6,7 +6,6 @@ using Valtano.Frameworks.Theme.Controls;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.Utilitys;
 using EvdeVex.Common.Models;
-using Valtano.Frameworks.Theme.Common;
 using EvdeVex.Common.Enums;
 using Valtano.Frameworks.Theme;
 using EvdeVex.Common.MVVM;

@@ -1,7 +1,6 @@
 using EvdeVex.Common.MVVM;
 using EvdeVex.Common.Models;
 using EvdeVex.Common.LoggerManager;
-using EvdeVex.Common.Util;
 
 namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
 {

@@ -1,11 +1,9 @@
 using EvdeVex.Common.LoggerManager;
-using Valtano.Frameworks.ScreenManager.Views.Screen;
 using Valtano.Frameworks.Theme.Controls;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Valtano.Frameworks.ScreenManager.Models.Screen;
 
 namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using EvdeVex.Common.ColorPickerManager;
-using EvdeVex.Common.ColorPickerManager.Dialogs;
 using Valtano.Frameworks.Theme.Controls;
 
 namespace Valtano.Frameworks.ScreenManager.Views.Dialogs

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.Models;
-using Valtano.Frameworks.ScreenManager.ResPackage;
 using Valtano.Frameworks.ScreenManager.ViewModels.Dialogs;
 using Valtano.Frameworks.ScreenManager.Views.Dialogs;
 using Valtano.Frameworks.Theme.Controls;

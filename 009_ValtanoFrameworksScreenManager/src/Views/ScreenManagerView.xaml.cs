@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using Valtano.Frameworks.ScreenManager.ViewModels;
+using Valtano.Frameworks.Theme.Events;
+
+namespace Valtano.Frameworks.ScreenManager.Views
+{
+    /// <summary>
+    /// 屏幕管理（ScreenRegion）的标签页视图：第一个标签为设备拓扑，其余标签由 ScreenManagerViewModel 添加
+    /// </summary>
+    [Export(typeof(ScreenManagerView))]
+    public partial class ScreenManagerView : UserControl
+    {
+        private ScreenManagerViewModel viewModel = ScreenManagerViewModel.GetInstance();
+
+        public ScreenManagerView()
+        {
+            InitializeComponent();
+            this.DataContext = viewModel;
+            viewModel.SetScreenManagerView(this);
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            Blue_TabControlEvent.TabItemCloseEvent = (s, args) =>
+            {
+                string uid = (s as Button)?.Tag as string;
+                if (!string.IsNullOrEmpty(uid))
+                {
+                    RemoveTabItem(uid);
+                }
+            };
+            viewModel.OnInitViewModelEvent();
+        }
+
+        public void AddTabItem(string header, string uid, UserControl uri, int type, int screenID)
+        {
+            TabItem item = new TabItem();
+            item.Header = header;
+            item.Uid = uid;
+            item.Content = new Frame() { Content = uri };
+            item.Style = FindResource("TabItemCloseStyle") as Style;
+            MainPanel.Items.Add(item);
+            MainPanel.SelectedItem = item;
+        }
+
+        public void RemoveTabItem(string uid)
+        {
+            TabItem item = MainPanel.Items.OfType<TabItem>().FirstOrDefault(i => i.Uid == uid);
+            if (item != null)
+            {
+                Remove(item);
+            }
+        }
+
+        public void ClearTabItem()
+        {
+            List<TabItem> items = MainPanel.Items.OfType<TabItem>().Where(i => i.Uid != "Topology").ToList();
+            foreach (TabItem item in items)
+            {
+                Remove(item);
+            }
+        }
+
+        public void SetSelectedTabItem(string uid)
+        {
+            TabItem item = MainPanel.Items.OfType<TabItem>().FirstOrDefault(i => i.Uid == uid);
+            if (item != null)
+            {
+                MainPanel.SelectedItem = item;
+            }
+        }
+
+        /// <summary>
+        /// 关闭前先释放页面（AthenaPage_8U.Clear），再从标签页中移除
+        /// </summary>
+        private void Remove(TabItem item)
+        {
+            Frame frame = item.Content as Frame;
+            if (frame != null)
+            {
+                (frame.Content as AthenaPage_8U)?.Clear();
+                frame.Content = null;
+            }
+            item.Content = null;
+            MainPanel.Items.Remove(item);
+        }
+    }
+}
