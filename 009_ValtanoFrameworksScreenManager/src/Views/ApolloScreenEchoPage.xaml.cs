@@ -130,7 +130,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
             config.TitleText = Application.Current.FindResource("ScreenManager_Error").ToString();
             config.ContentText = message;
             config.MessageIconType = MessageIconType.Error;
-            config.MessageType = MessageType.OkCancel;
+            config.MessageType = MessageType.OKCancel;
             BaseMessageBox.Show(config);
         }
 

@@ -58,7 +58,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
                 {
                     TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                     ContentText = ex.Message,
-                    MessageIconType = MessageIconType.Forbidden,
+                    MessageIconType = MessageIconType.Error,
                     MessageType = MessageType.OK,
                 });
             }

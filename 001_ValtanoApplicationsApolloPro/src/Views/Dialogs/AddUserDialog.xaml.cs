@@ -77,7 +77,7 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
             {
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
-                MessageIconType = MessageIconType.Warn,
+                MessageIconType = MessageIconType.Warning,
                 MessageType = MessageType.OK
             });
         }

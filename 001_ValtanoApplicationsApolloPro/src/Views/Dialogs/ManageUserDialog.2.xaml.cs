@@ -49,7 +49,7 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
             {
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
-                MessageIconType = MessageIconType.Warn,
+                MessageIconType = MessageIconType.Warning,
                 MessageType = MessageType.OK
             });
         }
@@ -116,7 +116,7 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
                 HandlerCallback = this.MessageCallback,
                 TitleText = Application.Current.FindResource("ScreenManager_Sure").ToString(),
                 ContentText = Application.Current.FindResource("ScreenManager_DeleteThisUser").ToString(),
-                MessageIconType = MessageIconType.YorN,
+                MessageIconType = MessageIconType.Question,
                 InCustomDialog = this
             });
         }

@@ -49,7 +49,7 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
                 MessageIconType = MessageIconType.Error,
-                MessageType = MessageType.Ok,
+                MessageType = MessageType.OK,
             });
         }
 
@@ -92,11 +92,11 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
                 {
                     TitleText = "Warn",
                     ContentText = string.Format("Are you sure to delete'{0}'?", ui.UserName),
-                    MessageIconType = MessageIconType.Warn,
-                    MessageType = MessageType.OkCancel
+                    MessageIconType = MessageIconType.Warning,
+                    MessageType = MessageType.OKCancel
                 });
                 // Only Ok deletes. Any other answer leaves the list as it is.
-                if (result == MessageResult.Ok)
+                if (result == MessageResult.OK)
                 {
                     // The names are compared by exact, case-sensitive string equality. The
                     // signed-in user is never passed to DeleteUser.
@@ -107,7 +107,7 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
                             TitleText = "Error",
                             ContentText = string.Format("Current login user cannot be deleted!", ui.UserName),
                             MessageIconType = MessageIconType.Error,
-                            MessageType = MessageType.OkCancel
+                            MessageType = MessageType.OKCancel
                         });
                     }
                     else

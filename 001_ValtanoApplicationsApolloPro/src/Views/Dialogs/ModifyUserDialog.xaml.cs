@@ -85,7 +85,7 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
             {
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
-                MessageIconType = MessageIconType.Warn,
+                MessageIconType = MessageIconType.Warning,
                 MessageType = MessageType.OK
             });
         }

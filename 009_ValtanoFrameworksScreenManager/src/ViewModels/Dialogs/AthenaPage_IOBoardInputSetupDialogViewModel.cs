@@ -624,8 +624,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                             {
                                 TitleText = Application.Current.FindResource("ScreenManager_Info").ToString(),
                                 ContentText = string.Format("{0}\r\n{1}", Application.Current.FindResource("ScreenManager_OperateFailed").ToString(), args.ErrorMessage),
-                                MessageIconType = MessageIconType.Failed,
-                                MessageType = MessageType.OKOnly,
+                                MessageIconType = MessageIconType.Error,
+                                MessageType = MessageType.OK,
                             });
                         }
                     }));
@@ -644,8 +644,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                             {
                                 TitleText = Application.Current.FindResource("ScreenManager_Info").ToString(),
                                 ContentText = string.Format("{0}\r\n{1}", Application.Current.FindResource("ScreenManager_OperateFailed").ToString(), args.ErrorMessage),
-                                MessageIconType = MessageIconType.Failed,
-                                MessageType = MessageType.OKOnly,
+                                MessageIconType = MessageIconType.Error,
+                                MessageType = MessageType.OK,
                             });
                         }
                     }));
@@ -664,8 +664,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                             {
                                 TitleText = Application.Current.FindResource("ScreenManager_Info").ToString(),
                                 ContentText = string.Format("{0}\r\n{1}", Application.Current.FindResource("ScreenManager_OperateFailed").ToString(), args.ErrorMessage),
-                                MessageIconType = MessageIconType.Failed,
-                                MessageType = MessageType.OKOnly,
+                                MessageIconType = MessageIconType.Error,
+                                MessageType = MessageType.OK,
                             });
                         }
                     }));
@@ -684,8 +684,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                             {
                                 TitleText = Application.Current.FindResource("ScreenManager_Info").ToString(),
                                 ContentText = string.Format("{0}\r\n{1}", Application.Current.FindResource("ScreenManager_OperateFailed").ToString(), args.ErrorMessage),
-                                MessageIconType = MessageIconType.Failed,
-                                MessageType = MessageType.OKOnly,
+                                MessageIconType = MessageIconType.Error,
+                                MessageType = MessageType.OK,
                             });
                         }
                     }));

@@ -137,7 +137,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                         TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                         ContentText = Application.Current.FindResource("ScreenManager_Dialog_FileError").ToString(),
                         MessageIconType = MessageIconType.Error,
-                        MessageType = MessageType.Info
+                        MessageType = MessageType.OK
                     });
                     return;
                 }
@@ -176,7 +176,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                     TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                     ContentText = Application.Current.FindResource("ScreenManager_Dialog_FileError").ToString(),
                     MessageIconType = MessageIconType.Error,
-                    MessageType = MessageType.Info
+                    MessageType = MessageType.OK
                 });
             }
             finally

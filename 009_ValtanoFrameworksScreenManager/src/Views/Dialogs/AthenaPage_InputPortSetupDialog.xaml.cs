@@ -334,7 +334,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                     {
                         TitleText = (string)Application.Current.FindResource("ScreenManager_Error").ToString(),
                         ContentText = (string)Application.Current.FindResource("ScreenManager_Dialog_InputOSDError").ToString(),
-                        MessageIconType = MessageIconType.Fail,
+                        MessageIconType = MessageIconType.Error,
                         MessageType = MessageType.OK
                     };
                     BaseMessageBox.Show(message);
@@ -355,7 +355,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 {
                     TitleText = (string)Application.Current.FindResource("ScreenManager_Error").ToString(),
                     ContentText = (string)Application.Current.FindResource("ScreenManager_Dialog_InputError").ToString(),
-                    MessageIconType = MessageIconType.Fail,
+                    MessageIconType = MessageIconType.Error,
                     MessageType = MessageType.OK
                 };
                 BaseMessageBox.Show(message);
@@ -557,7 +557,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 {
                     TitleText = (string)Application.Current.FindResource("ScreenManager_Error").ToString(),
                     ContentText = (string)Application.Current.FindResource("ScreenManager_Dialog_InputError").ToString(),
-                    MessageIconType = MessageIconType.Fail,
+                    MessageIconType = MessageIconType.Error,
                     MessageType = MessageType.OK
                 };
                 BaseMessageBox.Show(message);

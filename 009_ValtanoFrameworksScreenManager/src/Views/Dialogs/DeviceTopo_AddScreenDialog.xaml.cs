@@ -55,7 +55,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                             "ScreenManager_Info").ToString(),
                         ContentText = Application.Current.FindResource(
                             "ScreenManager_Dialog_ModifySplitMode").ToString(),
-                        MessageIconType = MessageIconType.Message,
+                        MessageIconType = MessageIconType.Info,
                         MessageType = MessageType.YesNo,
                     });
 
@@ -74,7 +74,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                     ContentText = Application.Current.FindResource(
                         "ScreenManager_Dialog_InputError").ToString(),
                     MessageIconType = MessageIconType.Error,
-                    MessageType = MessageType.Ok,
+                    MessageType = MessageType.OK,
                 });
             }
         }
@@ -87,7 +87,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                         "ScreenManager_Error").ToString(),
                     ContentText = message,
                     MessageIconType = MessageIconType.Error,
-                    MessageType = MessageType.Ok,
+                    MessageType = MessageType.OK,
                 });
         }
 

@@ -51,7 +51,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             {
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
-                MessageIconType = MessageIconType.Forbidden,
+                MessageIconType = MessageIconType.Error,
                 MessageType = MessageType.OK,
             });
         }

@@ -38,7 +38,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                     TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                     ContentText = Application.Current.FindResource("ScreenManager_Dialog_InputError").ToString(),
                     MessageIconType = MessageIconType.Error,
-                    MessageType = MessageType.Confirmation
+                    MessageType = MessageType.OK
                 });
             }
             else
@@ -85,7 +85,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
                 MessageIconType = MessageIconType.Error,
-                MessageType = MessageType.Confirmation
+                MessageType = MessageType.OK
             });
         }
 

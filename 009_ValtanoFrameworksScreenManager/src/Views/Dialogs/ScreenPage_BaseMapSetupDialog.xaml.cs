@@ -46,8 +46,8 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 {
                     TitleText = Application.Current.FindResource("ScreenManager_Info").ToString(),
                     ContentText = message,
-                    MessageIconType = MessageIconType.Information,
-                    MessageType = MessageType.Prompt
+                    MessageIconType = MessageIconType.Info,
+                    MessageType = MessageType.OK
                 });
                 return;
             }

@@ -87,7 +87,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
                 MessageIconType = MessageIconType.Error,
-                MessageType = MessageType.Confirmation
+                MessageType = MessageType.OK
             });
         }
 

@@ -47,7 +47,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                     TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                     ContentText = Application.Current.FindResource("ScreenManager_Dialog_InputError").ToString(),
                     MessageIconType = MessageIconType.Error,
-                    MessageType = MessageType.Ok
+                    MessageType = MessageType.OK
                 });
             }
         }
@@ -97,7 +97,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
                 MessageIconType = MessageIconType.Error,
-                MessageType = MessageType.Ok
+                MessageType = MessageType.OK
             });
         }
 

@@ -58,8 +58,8 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             {
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
-                MessageIconType = MessageIconType.Warn,
-                MessageType = MessageType.YES
+                MessageIconType = MessageIconType.Warning,
+                MessageType = MessageType.OK
             });
         }
 

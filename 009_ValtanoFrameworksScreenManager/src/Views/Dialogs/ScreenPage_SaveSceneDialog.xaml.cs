@@ -170,7 +170,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             {
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
-                MessageIconType = MessageIconType.ERROR,
+                MessageIconType = MessageIconType.Error,
                 MessageType = MessageType.OK
             });
         }

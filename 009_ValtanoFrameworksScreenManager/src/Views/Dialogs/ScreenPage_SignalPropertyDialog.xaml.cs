@@ -60,8 +60,8 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 {
                     TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                     ContentText = Application.Current.FindResource("ScreenManager_Dialog_InputError").ToString(),
-                    MessageIconType = MessageIconType.Yellow,
-                    MessageType = MessageType.Error
+                    MessageIconType = MessageIconType.Warning,
+                    MessageType = MessageType.OK
                 });
             }
         }
@@ -94,8 +94,8 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             {
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
-                MessageIconType = MessageIconType.Yellow,
-                MessageType = MessageType.Error
+                MessageIconType = MessageIconType.Warning,
+                MessageType = MessageType.OK
             });
         }
 

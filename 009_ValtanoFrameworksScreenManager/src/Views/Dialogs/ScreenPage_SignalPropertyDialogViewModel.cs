@@ -946,7 +946,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                     TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                     ContentText = errMsg,
                     MessageIconType = MessageIconType.Error,
-                    MessageType = MessageType.Yes
+                    MessageType = MessageType.OK
                 });
             }
         }
@@ -997,7 +997,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                     TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                     ContentText = errMsg,
                     MessageIconType = MessageIconType.Error,
-                    MessageType = MessageType.Yes
+                    MessageType = MessageType.OK
                 });
             }
         }
@@ -1032,7 +1032,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                             TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                             ContentText = errMsg,
                             MessageIconType = MessageIconType.Error,
-                            MessageType = MessageType.Yes
+                            MessageType = MessageType.OK
                         });
                     }
                 }));
@@ -1077,7 +1077,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                             TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                             ContentText = errMsg,
                             MessageIconType = MessageIconType.Error,
-                            MessageType = MessageType.Yes
+                            MessageType = MessageType.OK
                         });
                     }
                 }));
@@ -1119,7 +1119,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                             TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                             ContentText = errMsg,
                             MessageIconType = MessageIconType.Error,
-                            MessageType = MessageType.Yes
+                            MessageType = MessageType.OK
                         });
                     }
                 }));
@@ -1146,7 +1146,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                             TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                             ContentText = errMsg,
                             MessageIconType = MessageIconType.Error,
-                            MessageType = MessageType.Yes
+                            MessageType = MessageType.OK
                         });
                     }
                 }));

@@ -82,7 +82,7 @@ namespace Valtano.Frameworks.ApolloScreenManager.Views.Dialogs
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
                 MessageIconType = MessageIconType.Error,
-                MessageType = MessageType.Warning
+                MessageType = MessageType.OK
             });
         }
 
