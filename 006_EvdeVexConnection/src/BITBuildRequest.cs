@@ -1346,7 +1346,7 @@ namespace EvdeVex.Connection
 
             // The Cruise child with its id is added only for the detail query type. For any other
             // type, cruiseID is not sent.
-            if (type.ToString() == DefineKeys.AthenaIIOSDCruiseQueryType.QueryDetail)
+            if (type.ToString() == EvdeVex.Common.DefineKeys.AthenaIIOSDCruiseQueryType.QueryDetail)
             {
                 XmlNodeElement cruiseNode = new XmlNodeElement();
                 cruiseNode.Propertys.Add("id", cruiseID.ToString());
@@ -1769,7 +1769,7 @@ namespace EvdeVex.Connection
 
             switch (type)
             {
-                case EditDeviceType.EditName:
+                case EditDeviceType.Rename:
                     { 
                         XmlNodeElement nameNode = new XmlNodeElement();
                         nameNode.KeyString = "Name";
@@ -3685,7 +3685,7 @@ namespace EvdeVex.Connection
             // Nodes default to the "org" type. Only camera nodes get the Cam child with their
             // address, URL, status and PTZ flags.
             string type = "org";
-            if (info.Type == AthenaII_CameraType.Camera)
+            if (info.Type == AthenaII_CameraType.cam)
             {
                 type = "cam";
 
@@ -3739,7 +3739,7 @@ namespace EvdeVex.Connection
             nodeNode.ChildNodes.Add(nameNode);
 
             string type = "org";
-            if (info.Type == AthenaII_CameraType.Camera)
+            if (info.Type == AthenaII_CameraType.cam)
             {
                 type = "cam";
 
@@ -3850,7 +3850,7 @@ namespace EvdeVex.Connection
                 // As with delete, the type attribute is the enum member's name.
                 nodeNode.Propertys.Add("type", info.Type.ToString());
 
-                if (info.Type == AthenaII_CameraType.Organization)
+                if (info.Type == AthenaII_CameraType.org)
                 {
                     nodeNode.Propertys.Add("name", info.Name);
                     nodeNode.Propertys.Add("py", info.Py);
@@ -4419,7 +4419,7 @@ namespace EvdeVex.Connection
             // Any other type sends only the id.
             switch (type)
             {
-                case EditDeviceType.EditName:
+                case EditDeviceType.Rename:
                     {
                         XmlNodeElement methodNode = new XmlNodeElement();
                         methodNode.KeyString = "method";

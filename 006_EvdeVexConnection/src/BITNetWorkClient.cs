@@ -3,7 +3,6 @@ using System.Net.Sockets;
 using EvdeVex.Common.LoggerManager;
 using System.Net;
 using System.Data;
-using System.Data.SQLite;
 
 
 namespace EvdeVex.Connection
@@ -183,8 +182,8 @@ namespace EvdeVex.Connection
                 // re-armed.
                 if (bytes == 0)
                 {
-                    AsyncCallback callback = new AsyncCallback(ReadComplete);
-                    networkStream.BeginRead(buffer, 0, BufferSize, callback, null);
+                    AsyncCallback readCallback = new AsyncCallback(ReadComplete);
+                    networkStream.BeginRead(buffer, 0, BufferSize, readCallback, null);
                     return;
                 }
 

@@ -4,7 +4,6 @@ using System.Net.Sockets;
 using EvdeVex.Common.LoggerManager;
 using System.Net;
 using System.Data;
-using System.Data.SQLite;
 using System.IO;
 
 
@@ -187,8 +186,8 @@ namespace EvdeVex.Connection
                     // same stream.
                     if (bytes == 0)
                     {
-                        AsyncCallback callback = new AsyncCallback(ReadComplete);
-                        networkStream.BeginRead(buffer, 0, BufferSize, callback, null);
+                        AsyncCallback readCallback = new AsyncCallback(ReadComplete);
+                        networkStream.BeginRead(buffer, 0, BufferSize, readCallback, null);
                         return;
                     }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
 using EvdeVex.Common.LoggerManager;
-using System.Data.SQLite;
 using EvdeVex.Connection.Utilitys;
 using System.Threading;
 

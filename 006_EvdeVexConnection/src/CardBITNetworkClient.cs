@@ -2,7 +2,6 @@ using System;
 using System.Net.Sockets;
 using System.Net;
 using EvdeVex.Common.LoggerManager;
-using EvdeVex.Connection.Enums;
 namespace EvdeVex.Connection
 {
     /// <summary>

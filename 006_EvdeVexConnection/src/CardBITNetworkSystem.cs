@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using EvdeVex.Connection.Enums;
 using EvdeVex.Connection.Utilitys;
 using EvdeVex.Common;
 using EvdeVex.Common.Models;

@@ -1,5 +1,4 @@
 using System;
-using EvdeVex.Connection.Enums;
 using EvdeVex.Common.LoggerManager;
 
 namespace EvdeVex.Connection

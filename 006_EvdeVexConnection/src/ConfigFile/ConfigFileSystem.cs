@@ -20,11 +20,11 @@ namespace EvdeVex.Connection.ConfigFile
 		{
 		    switch (type)
 		    {
-                case ApplicationType.Apollo:
+                case ApplicationType.ApolloApp:
                     ConfigFileSystem.DirectoryPath = ApolloDirectoryPath;
                     ConfigFileSystem.FilePath = ApolloFilePath;
 		            break;
-		        case ApplicationType.Device:
+		        case ApplicationType.DeviceConfigApp:
                     ConfigFileSystem.DirectoryPath = DeviceDirectoryPath;
                     ConfigFileSystem.FilePath = DeviceFilePath;
 		            break;
