@@ -178,13 +178,10 @@ namespace EvdeVex.Connection
                 // EndRead throws once the stream is disposed or the socket fails. That lands in
                 // the catch and raises LostConnectEvent.
                 int bytes = networkStream.EndRead(ar);
-                // A zero-byte read is not treated as a disconnect here; reading is simply
-                // re-armed.
+                // A zero-byte read means the device closed the connection.
                 if (bytes == 0)
                 {
-                    AsyncCallback readCallback = new AsyncCallback(ReadComplete);
-                    networkStream.BeginRead(buffer, 0, BufferSize, readCallback, null);
-                    return;
+                    throw new System.IO.IOException("Connection closed by the device.");
                 }
 
                 byte[] tempbyte = new byte[bytes];

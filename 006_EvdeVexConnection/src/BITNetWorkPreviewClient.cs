@@ -182,13 +182,10 @@ namespace EvdeVex.Connection
                 lock (networkStream)
                 {
                     int bytes = networkStream.EndRead(ar);
-                    // A zero-byte read does not end the loop here; another read is issued on the
-                    // same stream.
+                    // A zero-byte read means the device closed the connection.
                     if (bytes == 0)
                     {
-                        AsyncCallback readCallback = new AsyncCallback(ReadComplete);
-                        networkStream.BeginRead(buffer, 0, BufferSize, readCallback, null);
-                        return;
+                        throw new System.IO.IOException("Connection closed by the device.");
                     }
 
                     // The chunk is copied out before the buffer is cleared and reused by the next

@@ -93,6 +93,7 @@ namespace EvdeVex.Connection
 
                         //Reserved
                         Array.Copy(receiveInfo.TempReceiveBytes, 20, BIT_Header_Data_ProtocolNumber, 0, 4);
+                        Array.Reverse(BIT_Header_Data_ProtocolNumber);
                         receiveInfo.bit.Reserved = BitConverter.ToUInt32(BIT_Header_Data_ProtocolNumber, 0);
                         if (receiveInfo.bit.Reserved == 1 || receiveInfo.bit.ProtocolNumber == 20011 || receiveInfo.bit.ProtocolNumber == 20229 || receiveInfo.bit.ProtocolNumber == 20030 || receiveInfo.bit.ProtocolNumber == 20257 || receiveInfo.bit.ProtocolNumber == 20507 || receiveInfo.bit.ProtocolNumber == 40008)
                         {
@@ -206,6 +207,10 @@ namespace EvdeVex.Connection
                         receiveInfo.bit.BitContent = null;
                         receiveInfo.IsReadBITFinished = true;
                         receiveInfo.OverReceiveBytes = receiveInfo.TempReceiveBytes;
+                        if (receiveInfo.OverReceiveBytes != null && receiveInfo.OverReceiveBytes.Length > 0)
+                        {
+                            receiveInfo.IsCanRunNext = true;
+                        }
                     }
                     receiveInfo.TempReceiveBytes = null;
                 }

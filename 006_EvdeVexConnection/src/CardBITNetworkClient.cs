@@ -140,13 +140,10 @@ namespace EvdeVex.Connection
                 lock (networkStream)
                 {
                     int receiveByteCount = networkStream.EndRead(ar);
-                    // A zero-byte read re-arms the read without raising the lost-connection event.
+                    // A zero-byte read means the device closed the connection.
                     if (receiveByteCount == 0)
                     {
-                        AsyncCallback emptyReadCallback = new AsyncCallback(ReadComplete);
-                        networkStream.BeginRead(buffer, 0, BufferSize, emptyReadCallback, null);
-
-                        return;
+                        throw new System.IO.IOException("Connection closed by the device.");
                     }
                     byte[] receiveMessageBytes = new byte[receiveByteCount];
                     Array.Copy(buffer, receiveMessageBytes, receiveByteCount);

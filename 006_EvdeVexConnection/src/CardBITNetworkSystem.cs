@@ -43,6 +43,7 @@ namespace EvdeVex.Connection
 
                 conn.ReceiveMsgEvent += new CardBITNetworkClient.ReceiveMessageHandler(ReceiveMessageEvent);
                 conn.LostConnectEvent += new CardBITNetworkClient.LostConnectHandler(conn_LostConnectEvent);
+                timer = new System.Threading.Timer(new TimerCallback(DoClearOverTimeMessage), null, ClearQueueTimeSpan, 0);
 
             }
             catch (System.Net.Sockets.SocketException sex)
@@ -74,10 +75,7 @@ namespace EvdeVex.Connection
                         if (((System.DateTime.Now - req.timeStamp).TotalSeconds) >= 4)
                         {
                             req.requestState = 2001;
-                            // The protocol number is raised by one on the timed-out request before
-                            // it is reported.
-                            req.bit.ProtocolNumber += 1;
-                            clearSeq.Add(req.bit.Sequence);
+                            clearSeq.Add(req.cardbit.Sequence);
                             if (BITReceiveMsgEvent != null)
                             {
                                 BITReceiveMsgEvent(req);
