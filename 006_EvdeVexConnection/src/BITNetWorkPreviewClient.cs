@@ -4,7 +4,6 @@ using System.Net.Sockets;
 using EvdeVex.Common.LoggerManager;
 using System.Net;
 using System.Data;
-using System.Data.SQLite;
 using System.IO;
 
 
@@ -183,13 +182,10 @@ namespace EvdeVex.Connection
                 lock (networkStream)
                 {
                     int bytes = networkStream.EndRead(ar);
-                    // A zero-byte read does not end the loop here; another read is issued on the
-                    // same stream.
+                    // A zero-byte read means the device closed the connection.
                     if (bytes == 0)
                     {
-                        AsyncCallback callback = new AsyncCallback(ReadComplete);
-                        networkStream.BeginRead(buffer, 0, BufferSize, callback, null);
-                        return;
+                        throw new System.IO.IOException("Connection closed by the device.");
                     }
 
                     // The chunk is copied out before the buffer is cleared and reused by the next
