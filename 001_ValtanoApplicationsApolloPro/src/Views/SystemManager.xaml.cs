@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Valtano.Applications.ApolloPro.Views.Dialogs;
 using Valtano.Applications.ApolloPro.Models;
 using Valtano.Applications.ApolloPro.ViewModels;
-using EvdeVex.Common.Configurations;
 using EvdeVex.Common.LoggerManager;
 using System.Reflection;
 

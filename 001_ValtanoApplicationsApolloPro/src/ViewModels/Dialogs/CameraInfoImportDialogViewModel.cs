@@ -20,7 +20,7 @@ namespace Valtano.Applications.ApolloPro.ViewModels.Dialogs
 
         public CameraInfoImportDialogViewModel()
         {
-            AthenaIIService.OnImportCameraListComplete += new Foundations.Core.Utilitys.QueryComplete(AthenaIIService_OnImportCameraListComplete);
+            AthenaIIService.OnImportCameraListComplete += new EvdeVex.Core.Utilitys.QueryComplete(AthenaIIService_OnImportCameraListComplete);
         }
 
         public string FilePath
@@ -83,7 +83,7 @@ namespace Valtano.Applications.ApolloPro.ViewModels.Dialogs
 
         public void Clear()
         {
-            AthenaIIService.OnImportCameraListComplete -= new Foundations.Core.Utilitys.QueryComplete(AthenaIIService_OnImportCameraListComplete);
+            AthenaIIService.OnImportCameraListComplete -= new EvdeVex.Core.Utilitys.QueryComplete(AthenaIIService_OnImportCameraListComplete);
         }
 
         private bool VerifyOKBtnCanEnabled()

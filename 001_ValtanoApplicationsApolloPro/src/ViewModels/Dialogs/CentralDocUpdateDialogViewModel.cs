@@ -20,7 +20,7 @@ namespace Valtano.Applications.ApolloPro.ViewModels.Dialogs
         private string resultTxtColor = "Red";
         public CentralDocUpdateDialogViewModel()
         {
-            AthenaIIService.OnSetDownloadCentralFileInfoComplete += new Foundations.Core.Utilitys.QueryComplete(AthenaIIService_OnSetUpdateCentralFileInfoComplete);
+            AthenaIIService.OnSetDownloadCentralFileInfoComplete += new EvdeVex.Core.Utilitys.QueryComplete(AthenaIIService_OnSetUpdateCentralFileInfoComplete);
         }
      
         public string ResultTxt
@@ -99,7 +99,7 @@ namespace Valtano.Applications.ApolloPro.ViewModels.Dialogs
 
         public void Clear()
         {
-            AthenaIIService.OnSetDownloadCentralFileInfoComplete -= new Foundations.Core.Utilitys.QueryComplete(AthenaIIService_OnSetUpdateCentralFileInfoComplete);
+            AthenaIIService.OnSetDownloadCentralFileInfoComplete -= new EvdeVex.Core.Utilitys.QueryComplete(AthenaIIService_OnSetUpdateCentralFileInfoComplete);
         }
 
         /// <summary>

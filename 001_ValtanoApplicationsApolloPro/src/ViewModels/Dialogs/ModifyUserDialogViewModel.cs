@@ -35,7 +35,7 @@ namespace Valtano.Applications.ApolloPro.ViewModels.Dialogs
 
          public ModifyUserDialogViewModel()
         {
-            AthenaIIService.OnSetAddUserComplete += new Foundations.Core.Utilitys.SetUserPassComplete(AthenaIIService_OnSetAddUserComplete);
+            AthenaIIService.OnSetAddUserComplete += new EvdeVex.Core.Utilitys.SetUserPassComplete(AthenaIIService_OnSetAddUserComplete);
         }
 
         public string TitleName
@@ -181,7 +181,7 @@ namespace Valtano.Applications.ApolloPro.ViewModels.Dialogs
         {
             // Unsubscribing a freshly made delegate works because delegate equality compares
             // target and method.
-            AthenaIIService.OnSetAddUserComplete -= new Foundations.Core.Utilitys.SetUserPassComplete(AthenaIIService_OnSetAddUserComplete);
+            AthenaIIService.OnSetAddUserComplete -= new EvdeVex.Core.Utilitys.SetUserPassComplete(AthenaIIService_OnSetAddUserComplete);
         }
 
         private bool VerifyOKBtnCanEnabled()

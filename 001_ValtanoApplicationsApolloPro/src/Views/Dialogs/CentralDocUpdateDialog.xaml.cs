@@ -2,12 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 using EvdeVex.Common.MVVM;
 using EvdeVex.Core.Datas;
-using EvdeVex.Core.IServices;
 using EvdeVex.Core.Services;
 using Valtano.Applications.ApolloPro.ViewModels.Dialogs;
 using Valtano.Frameworks.Theme.Controls;
-using Valtano.Applications.ApolloPro.Services;
-using EvdeVex.Core.Commons;
 
 namespace Valtano.Applications.ApolloPro.Views.Dialogs
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Valtano.Applications.ApolloPro.Controls;
 using Valtano.Applications.ApolloPro.Views.Dialogs;
 using Valtano.Applications.ApolloPro.ViewModels.Dialogs;
 using Valtano.Frameworks.Theme.Controls;

@@ -8,7 +8,6 @@ using EvdeVex.Common.Utilitys;
 using EvdeVex.Core.Datas;
 using EvdeVex.Core.Services;
 using System.Reflection;
-using EvdeVex.Core.Commons;
 using EvdeVex.Core.Utilitys;
 
 namespace Valtano.Applications.ApolloPro.Views.Dialogs

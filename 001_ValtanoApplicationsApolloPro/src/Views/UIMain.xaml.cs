@@ -1,0 +1,52 @@
+using System.Windows;
+using EvdeVex.Common.Models;
+using Valtano.Applications.ApolloPro.ViewModels;
+using Valtano.Frameworks.Theme.Controls;
+
+namespace Valtano.Applications.ApolloPro.Views
+{
+    /// <summary>
+    /// Main window: the module regions, the system manager page and the message page. The view
+    /// model shows one region at a time from the menu tags.
+    /// </summary>
+    public partial class UIMain : Window
+    {
+        private UIMainViewModel viewModel = new UIMainViewModel();
+
+        public UIMain()
+        {
+            InitializeComponent();
+            viewModel.SetUIMainView(this);
+            this.DataContext = viewModel;
+        }
+
+        public void ShowMessageInfoPage(MessageInfo info)
+        {
+            messageHost.Content = new MessageInfoPage(info);
+        }
+
+        public void HideMessageInfoPage()
+        {
+            messageHost.Content = null;
+        }
+
+        /// <summary>
+        /// Tells why the session ended, then clears it and goes back to the login window.
+        /// </summary>
+        public void Logout(string title, string message)
+        {
+            viewModel.Clear();
+            BaseMessageBox.Show(new BaseMessageConfig()
+            {
+                TitleText = title,
+                ContentText = message,
+                MessageIconType = MessageIconType.Error,
+                MessageType = MessageType.OK
+            });
+            UILogin loginWindow = new UILogin();
+            Application.Current.MainWindow = loginWindow;
+            loginWindow.Show();
+            this.Close();
+        }
+    }
+}
