@@ -29,19 +29,16 @@ namespace Valtano.Applications.ApolloPro.Views
 
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Index follows the ComboBoxItem order in the XAML: 0 English, 1 Chinese. Any other
-            // index, including -1 for no selection, falls back to en-US.
+            // Index follows the ComboBoxItem order in the XAML and UILoginViewModel's mapping:
+            // 0 Chinese, 1 English. Any other index, including -1 for no selection, falls back to
+            // zh-CN.
             switch (viewModel.LanguageIndex)
             {
-                case 0://en-US
+                case 1://en-US
                     I18NManager.ApplyCulture(Application.Current, "en-US");
                     break;
-
-                case 1://zh-cn
+                default://zh-cn
                     I18NManager.ApplyCulture(Application.Current, "zh-CN");
-                    break;
-                default:
-                    I18NManager.ApplyCulture(Application.Current, "en-US");
                     break;
             }
         }

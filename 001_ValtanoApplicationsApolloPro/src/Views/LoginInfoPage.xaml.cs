@@ -18,6 +18,18 @@ namespace Valtano.Applications.ApolloPro.Views
 
             instance = this;
             this.DataContext = viewModel;
+            // A PasswordBox cannot be bound, so the password follows the view model both ways here.
+            passwordBox.Password = viewModel.Password;
+            viewModel.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "Password" && passwordBox.Password != viewModel.Password)
+                    passwordBox.Password = viewModel.Password;
+            };
+        }
+
+        private void PasswordBox_PasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            viewModel.Password = passwordBox.Password;
         }
 
         public static LoginInfoPage GetInstance()

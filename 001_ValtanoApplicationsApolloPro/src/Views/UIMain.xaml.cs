@@ -43,6 +43,14 @@ namespace Valtano.Applications.ApolloPro.Views
                 MessageIconType = MessageIconType.Error,
                 MessageType = MessageType.OK
             });
+            // The shared login pages are still held by the closed login window; free them for the
+            // new one.
+            foreach (System.Windows.Controls.UserControl page in new System.Windows.Controls.UserControl[] { LoginInfoPage.GetInstance(), LoginProcessPage.GetInstance() })
+            {
+                System.Windows.Controls.ContentControl host = page.Parent as System.Windows.Controls.ContentControl;
+                if (host != null)
+                    host.Content = null;
+            }
             UILogin loginWindow = new UILogin();
             Application.Current.MainWindow = loginWindow;
             loginWindow.Show();

@@ -221,9 +221,7 @@ namespace Valtano.Applications.ApolloPro.ViewModels.Dialogs
             else
             {
                 isValidate = true;
-                // The success branch clears PassErrTxt, not NewErrTxt; the NewPass setter is what
-                // clears NewErrTxt.
-                this.PassErrTxt = string.Empty;
+                this.NewErrTxt = string.Empty;
             }
             return isValidate;
         }

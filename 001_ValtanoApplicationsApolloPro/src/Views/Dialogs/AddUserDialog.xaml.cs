@@ -34,6 +34,14 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
             viewModel.AddUsre();
         }
 
+        private void PassBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (sender == passBox)
+                viewModel.Password = passBox.Password;
+            else
+                viewModel.VerifyPass = verifyBox.Password;
+        }
+
         public void CancelBtn_Click(object sender, RoutedEventArgs e)
         {
             viewModel.Clear();

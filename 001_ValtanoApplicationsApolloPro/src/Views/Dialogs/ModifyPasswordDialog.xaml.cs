@@ -30,6 +30,16 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
             viewModel.SetPassword();
         }
 
+        private void PassBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (sender == oldBox)
+                viewModel.Password = oldBox.Password;
+            else if (sender == newBox)
+                viewModel.NewPass = newBox.Password;
+            else
+                viewModel.VerifyPass = verifyBox.Password;
+        }
+
         public void CancelBtn_Click(object sender, RoutedEventArgs e)
         {
             viewModel.Clear();

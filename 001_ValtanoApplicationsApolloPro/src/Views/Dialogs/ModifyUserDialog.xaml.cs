@@ -38,6 +38,14 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
             }
         }
 
+        private void PassBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (sender == passBox)
+                viewModel.Password = passBox.Password;
+            else
+                viewModel.VerifyPass = verifyBox.Password;
+        }
+
         public void CancelBtn_Click(object sender, RoutedEventArgs e)
         {
             viewModel.Clear();
