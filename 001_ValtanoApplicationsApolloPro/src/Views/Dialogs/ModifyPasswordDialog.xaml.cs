@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Valtano.Applications.ApolloPro.Controls;
 using Valtano.Applications.ApolloPro.Views.Dialogs;
 using Valtano.Applications.ApolloPro.ViewModels.Dialogs;
 using Valtano.Frameworks.Theme.Controls;
@@ -29,6 +28,16 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
             // SetPassword does not close the dialog; only Cancel or the close button do, and both
             // clear the view model first.
             viewModel.SetPassword();
+        }
+
+        private void PassBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (sender == oldBox)
+                viewModel.Password = oldBox.Password;
+            else if (sender == newBox)
+                viewModel.NewPass = newBox.Password;
+            else
+                viewModel.VerifyPass = verifyBox.Password;
         }
 
         public void CancelBtn_Click(object sender, RoutedEventArgs e)
