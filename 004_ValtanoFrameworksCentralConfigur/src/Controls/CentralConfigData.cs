@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using EvdeVex.Common.LoggerManager;
+using EvdeVex.Core.Services;
 using Valtano.Frameworks.CentralConfigurationManager.Models;
 
 namespace Valtano.Frameworks.CentralConfigurationManager.Controls
@@ -25,11 +26,29 @@ namespace Valtano.Frameworks.CentralConfigurationManager.Controls
         public static void Init()
         {
             UIPanelInit();
+            // A finished download has unpacked a new client_central.xml into the working folder.
+            AthenaIIService.OnSetDownloadCentralFileInfoComplete -= AthenaIIService_OnSetDownloadCentralFileInfoComplete;
+            AthenaIIService.OnSetDownloadCentralFileInfoComplete += AthenaIIService_OnSetDownloadCentralFileInfoComplete;
         }
 
         public static void Clear()
         {
             UIPanelClear();
+        }
+
+        private static void AthenaIIService_OnSetDownloadCentralFileInfoComplete(bool isSuccess, int senderID, string errMsg)
+        {
+            if (isSuccess)
+            {
+                try
+                {
+                    UpdateUIPanelData(CentralConfigService.GetUIPageItemListConfigFile(System.Environment.CurrentDirectory));
+                }
+                catch (Exception e)
+                {
+                    logger.Error(e.Message, e);
+                }
+            }
         }
 
         public static void UIPanelInit()

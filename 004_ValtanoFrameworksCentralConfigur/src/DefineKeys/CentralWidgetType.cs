@@ -36,6 +36,19 @@ namespace Valtano.Frameworks.CentralConfigurationManager.DefineKeys
         Marix = 5,
 
         /// <summary>
+        /// OrderList, Line, CureList, Time and Date are read from the file but get no control.
+        /// </summary>
+        OrderList = 6,
+
+        Line = 7,
+
+        CureList = 8,
+
+        Time = 9,
+
+        Date = 11,
+
+        /// <summary>
         /// Group
         /// </summary>
         Group = 10

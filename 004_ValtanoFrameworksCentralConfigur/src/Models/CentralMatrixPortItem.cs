@@ -1,4 +1,3 @@
-using EvdeVex.Common.Commands;
 using EvdeVex.Common.MVVM;
 using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
 

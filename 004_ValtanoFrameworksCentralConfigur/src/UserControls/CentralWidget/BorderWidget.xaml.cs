@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
 using Valtano.Frameworks.CentralConfigurationManager.Models;
 using EvdeVex.Common.LoggerManager;
-using Valtano.Frameworks.CentralConfigurationManager.ViewModels;
-using EvdeVex.Common.ExceptionMgrNamespace;
 
 namespace Valtano.Frameworks.CentralConfigurationManager.UserControls.CentralWidget
 {

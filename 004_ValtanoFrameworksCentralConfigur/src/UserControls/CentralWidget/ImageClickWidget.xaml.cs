@@ -6,8 +6,6 @@ using System.Windows.Input;
 using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
 using Valtano.Frameworks.CentralConfigurationManager.Models;
 using EvdeVex.Common.LoggerManager;
-using Valtano.Frameworks.CentralConfigurationManager.ViewModels;
-using EvdeVex.Common.ExceptionMgrNamespace;
 
 namespace Valtano.Frameworks.CentralConfigurationManager.UserControls.CentralWidget
 {

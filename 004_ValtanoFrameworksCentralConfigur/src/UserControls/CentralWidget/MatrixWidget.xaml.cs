@@ -436,10 +436,10 @@ namespace Valtano.Frameworks.CentralConfigurationManager.UserControls.CentralWid
                                 viewModel.Command2, viewModel.Command3,
                                 data.ID, sourceItem.ID,
                                 viewModel.CommandType);
-                    // Only one event is raised per drop. GridNode sends the code to the slot, and
+                    // Only one event is raised per drop. Inner sends the code to the slot, and
                     // any other connection type sends it to Host and Port. With no subscriber the
                     // code is discarded.
-                    if (viewModel.ConnectionType == CentralConnectionType.GridNode)
+                    if (viewModel.ConnectionType == CentralConnectionType.Inner)
                     {
                         if (InnerStateChangeEvent != null)
                         {

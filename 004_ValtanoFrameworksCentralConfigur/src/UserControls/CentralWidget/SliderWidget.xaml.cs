@@ -313,7 +313,7 @@ namespace Valtano.Frameworks.CentralConfigurationManager.UserControls.CentralWid
                 Code = CentralCommandHelper.SliderValueToCode(viewModel.Command, viewModel.Command3, CurrentValues, viewModel.CommandType);
                 // A serial connection goes only to the inner event. If nothing listens to it, no
                 // command goes out, and the outer event is not tried instead.
-                if (viewModel.ConnectionType == CentralCommandConnctionType.Serial)
+                if (viewModel.ConnectionType == CentralConnectionType.Inner)
                 {
                     if (InnerStateChangeEvent != null)
                     {
