@@ -850,4 +850,19 @@ namespace EvdeVex.Common.Utilitys
             set;
         }
     }
+
+    /// <summary>
+    /// 位图转字节（JPEG 编码）
+    /// </summary>
+    public static class BitmapHelper
+    {
+        public static byte[] ToBytes(System.Drawing.Bitmap bitmap)
+        {
+            using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                return stream.ToArray();
+            }
+        }
+    }
 }

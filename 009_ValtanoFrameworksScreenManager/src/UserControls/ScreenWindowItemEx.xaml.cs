@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
-using ES = EvdeVex.Common.Utilitys.ColorConvertionHelper;
 
 namespace Valtano.Frameworks.ScreenManager.UserControls
 {
@@ -680,7 +679,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             if (colorPicker.ShowDialog() == true)
             {
                 string color = colorPicker.SelectedColor.ToString();
-                this.viewModel.BColor = ColorConvertionHelper.CovertColorToDec(color);
+                this.viewModel.BColor = ColorHelper.ConvertFromString(color);
                 this.viewModel.BWidth = colorPicker.SelectedBorderWidth;
                 if (viewModel.BWidth != 0)
                 {

@@ -435,7 +435,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 {
                     if (bColor >= 0)
                     {
-                        BorderColor = ColorConvertionHelper.ConvertColorToHex(bColor);
+                        BorderColor = ColorHelper.ConvertFromInt(bColor);
                     }
                 }
                 catch (Exception)

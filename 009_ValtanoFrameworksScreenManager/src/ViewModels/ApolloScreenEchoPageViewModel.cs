@@ -416,7 +416,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             LoadingVisibled = System.Windows.Visibility.Visible;
             this.ViewDialog = view;
             this.ID = info.ID;
-            BColor = ColorConvertionHelper.CovertColorToDec("#FF0768C9");
+            BColor = ColorHelper.ConvertFromString("#FF0768C9");
             BWidth = 0;
             this.ScreenInfomation = info;
             InitViewModel();

@@ -667,7 +667,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             viewDialog = view;
             this.ID = info.ID;
 
-            BColor = ColorConvertionHelper.CovertColorToDec("#FF0768C9");
+            BColor = ColorHelper.ConvertFromString("#FF0768C9");
             BWidth = 0;
 
             this.ScreenInfomation = info;

@@ -508,7 +508,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             this.LoadingVisibled = Visibility.Visible;
             this.ViewDialog = view;
             this.ID = info.ID;
-            this.BColor = ColorConvertionHelper.CovertColorToDec("#FF0768C9");
+            this.BColor = ColorHelper.ConvertFromString("#FF0768C9");
             this.BWidth = 0;
             this.ScreenInfomation = info;
             // The loading bar stays visible until InitViewModel ends the query chain. If a step

@@ -173,7 +173,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
             set
             {
                 osdList = value;
-                OnPropertyChanged("CruiseOSDList");
+                OnPropertyChanged("OSDList");
             }
         }
 

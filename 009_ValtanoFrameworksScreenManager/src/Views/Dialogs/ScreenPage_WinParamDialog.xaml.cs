@@ -109,7 +109,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs {
                 string clr = colorPickerDialog.SelectedColor.ToString();
                 // SelectedColor.ToString() gives the "#AARRGGBB" text form. If the picker is
                 // cancelled, BColor keeps its old value.
-                viewModel.BColor = ColorConvertionHelper.CovertColorToDec(clr);
+                viewModel.BColor = ColorHelper.ConvertFromString(clr);
                 colorPickerDialog.Close();
             }
         }
@@ -119,7 +119,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs {
             colorPickerDialog.InitialColor = ((System.Windows.Media.SolidColorBrush)borderColorBorder.Background).Color;
             if (colorPickerDialog.ShowDialog() == true) {
                 string clr = colorPickerDialog.SelectedColor.ToString();
-                viewModel.BColor = ColorConvertionHelper.CovertColorToDec(clr);
+                viewModel.BColor = ColorHelper.ConvertFromString(clr);
                 colorPickerDialog.Close();
             }
         }
