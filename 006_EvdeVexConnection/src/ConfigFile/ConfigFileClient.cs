@@ -289,8 +289,8 @@ namespace EvdeVex.Connection.ConfigFile
 
                         keyPosition += 48;
                     }
+                    result = true;
                 }
-                result = true;
             }
             catch (Exception ex)
             {
