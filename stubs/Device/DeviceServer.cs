@@ -131,7 +131,8 @@ namespace Device
                     case 20050:
                         return (500, new XElement("Message"));
                     case 20056:
-                        return (200, new XElement("Message", new XElement("Timeout", 0)));
+                        // Timeout 0 would mean an unlimited licence, 1 an expired one.
+                        return (200, new XElement("Message", new XElement("Timeout", 1)));
                     default:
                         return (200, new XElement("Message"));
                 }
