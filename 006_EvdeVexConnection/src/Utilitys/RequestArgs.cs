@@ -7,7 +7,7 @@ namespace EvdeVex.Connection.Utilitys
         /// <summary>
         /// Only the given kind of cache type is set; the other keeps its default value.
         /// </summary>
-        public RequestArgs(BIT b, object args)
+        public RequestArgs(BIT b, object args = null)
         {
             this.bit = b;
             this.arg = args;
