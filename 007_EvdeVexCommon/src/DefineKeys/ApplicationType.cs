@@ -12,6 +12,17 @@ namespace EvdeVex.Common.DefineKeys
         CentralConfigApp = 4,     // 中控配置服务器
         MatrixApp = 5,            // 提供API接口服务器
         DeviceConfigApp = 6,      // 设备搜索配置服务器
-        Unknown = 7               // 未知设备
+        Unknown = 7,              // 未知设备
+        Console,
+        App9,
+        App12,
+        AthenaIIIPlus,
+        SmartLinkBoxPlus,
+        AthenaIIM7W21P3,
+        ApolloII,
+        ApolloIICabinet,
+        UHX,
+        DEMOULDING,
+        Auxiliary,
     }
 }

@@ -15,5 +15,7 @@ namespace EvdeVex.Common.DefineKeys
         BaudRate115200 = 6,
         BaudRate2400 = 7,
         BaudRate4800 = 8,
+        BaudRate1200 = 9,
+        BaudRate256000 = 10,
     }
 }

@@ -15,5 +15,7 @@ namespace EvdeVex.Common.DefineKeys
         NormalButtonEx = 6, // 3019
 
         Group = 0x0a,
+        SideMenu,
+        TopMenu,
     }
 }

@@ -21,6 +21,8 @@ namespace EvdeVex.Common.Models
         Scale_28eU = 0x0101,
 
         //摄像机没有板卡
-        Scale_NO_BOARD = 0x1111
+        Scale_NO_BOARD = 0x1111,
+        Scale_56U = 0x0110,
+        Scale_Unknown = -1,
     }
 }

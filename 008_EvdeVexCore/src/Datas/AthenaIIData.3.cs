@@ -5,7 +5,6 @@ using System.Windows;
 using System.Xml.Linq;
 using EvdeVex.Common;
 using EvdeVex.Common.DefineKeys;
-using EvdeVex.Common.Helpers;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.Models;
 using EvdeVex.Connection;

@@ -564,7 +564,7 @@ namespace EvdeVex.Core.Datas
             // its children.
             info.Uri = "10000011";
             info.IsCanControled = true;
-            info.Type = DeviceType.Device;
+            info.Type = DeviceType.Athena;
             // Disabled screens are left out both as children of the device node and as separate
             // nodes.
             foreach(ScreenInfo screeninfo in ScreenIDScreenInfoMapping.Values)
@@ -615,7 +615,7 @@ namespace EvdeVex.Core.Datas
             DeviceTopologyInfo deviceInfo = null;
             foreach (DeviceTopologyInfo item in TopologyList)
             {
-                if(item.Type == DeviceType.Device)
+                if(item.Type == DeviceType.Athena)
                 {
                     deviceInfo = item;
                     break;

@@ -47,25 +47,25 @@ namespace EvdeVex.Core.Datas
                     switch (machinesU)
                     {
                         case 0x02:
-                            AthenaIIInfo.Scale = AthenaII_ScaleType.CUNIT_2U;
+                            AthenaIIInfo.Scale = AthenaII_ScaleType.Scale_2U;
                             break;
                         case 0x04:
-                            AthenaIIInfo.Scale = AthenaII_ScaleType.CUNIT_4U;
+                            AthenaIIInfo.Scale = AthenaII_ScaleType.Scale_4U;
                             break;
                         case 0x08:
-                            AthenaIIInfo.Scale = AthenaII_ScaleType.CUNIT_8U;
+                            AthenaIIInfo.Scale = AthenaII_ScaleType.Scale_8U;
                             break;
                         case 0x0E:
-                            AthenaIIInfo.Scale = AthenaII_ScaleType.CUNIT_14U;
+                            AthenaIIInfo.Scale = AthenaII_ScaleType.Scale_14U;
                             break;
                         case 0x1C:
-                            AthenaIIInfo.Scale = AthenaII_ScaleType.CUNIT_28U;
+                            AthenaIIInfo.Scale = AthenaII_ScaleType.Scale_28U;
                             break;
                         case 0x38:
-                            AthenaIIInfo.Scale = AthenaII_ScaleType.CUNIT_56U;
+                            AthenaIIInfo.Scale = AthenaII_ScaleType.Scale_56U;
                             break;
                         default:
-                            AthenaIIInfo.Scale = AthenaII_ScaleType.UNKNOW;
+                            AthenaIIInfo.Scale = AthenaII_ScaleType.Scale_Unknown;
                             break;
                     }
                     AthenaIIInfo.InputChannelMaxValue = (int)sysInfo.Element("MaxVIn");
@@ -295,7 +295,7 @@ namespace EvdeVex.Core.Datas
                                 }
 
                                 //根据子卡类型重新定义该子卡下通道的名称
-                                if (signal.Type == AthenaII_SubType.SUB_DVI ||
+                                if (signal.Type == AthenaII_SubType.DVI ||
                                     signal.Type == AthenaII_SubType.SUB_DVI_16M ||
                                     signal.Type == AthenaII_SubType.SUB_DVI_WITH_BLUETOOTH)
                                 {
@@ -327,7 +327,7 @@ namespace EvdeVex.Core.Datas
             {
                 // Input boards are skipped here, so the INPUT branch further down is never reached
                 // from this loop; input signals come from the signal list reply instead.
-                if (board.Type == AthenaII_MotherType.INPUT)
+                if (board.Type == AthenaII_MotherType.Input)
                 {
                     continue;
                 }
@@ -359,7 +359,7 @@ namespace EvdeVex.Core.Datas
                         //DVI
                         //DVI 16M
                         //with Bluetooth
-                        case AthenaII_SubType.SUB_DVI:
+                        case AthenaII_SubType.DVI:
                         case AthenaII_SubType.SUB_320:
                         case AthenaII_SubType.SUB_320_GB:
                         case AthenaII_SubType.SUB_320_16M:
@@ -409,7 +409,7 @@ namespace EvdeVex.Core.Datas
                         signal.ID = beginIndex;
                         signal.SlotID = board.Slot;
                         signal.Type = sub.Type;
-                        if (board.Type == AthenaII_MotherType.INPUT)
+                        if (board.Type == AthenaII_MotherType.Input)
                         {
                             signal.Name = string.Format("signal{0}", signal.ID + 0x01);
                             SignalInfoList.Add(signal.ID, signal);

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using EvdeVex.Common;
 using EvdeVex.Common.Models;
 using EvdeVex.Connection;
-using EvdeVex.Common.CompressManager.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Core.Utilitys;
 
@@ -300,14 +300,14 @@ namespace EvdeVex.Core.Datas
                 switch (type)
 	            {
                     case "org" :
-                        info.Type = AthenaII_CameraType.Orginzation;
+                        info.Type = AthenaII_CameraType.org;
                         break;
                     case "cam" :
-                        info.Type = AthenaII_CameraType.Camera;
+                        info.Type = AthenaII_CameraType.cam;
                         break;
 	            }
 
-                if (info.Type == AthenaII_CameraType.Orginzation)
+                if (info.Type == AthenaII_CameraType.org)
                 {
                     PareseNodeElement(re, info);
                 }

@@ -9,7 +9,6 @@ using EvdeVex.Common.LoggerManager;
 
 using EvdeVex.Connection;
 using EvdeVex.Core.Datas;
-using EvdeVex.Core.Outputs;
 using EvdeVex.Core.Services;
 using EvdeVex.Core.Utilitys;
 

@@ -10,7 +10,6 @@ using EvdeVex.Common.LoggerManager;
 
 using EvdeVex.Connection;
 using EvdeVex.Core.Datas;
-using EvdeVex.Core.Outputs;
 using EvdeVex.Core.Services;
 using EvdeVex.Core.Utilitys;
 
@@ -43,7 +42,7 @@ namespace EvdeVex.Core.Datas
         /// <summary>
         /// 当前应用的类型
         /// </summary>
-        static public ApplicationType CurrentType = ApplicationType.Null;
+        static public ApplicationType CurrentType = ApplicationType.Unknown;
         #endregion
 
         #region 公共事件处理
@@ -63,7 +62,7 @@ namespace EvdeVex.Core.Datas
             {
                 CurrentType = type;
                 #region UI处理 
-                if (type == ApplicationType.CentralConfigForPC)
+                if (type == ApplicationType.CentralConfigApp)
                 {
                     // In PC mode the panel list comes later from the pushed file event and not
                     // from disk. Each call adds another handler, so Init must be paired with Clear
@@ -129,7 +128,7 @@ namespace EvdeVex.Core.Datas
         {
             // The handler is removed only when the current type is PC. This mirrors the add in
             // UIPanelInit, so Clear has to run before CurrentType changes.
-            if (CurrentType == ApplicationType.CentralConfigForPC)
+            if (CurrentType == ApplicationType.CentralConfigApp)
             {
                 AthenaIIService.OnSetDownloadCentralFileInfoComplete -= new Utilitys.QueryComplete(AthenaIIService_OnSetDownloadCentralFileInfoComplete);
             }

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using EvdeVex.Common.DataParameters;
 using EvdeVex.Common.DefineKeys;
-using EvdeVex.Common.ExtensionMethods;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.Models;
 using EvdeVex.Core.Datas;
@@ -584,7 +583,7 @@ namespace EvdeVex.Core.Services
                         // The input-card data layer is updated only for the AthenaII application
                         // type. Other types still receive the success event, but no stored data
                         // changes.
-                        if (CurrentApplicationType == DefineKeys.ApplicationType.AthenaII)
+                        if (CurrentApplicationType == DefineKeys.ApplicationType.AthenaIIApp)
                         {
                             AthenaIIData.DataLayer_QueryInputCardInfoResponse(args.bit);
                         }

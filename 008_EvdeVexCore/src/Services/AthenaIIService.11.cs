@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using EvdeVex.Connection.Utilitys;
-using EvdeVex.Common.IoMsg;
 using EvdeVex.Core.Datas;
 using System.Windows;
 using EvdeVex.Common.Models;
@@ -833,12 +832,10 @@ namespace EvdeVex.Core.Services
                         if (info != null)
                         {
                             int netCardId = info.ParamInt;
-                            int type; string dhcp; string ip; string mask; string gateway; string mac; string dns1; string dns2; string ipv6Local;
-                            // The mode reply is unpacked into the address type, DHCP setting, IPv4
-                            // fields, MAC, two DNS servers and the IPv6 link-local address, in
-                            // that order of out parameters.
-                            AthenaIIData.DataLayer_QueryNetCardModeResponse(args.bit, out type, out dhcp, out ip, out mask, out gateway, out mac, out dns1, out dns2, out ipv6Local);
-                            OnQueryNetCardModeCompleteEvent(true, string.Empty, netCardId, type, dhcp, ip, mask, gateway, mac, dns1, dns2, ipv6Local);
+                            int mode; string url1; string url2; string url3; string url4; string url5; string url6; string url7; string url8; string url9;
+                            // The mode reply is unpacked into the mode and the nine stream URLs.
+                            AthenaIIData.DataLayer_QueryNetCardModeResponse(args.bit, out mode, out url1, out url2, out url3, out url4, out url5, out url6, out url7, out url8, out url9);
+                            OnQueryNetCardModeCompleteEvent(true, string.Empty, netCardId, mode, url1, url2, url3, url4, url5, url6, url7, url8, url9);
                         }
                     }
                     else

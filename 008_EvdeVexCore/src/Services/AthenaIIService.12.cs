@@ -6,11 +6,8 @@ using System.Windows.Threading;
 using EvdeVex.Connection.Utilitys;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.Models;
-using EvdeVex.Common.Providers;
-using EvdeVex.Common.Services;
 using EvdeVex.Common.Utilitys;
 using EvdeVex.Core.Datas;
-using EvdeVex.Core.Providers;
 using EvdeVex.Core.Utilitys;
 
 namespace EvdeVex.Core.Services
@@ -321,7 +318,7 @@ namespace EvdeVex.Core.Services
             {
                 if (args != null && args.bit != null)
                 {
-                    logger.Info(String.Format("Set bright informations response, state:{0}", args.bit.StateCode));
+                    logger.Info(String.Format("Set clip informations response, state:{0}", args.bit.StateCode));
                     // UImsg send failed
                     if (args.requestState == 2001)
                     {
@@ -447,7 +444,7 @@ namespace EvdeVex.Core.Services
             {
                 if (args != null && args.bit != null)
                 {
-                    logger.Info(String.Format("Set bright informations response, state:{0}", args.bit.StateCode));
+                    logger.Info(String.Format("Set clip informations response, state:{0}", args.bit.StateCode));
                     // UImsg send failed
                     if (args.requestState == 2001)
                     {
@@ -487,13 +484,11 @@ namespace EvdeVex.Core.Services
             }
             catch (Exception e)
             {
-                // This path raises the brightness-set event rather than the clip-set event, so
-                // listeners on the clip-set event get no completion from it.
                 logger.Error(e.Message, e);
                 SendParamInfo sp = args.arg as SendParamInfo;
                 if (sp != null)
                 {
-                    OnSetBrightInputCardInfoCompleteEvent(false, sp.ParamInt,
+                    OnSetClipInputCardInfoCompleteEvent(false, sp.ParamInt,
                         String.Format("Operation failed.\r\n{0}{1}",
                         Application.Current.FindResource("DataLayer_ErrorCode").ToString(), args.bit.StateCode));
                 }

@@ -1,15 +1,9 @@
 using System.Collections.Generic;
-using EvdeVex.Common.Datas.Athena;
-using EvdeVex.Common.Interfaces.RF;
-using EvdeVex.Common.Log;
 using EvdeVex.Common.Models;
 using EvdeVex.Common.Utilitys;
 using EvdeVex.Connection;
-using EvdeVex.Connection.Datas;
 using EvdeVex.Connection.Utilitys;
 using EvdeVex.Core.Datas;
-using EvdeVex.Core.Interfaces;
-using EvdeVex.Core.Models;
 using EvdeVex.Core.Utilitys;
 
 namespace EvdeVex.Core.Services

@@ -6,14 +6,11 @@ using System.Windows.Controls;
 using EvdeVex.Common;
 using EvdeVex.Common.DefineKeys;
 using EvdeVex.Common.Models;
-using EvdeVex.Common.Config;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Connection;
 using EvdeVex.Connection.Utilitys;
 using EvdeVex.Core.Datas;
-using EvdeVex.Core.Handlers;
 using EvdeVex.Core.Utilitys;
-using EvdeVex.Core.Sources;
 
 namespace EvdeVex.Core.Services
 {
@@ -73,7 +70,7 @@ namespace EvdeVex.Core.Services
                         #endregion
 
                         #region create default screen info and get signalist
-                        if (CurrentApplicationType == ApplicationType.ApolloDebugAndTest)
+                        if (CurrentApplicationType == ApplicationType.ApolloApp)
                         {
                             // The mapping is cleared first so the fixed screen below is the only
                             // entry. Adding the same ID a second time without clearing would throw
@@ -95,11 +92,11 @@ namespace EvdeVex.Core.Services
                             // interprets; this handler attaches no meaning to it.
                             QueryApolloSignalList(-1);
                         }
-                        else if (CurrentApplicationType == ApplicationType.DebugAssistant)
+                        else if (CurrentApplicationType == ApplicationType.AthenaIIApp)
                         {
                             QuerySignalList();
                         }
-                        else if(CurrentApplicationType == ApplicationType.ClientAdmin)
+                        else if(CurrentApplicationType == ApplicationType.DeviceConfigApp)
                         {
                             // The heartbeat starts before the login event is raised, and IsLogined
                             // is set only after handlers have run. Code reacting to the event
@@ -140,7 +137,7 @@ namespace EvdeVex.Core.Services
 
             foreach (AthenaII_IOBoard ioBoard in AthenaIIData.AthenaIIInfo.IOBoardList)
             {
-                if (ioBoard.ExType == EvdeVex.Common.DefineKeys.AthenaII.AthenaII_MotherType.EchoCard)
+                if (ioBoard.ExType == EvdeVex.Common.DefineKeys.AthenaII.AthenaII_MotherType.Echo)
                 {
                     isContain = true;
 
@@ -294,15 +291,15 @@ namespace EvdeVex.Core.Services
                         {
                             switch (param.QueryType)
                             {
-                                case QueryDeviceType.ScreenWithBasemap:
+                                case QueryDeviceType.Screen_ScreenPage:
                                     OnQueryScreenDetailInfoCompleteEvent(true, param.ScreenID, string.Empty);
 
                                     break;
-                                case QueryDeviceType.BasemapScreen:
+                                case QueryDeviceType.Screen_Basemap:
                                     OnQueryBasemapScreenInfoCompleteEvent(true, param.ScreenID, string.Empty);
 
                                     break;
-                                case QueryDeviceType.ScreenDisplayInfo:
+                                case QueryDeviceType.Screen_AddScreen:
                                     OnQueryScreenDisplayInfoCompleteEvent(true, param.ScreenID, string.Empty);
 
                                     break;
@@ -324,7 +321,7 @@ namespace EvdeVex.Core.Services
                         {
                             switch (param.QueryType)
                             {
-                                case QueryDeviceType.ScreenWithBasemap:
+                                case QueryDeviceType.Screen_ScreenPage:
                                     // The error text is the word "Operation failed.", then a line
                                     // break, then the localized prefix found under the
                                     // DataLayer_ErrorCode resource key with the state code
@@ -334,7 +331,7 @@ namespace EvdeVex.Core.Services
                                     OnQueryScreenDetailInfoCompleteEvent(false, param.ScreenID, string.Format("Operation failed.\r\n{0}{1}", Application.Current.FindResource("DataLayer_ErrorCode").ToString(), args.bit.StateCode));
 
                                     break;
-                                case QueryDeviceType.BasemapScreen:
+                                case QueryDeviceType.Screen_Basemap:
                                     OnQueryBasemapScreenInfoCompleteEvent(false, param.ScreenID, string.Format("Operation failed.\r\n{0}{1}", Application.Current.FindResource("DataLayer_ErrorCode").ToString(), args.bit.StateCode));
 
                                     break;

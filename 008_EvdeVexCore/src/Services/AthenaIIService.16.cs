@@ -14,6 +14,11 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
+        private static QueryComplete hf;
+        private static QueryComplete hg;
+        private static QueryComplete hh;
+        private static SetComplete hi;
+        private static QueryComplete hj;
         #region 自定义事件
         /// <summary>
         /// 查询屏幕信息附加信息(包括屏幕分辨率、时标等)

@@ -15,6 +15,9 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
+        private static QueryComplete hk;
+        private static QueryComplateWithIntParam hl;
+        private static QueryComplateWithIntParam hm;
         #region 单元内部公共事件
         /// <summary>
         /// 设置屏幕预案事件
@@ -654,7 +657,7 @@ namespace EvdeVex.Core.Services
                         if (!BITNetworkSystem.IsConnected)
                         {
                             // TCP连接操作，异步方式
-                            BITNetworkSystem.Connect(AthenaIIData.Host, AthenaIIData.Port, BitContentType.Xml);
+                            BITNetworkSystem.Connect(AthenaIIData.Host, AthenaIIData.Port, BitContentType.XMLType);
                         }
                         BITNetworkSystem.SendMessage(args);
                     }

@@ -3,23 +3,30 @@ using System.Collections.Generic;
 using System.Windows;
 using EvdeVex.Common;
 using EvdeVex.Common.DefineKeys;
-using EvdeVex.Common.Events;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.Models;
 using EvdeVex.Common.Utilitys;
 using EvdeVex.Connection;
-using EvdeVex.Connection.Messages;
-using EvdeVex.Connection.Services;
-using EvdeVex.Connection.Settings;
 using EvdeVex.Connection.Utilitys;
 using EvdeVex.Core.Datas;
-using EvdeVex.Core.Services.Records;
 using EvdeVex.Core.Utilitys;
 
 namespace EvdeVex.Core.Services
 {
     public static partial class AthenaIIService
     {
+        private static MessageEvent hn;
+        private static ChangeLanguageEventHandler ho;
+        private static OperateScreenComplete hp;
+        private static SetScreenInfoComplete hq;
+        private static QueryScreenLogicalMappingComplete hr;
+        private static SetScreenLogicalMappingComplete hs;
+        private static QueryScreenDisplayInfoComplete ht;
+        private static SetUserPassComplete hu;
+        private static SetUserPassComplete hv;
+        private static QueryComplete hw;
+        private static QueryOSDParamComplete hx;
+        private static DeleteOSDTextComplete hy;
         /// <summary>
         /// Handles a heartbeat reply. A null argument or null bit is ignored silently, and any
         /// exception, including a missing resource key, is logged as a warning and never rethrown.
@@ -100,7 +107,7 @@ namespace EvdeVex.Core.Services
                     OnSetUserPassCompleteEvent(true, string.Empty);
                     OnSendMessageEvent(new MessageInfo()
                     {
-                        Type = MessageInfoType.Success,
+                        Type = MessageInfoType.Info,
                         Message = Application.Current.FindResource("DataLayer_PassSuccess").ToString()
                     });
                 }
@@ -356,9 +363,9 @@ namespace EvdeVex.Core.Services
 
         static void OnDrawPreviewImageStartEvent()
         {
-            if (null != gb)
+            if (null != OnDrawPreviewImageStart)
             {
-                gb();
+                OnDrawPreviewImageStart();
             }
         }
 

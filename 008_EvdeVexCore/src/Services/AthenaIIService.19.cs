@@ -1,13 +1,7 @@
 using System.Collections.Generic;
-using EvdeVex.Core.Objects;
-using EvdeVex.Core.Objects.AthenaII;
-using EvdeVex.Core.Objects.AthenaI;
 using EvdeVex.Common.DefineKeys;
-using EvdeVex.Common.Resources;
 using EvdeVex.Connection;
 using EvdeVex.Core.Utilitys;
-using EvdeVex.Core.Utilitys.Data;
-using EvdeVex.Core.Utilitys.XMLHandle;
 using EvdeVex.Common.LoggerManager;
 using System.Reflection;
 
@@ -18,6 +12,13 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
+        private static EditOSDTextComplete hz;
+        private static QueryOSDColorComplete ia;
+        private static SetOSDColorComplete ib;
+        private static SetOSDParamComplete ic;
+        private static UploadTextImageComplete ie;
+        private static QueryDeviceIPComplete ig;
+        private static SetDeviceIPComplete ih;
         private static ValtanoLogger logger = new ValtanoLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         /// <summary>
@@ -101,7 +102,7 @@ namespace EvdeVex.Core.Services
         /// <summary>
         /// 当前应用程序类型
         /// </summary>
-        public static ApplicationType CurrentApplicationType = ApplicationType.NONE;
+        public static ApplicationType CurrentApplicationType = ApplicationType.Unknown;
 
         /// <summary>
         /// 是否预览图像
@@ -167,7 +168,7 @@ namespace EvdeVex.Core.Services
                 // Guards against subscribing the network handlers twice: a repeated Init while a
                 // type is set would otherwise deliver every message to each handler more than
                 // once.
-                if (CurrentApplicationType == ApplicationType.NONE)
+                if (CurrentApplicationType == ApplicationType.Unknown)
                 {
                     CurrentApplicationType = appType;
                     BITNetworkSystem.BITReceiveMsgEvent += new BITNetworkSystem.BITNetworkSystemHandler(ReceiveMessageEvent);
@@ -193,8 +194,8 @@ namespace EvdeVex.Core.Services
                 timer.Dispose();
                 timer = null;
             }
-            // Resetting to NONE lets the next Init subscribe the handlers again.
-            CurrentApplicationType = ApplicationType.NONE;
+            // Resetting to Unknown lets the next Init subscribe the handlers again.
+            CurrentApplicationType = ApplicationType.Unknown;
             // Unsubscribing with a new delegate instance still works, because delegate removal
             // matches on the same target and method rather than the same object.
             BITNetworkSystem.BITReceiveMsgEvent -= ReceiveMessageEvent;

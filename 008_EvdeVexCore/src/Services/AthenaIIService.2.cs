@@ -3,13 +3,10 @@ using System.Windows;
 
 using EvdeVex.Common.Models;
 using EvdeVex.Common.DefineKeys;
-using EvdeVex.Common.Configurations;
 using EvdeVex.Common.LoggerManager;
-using EvdeVex.Common.Channels;
 using EvdeVex.Common.Utilitys;
 using EvdeVex.Connection;
 using EvdeVex.Connection.Utilitys;
-using EvdeVex.Connection.Channels;
 using EvdeVex.Core.Datas;
 using EvdeVex.Core.Utilitys;
 
@@ -20,6 +17,14 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
+        private static QueryComplete dz;
+        private static QueryComplete ea;
+        private static QueryComplete eb;
+        private static QueryComplete ec;
+        private static QueryComplete ed;
+        private static QueryComplete ee;
+        private static LoginComplete ef;
+        private static LogoutEvent eg;
         /// <summary>
         /// 摄像机树查询完成事件
         /// </summary>

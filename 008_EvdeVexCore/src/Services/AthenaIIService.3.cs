@@ -7,7 +7,6 @@ using System.Threading;
 using EvdeVex.Connection;
 using EvdeVex.Connection.Utilitys;
 using EvdeVex.Common.Models;
-using EvdeVex.Common.Converters;
 using System.Windows;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.DefineKeys;
@@ -19,6 +18,16 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
+        private static LostConnectionEvent eh;
+        private static LostConnectionEvent ei;
+        private static QueryComplete ej;
+        private static QueryComplete ek;
+        private static QueryComplete el;
+        private static QueryComplete em;
+        private static QueryComplete en;
+        private static SetComplete eo;
+        private static NotifyMessageComplate ep;
+        private static NotifyScreenWindowsComplate eq;
         #region Events
 
         /// <summary>
@@ -610,7 +619,7 @@ namespace EvdeVex.Core.Services
                     // so no message is raised.
                     if (!string.IsNullOrEmpty(msg))
                     {
-                        OnSendMessageEvent(new MessageInfo() { Type = MessageInfoType.Information, Message = msg });
+                        OnSendMessageEvent(new MessageInfo() { Type = MessageInfoType.Info, Message = msg });
                     }
                 }
             }
@@ -632,7 +641,7 @@ namespace EvdeVex.Core.Services
                     string msg = AthenaIIData.DataLayer_NotifyScreenWindowsResponse(args.bit);
                     // Unlike the login notice, this message is sent even when the data layer
                     // returns an empty string.
-                    OnSendMessageEvent(new MessageInfo() { Type = MessageInfoType.Information, Message = msg });
+                    OnSendMessageEvent(new MessageInfo() { Type = MessageInfoType.Info, Message = msg });
                 }
             }
             catch (Exception e)

@@ -257,7 +257,7 @@ namespace EvdeVex.Core.Services
             }
             // No SendParamInfo is attached, so the reply to this request carries no caller
             // context.
-            Request(new RequestArgs(bit));
+            Request(new RequestArgs(bit, null));
             logger.Info("Set signal list info request.");
         }
 
@@ -276,7 +276,7 @@ namespace EvdeVex.Core.Services
                 ++Sequence;
                 bit = BITBuildRequest.SetApolloSignalListResetRequest(Sequence, AthenaIIData.TokenID);
             }
-            Request(new RequestArgs(bit));
+            Request(new RequestArgs(bit, null));
             logger.Info("Set apollo signal list reset request.");
         }
 
@@ -768,7 +768,7 @@ namespace EvdeVex.Core.Services
                                     AthenaIIData.LogicalSignalInfoList.Add(id, logicalInputSignal);
 
                                     OnAddLogicalSignalCompleteEvent(true, logicalInputSignal, String.Empty);
-                                    OnSendMessageEvent(new MessageInfo() { Type = MessageInfoType.Informational, Message = "Add logical input signal information successed!" });
+                                    OnSendMessageEvent(new MessageInfo() { Type = MessageInfoType.Info, Message = "Add logical input signal information successed!" });
                                 }
                             }
                             else
@@ -824,7 +824,7 @@ namespace EvdeVex.Core.Services
                                 AthenaIIData.LogicalSignalInfoList[sendParam.ParamInt] = sendParam.ObjectParam as SignalInfo;
 
                                 OnEditLogicalSignalCompleteEvent(true, (sendParam.ObjectParam as SignalInfo), String.Empty);
-                                OnSendMessageEvent(new MessageInfo() { Type = MessageInfoType.Informational, Message = "Edit logical input signal information successed!" });
+                                OnSendMessageEvent(new MessageInfo() { Type = MessageInfoType.Info, Message = "Edit logical input signal information successed!" });
                             }
                             else
                             {
@@ -878,7 +878,7 @@ namespace EvdeVex.Core.Services
                                 // the success event still fires.
                                 AthenaIIData.LogicalSignalInfoList.Remove(sendParam.ParamInt);
                                 OnDeleteLogicalSignalCompleteEvent(true, (Int32)sendParam.ParamInt, String.Empty);
-                                OnSendMessageEvent(new MessageInfo() { Type = MessageInfoType.Informational, Message = "Delete logical input signal information successed" });
+                                OnSendMessageEvent(new MessageInfo() { Type = MessageInfoType.Info, Message = "Delete logical input signal information successed" });
                             }
                             else
                             {

@@ -483,19 +483,19 @@ namespace EvdeVex.Core.Services
                             // null when ObjectParam is not a List<ApolloSignalMappingInfo>.
                             List<ApolloSignalMappingInfo> infos = param.ObjectParam as List<ApolloSignalMappingInfo>;
 
-                            if (null != OnModifyApolloLpSignalInfoEvent)
+                            if (null != OnChangeApolloLPMappingComplete)
                             {
-                                OnModifyApolloLpSignalInfoEvent(true, infos, null);
+                                OnChangeApolloLPMappingComplete(true, infos, null);
                             }
                         }
                     }
                     else
                     {
-                        if (null != OnModifyApolloLpSignalInfoEvent)
+                        if (null != OnChangeApolloLPMappingComplete)
                         {
                             // Subscribers are checked for null before each raise, because raising
                             // a static event with no handlers would throw.
-                            OnModifyApolloLpSignalInfoEvent(false, null, "Change error!");
+                            OnChangeApolloLPMappingComplete(false, null, "Change error!");
                         }
                     }
                 }
@@ -503,9 +503,9 @@ namespace EvdeVex.Core.Services
                 {
                     // This branch runs when args or its bit is null and raises the event with true
                     // as the first argument.
-                    if (null != OnModifyApolloLpSignalInfoEvent)
+                    if (null != OnChangeApolloLPMappingComplete)
                     {
-                        OnModifyApolloLpSignalInfoEvent(true, null, "Change error!");
+                        OnChangeApolloLPMappingComplete(true, null, "Change error!");
                     }
                 }
             }

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Windows;
 using EvdeVex.Common;
 using EvdeVex.Common.Models;
-using EvdeVex.Common.NetWorks;
-using EvdeVex.Common.Windows;
 using EvdeVex.Connection;
 using EvdeVex.Connection.Utilitys;
-using EvdeVex.Connection.ViewModels;
 using EvdeVex.Core.Datas;
 using EvdeVex.Core.Utilitys;
 
@@ -21,50 +18,50 @@ namespace EvdeVex.Core.Services
 
         private static void OnQueryApolloSceneListInfoCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (OnQuerySceneComplete != null)
+            if (OnQueryApolloSceneListInfoComplate != null)
             {
-                OnQuerySceneComplete(isSuccess, screenID, errMsg);
+                OnQueryApolloSceneListInfoComplate(isSuccess, screenID, errMsg);
             }
 
         }
 
         private static void OnQueryApolloOutput2LogicalCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (OnQueryOut2LogicalComplete != null)
+            if (OnQueryApolloOutput2LogicalComplete != null)
             {
-                OnQueryOut2LogicalComplete(isSuccess, screenID, errMsg);
+                OnQueryApolloOutput2LogicalComplete(isSuccess, screenID, errMsg);
             }
         }
 
         private static void OnQueryApolloScreenDisplayInfoCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (OnQueryScreenDisplayComplete != null)
+            if (OnQueryApolloScreenDisplayInfoComplete != null)
             {
-                OnQueryScreenDisplayComplete(isSuccess, screenID, errMsg);
+                OnQueryApolloScreenDisplayInfoComplete(isSuccess, screenID, errMsg);
             }
         }
 
         private static void OnSetApolloOutputInfoCompleteEvent(bool isSuccess, int physicalID, string errMsg)
         {
-            if (OnSetApolloOutput2LogicalComplete != null)
+            if (OnSetApolloOutputInfoComplete != null)
             {
-                OnSetApolloOutput2LogicalComplete(isSuccess, physicalID, errMsg);
+                OnSetApolloOutputInfoComplete(isSuccess, physicalID, errMsg);
             }
         }
 
         private static void OnSetApolloLogicalMappingCompleteEvent(bool isSuccess, string errMsg, Dictionary<int, int> dic)
         {
-            if (OnSaveMappingComplate != null)
+            if (OnSetApolloLogicalMappingComplete != null)
             {
-                OnSaveMappingComplate(isSuccess, errMsg, dic);
+                OnSetApolloLogicalMappingComplete(isSuccess, errMsg, dic);
             }
         }
 
         private static void OnSaveApolloSceneInfoCompleteEvent(bool isSuccess, object scene, string errMsg)
         {
-            if (OnSaveApolloSceneInfoComplete != null)
+            if (OnSaveApolloSceneInfoComplate != null)
             {
-                OnSaveApolloSceneInfoComplete(isSuccess, scene, errMsg);
+                OnSaveApolloSceneInfoComplate(isSuccess, scene, errMsg);
             }
         }
 

@@ -14,6 +14,13 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
+        private static NotifyScreenCruiseStatusComplate fn;
+        private static QueryComplete fo;
+        private static OperateComplate fp;
+        private static OperateComplate fq;
+        private static OperateComplate fr;
+        private static OperateComplate fs;
+        private static QueryComplete ft;
         /// <summary>
         /// 通知巡查状态改变完成事件
         /// </summary>
@@ -35,9 +42,9 @@ namespace EvdeVex.Core.Services
         {
             // The null check skips raising when nobody has subscribed; invoking a null delegate
             // would throw.
-            if (fg != null)
+            if (OnQueryCruiseListInfoComplate != null)
             {
-                fg(isSuccess, screenID, errMsg);
+                OnQueryCruiseListInfoComplate(isSuccess, screenID, errMsg);
             }
         }
 
@@ -48,9 +55,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnSaveCruiseInfoCompleteEvent(bool isSuccess, object cruise, string errMsg)
         {
-            if (fh != null)
+            if (OnSaveCruiseInfoComplate != null)
             {
-                fh(isSuccess, cruise, errMsg);
+                OnSaveCruiseInfoComplate(isSuccess, cruise, errMsg);
             }
         }
 
@@ -61,9 +68,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnApplyCruiseComplateEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (fi != null)
+            if (OnApplyCruiseComplate != null)
             {
-                fi(isSuccess, screenID, errMsg);
+                OnApplyCruiseComplate(isSuccess, screenID, errMsg);
             }
         }
 
@@ -75,9 +82,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnStopCruiseComplateEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (fj != null)
+            if (OnStopCruiseComplate != null)
             {
-                fj(isSuccess, screenID, errMsg);
+                OnStopCruiseComplate(isSuccess, screenID, errMsg);
             }
         }
 
@@ -90,9 +97,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnDeleteCruiseComplateEvent(bool isSuccess, int screenID, int cruiseID, string errMsg)
         {
-            if (fk != null)
+            if (OnDeleteCruiseComplate != null)
             {
-                fk(isSuccess, screenID, cruiseID, errMsg);
+                OnDeleteCruiseComplate(isSuccess, screenID, cruiseID, errMsg);
             }
         }
 
@@ -104,9 +111,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnQueryCruiseDetailInfoComplateEvent(bool isSuccess, int cruiseID, string errMsg)
         {
-            if (fm != null)
+            if (OnQueryCruiseDetailInfoComplate != null)
             {
-                fm(isSuccess, cruiseID, errMsg);
+                OnQueryCruiseDetailInfoComplate(isSuccess, cruiseID, errMsg);
             }
         }
 
@@ -118,9 +125,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnEidtCruiseInfoComplateEvent(bool isSuccess, object cruise, string errMsg)
         {
-            if (fl != null)
+            if (OnEditCruiseInfoComplate != null)
             {
-                fl(isSuccess, cruise, errMsg);
+                OnEditCruiseInfoComplate(isSuccess, cruise, errMsg);
             }
         }
 
@@ -472,10 +479,10 @@ namespace EvdeVex.Core.Services
                                 // the data layer without notifying anyone.
                                 switch (param.EditType)
                                 {
-                                    case EditDeviceType.重命名:
+                                    case EditDeviceType.Rename:
                                         OnRenameSceneInfoComplateEvent(true, param.ObjectParam, string.Empty);
                                         break;
-                                    case EditDeviceType.删除:
+                                    case EditDeviceType.Delete:
                                         OnDeleteSceneInfoComplateEvent(true, param.ParamInt, string.Empty);
                                         break;
                                 }
@@ -486,7 +493,7 @@ namespace EvdeVex.Core.Services
                                 // reported.
                                 switch (param.EditType)
                                 {
-                                    case EditDeviceType.重命名:
+                                    case EditDeviceType.Rename:
                                         OnRenameSceneInfoComplateEvent(false, param.ObjectParam, "Error");
                                         break;
                                 }
@@ -794,7 +801,7 @@ namespace EvdeVex.Core.Services
             parameter.ParamInt3 = height;
             // The query type marks this request as a basemap rename, so the shared response path
             // can tell it apart from other requests.
-            parameter.QueryType = QueryDeviceType.底图;
+            parameter.QueryType = QueryDeviceType.Screen_Basemap_Rename;
 
             Request(new RequestArgs(bit, parameter));
 
@@ -818,7 +825,7 @@ namespace EvdeVex.Core.Services
             parameter.ParamInt = id;
             // The delete query type lets the response path tell this request apart from a basemap
             // rename, since both carry the basemap ID in ParamInt.
-            parameter.QueryType = QueryDeviceType.删除底图;
+            parameter.QueryType = QueryDeviceType.Screen_Basemap_Delete;
 
             Request(new RequestArgs(bit, parameter));
 

@@ -263,7 +263,7 @@ namespace EvdeVex.Core.Services
                             // fires for it.
                             switch (sendParam.QueryType)
                             {
-                                case QueryDeviceType.Rename:
+                                case QueryDeviceType.Screen_Basemap_Rename:
                                     // On a successful rename, the name is stored locally with the
                                     // same four parameters used to send it. Then the
                                     // upload-complete event fires, which finishes the
@@ -271,7 +271,7 @@ namespace EvdeVex.Core.Services
                                     DataLayer.DataLayer_SaveBasemapSourceNameInfoResponse(sendParam.ParamInt, sendParam.ParamString, sendParam.ParamInt2, sendParam.ParamInt3);
                                     OnUploadImageSourceComplateEvent(true, sendParam.ParamInt, string.Empty);
                                     break;
-                                case QueryDeviceType.Delete:
+                                case QueryDeviceType.Screen_Basemap_Delete:
                                     // The local entry is removed before subscribers are told, so a
                                     // list refresh in their handler no longer shows the deleted
                                     // basemap.
@@ -288,13 +288,13 @@ namespace EvdeVex.Core.Services
                             // request type reports to the same event either way.
                             switch (sendParam.QueryType)
                             {
-                                case QueryDeviceType.Rename:
+                                case QueryDeviceType.Screen_Basemap_Rename:
                                     OnUploadImageSourceComplateEvent(false, sendParam.ParamInt, String.Format(
                                         "Rename wallpaper image name information failed，\r\n{0}{1}",
                                         Application.Current.FindResource("DataLayer_ErrorCode").ToString(),
                                         args.bit.StateCode));
                                     break;
-                                case QueryDeviceType.Delete:
+                                case QueryDeviceType.Screen_Basemap_Delete:
                                     OnDeleteBasemapSourceComplateEvent(false, sendParam.ParamInt, String.Format(
                                         "Delete basemap image name information failed，\r\n{0}{1}",
                                         Application.Current.FindResource("DataLayer_ErrorCode").ToString(),
@@ -641,7 +641,7 @@ namespace EvdeVex.Core.Services
                     // has to connect explicitly before sending.
                     if (!BITNetworkPreviewSystem.IsConnected)
                     {
-                        BITNetworkPreviewSystem.Connect(AthenaII.Host, AthenaII.PreviewPort, BitContentType.XML);
+                        BITNetworkPreviewSystem.Connect(AthenaII.Host, AthenaII.PreviewPort, BitContentType.XMLType);
                     }
                     BITNetworkPreviewSystem.SendMessage(args);
                 })

@@ -74,18 +74,18 @@ namespace EvdeVex.Core.Services
 
                 switch (protocolNum)
                 {
-                    case (uint)AthenaIIProtocol.BIT320PreviewHeartBeat:
+                    case AthenaIIMessageDefineKeys.MSG_320_PREVIEW_HEART_BEAT_RESP:
                         AthenaIIService_320PreviewHeartBeatResponse(args);
                         break;
-                    case (uint)AthenaIIProtocol.PreviewAthenaIISetAthenaIIChannel320PreviewState:
+                    case AthenaIIMessageDefineKeys.MSG_320_PREVIEW_SET_STATE_RESP:
                         AthenaIIService_SetAthenaIIChannel320PreviewResponse(args);
                         break;
-                    case (uint)AthenaIIProtocol.PreviewAthenaIIGetAthenaIIChannel320PreviewImage:
+                    case AthenaIIMessageDefineKeys.MSG_320_PREVIEW_GET_IMAGE:
                         AthenaIIService_GetAthenaIIChannel320PreviewImageResponse(args);
                         break;
-                    case (uint)AthenaIIProtocol.PreviewAthenaIIQueryAthenaIIChannel320PreviewOneImageInfo:
+                    case AthenaIIMessageDefineKeys.MSG_320_PREVIEW_GET_ONE_IMAGE_RESP:
                         break;
-                    case (uint)AthenaIIProtocol.PreviewAthenaIIQueryAthenaIIChannel320PreviewState:
+                    case AthenaIIMessageDefineKeys.MSG_320_PREVIEW_GET_STATE_RESP:
                         break;
                     default:
                         break;
@@ -112,11 +112,11 @@ namespace EvdeVex.Core.Services
                 {
                     action = () =>
                     {
-                        // Connects on first use to curIP, port 3000, with a JSON content type.
+                        // Connects on first use to curIP, port 3000, with a text content type.
                         // curIP must therefore be set before any preview request is sent.
                         if (!BITNetworkPreviewSystem.IsConnected)
                         {
-                            BITNetworkPreviewSystem.Connect(curIP, "3000", BitContentType.ContentTypeJson);
+                            BITNetworkPreviewSystem.Connect(curIP, "3000", BitContentType.Txt);
                         }
 
                         BITNetworkPreviewSystem.SendMessage(args);

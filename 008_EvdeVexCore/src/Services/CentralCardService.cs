@@ -12,7 +12,6 @@ using EvdeVex.Common.Models;
 using EvdeVex.Connection.SQLite;
 using EvdeVex.Core.Datas;
 using EvdeVex.Services.Utilitys;
-using EvdeVex.Connection.Protocol;
 using EvdeVex.Connection.ConfigFile;
 using EvdeVex.Common.LoggerManager;
 using System.Xml.Linq;
@@ -202,19 +201,19 @@ namespace EvdeVex.Core.Services
                     switch (type)
                     {
                         //获取集控器的IP地址和MAC地址
-                        case CentralCardBitProtocol.PROTOCOLS_GETDEVICEIP:
+                        case CentralMessageDefineKeys.MSG_QUERY_DEVICE_IP:
                             CentralCardData.DataLayer_GetDeviceIPResponse(bit, param);
                             break;
                         //设置集控器的IP地址
-                        case CentralCardBitProtocol.PROTOCOLS_SETDEVICEIP:
+                        case CentralMessageDefineKeys.MSG_SET_DEVICE_IP:
                             CentralCardData.DataLayer_SetDeviceIPResponse(bit, param);
                             break;
                         //设置集控器串口控制命令
-                        case CentralCardBitProtocol.PROTOCOLS_CONTROLSERIALCMD:
+                        case CentralMessageDefineKeys.MSG_SEND_SERIAL_CMD:
                             CentralCardData.DataLayer_SendDeviceCMDResponse(bit, param);
                             break;
                         //设置集控器的MAC和IP地址
-                        case CentralCardBitProtocol.PROTOCOLS_SETDEVICE:
+                        case CentralMessageDefineKeys.MSG_SET_DEVICE_MAC_IP:
 
                             // A set-MAC reply ends the temporary connection opened by
                             // RequestForSetMac. Its handlers are removed before disconnecting so
@@ -231,11 +230,11 @@ namespace EvdeVex.Core.Services
                             CentralCardData.DataLayer_SetDeviceMACIPResponse(bit, param);
                             break;
                         //设置集控器的端口属性包括串口属性
-                        case CentralCardBitProtocol.PROTOCOLS_SETCENTRALPROPERTY:
+                        case CentralMessageDefineKeys.MSG_SET_SERIAL_PROPERTY:
                             CentralCardData.DataLayer_SetSerialDevicePropertyResponse(bit, param);
                             break;
                         //获取红外命令学习
-                        case CentralCardBitProtocol.PROTOCOLS_INFRARED_LEARN:
+                        case CentralMessageDefineKeys.MSG_TO_LEARN:
                             // On this connection a learn reply only signals that learning has
                             // started. The learned data itself arrives later through the ParamInt
                             // 10000 branch above.
@@ -448,7 +447,7 @@ namespace EvdeVex.Core.Services
             byte[] coutent = GetInfraredLearnCMD(port, repeat);
             bit = CardBITBuildRequest.GetInfraredSendCommandRequest(coutent);
             SendParamInfo param = new SendParamInfo();
-            param.ProtocolNumber = CentralCardBitProtocol.PROTOCOLS_INFRARED_LEARN;
+            param.ProtocolNumber = CentralMessageDefineKeys.MSG_TO_LEARN;
             Request_Config(new RequestArgs(bit, param));
             logger.Info("Send to learn Command request.");
         }
@@ -673,7 +672,7 @@ namespace EvdeVex.Core.Services
                     switch (device.Type)
                     {
                         //串口
-                        case CentralDeviceType.SerialPort:
+                        case CentralDeviceType.SerialType:
                             // Serial body = baud code, control byte, then the hex command bytes.
                             // Dashes and spaces are removed, so "AA-01 02" gives {baud, control,
                             // 0xAA, 0x01, 0x02}.
@@ -700,7 +699,7 @@ namespace EvdeVex.Core.Services
                             }
                             break;
                         //控制继电器
-                        case CentralDeviceType.Relay:
+                        case CentralDeviceType.RelayType:
                             // Relay bodies are one byte: 0xbb when the stored state is open,
                             // otherwise 0xaa. The stored state is flipped now, when the packet is
                             // built, so it changes before the delayed send and even if the send
@@ -716,7 +715,7 @@ namespace EvdeVex.Core.Services
                             port.IsOpen = !port.IsOpen;
                             time = port.DelayTime;
                             break;
-                        case CentralDeviceType.Infrared:
+                        case CentralDeviceType.InfraredType:
                             //红外
                             typeCmd = 0x22;
                             isExtend = true;
@@ -845,13 +844,13 @@ namespace EvdeVex.Core.Services
                     switch (device.Type)
                     {
                         //串口
-                        case CentralDeviceType.SerialPort:
+                        case CentralDeviceType.SerialType:
                             // Serial commands sent through this overload carry no baud or control
                             // bytes, unlike the stored-command overload.
                             typeCmd = 0x11;
                             break;
                         //控制继电器
-                        case CentralDeviceType.Relay:
+                        case CentralDeviceType.RelayType:
                             typeCmd = 0x33;
                             time = port.DelayTime;
                             //切换继电器状态并控制
@@ -864,7 +863,7 @@ namespace EvdeVex.Core.Services
                             port.IsOpen = !port.IsOpen;
                             time = port.DelayTime;
                             break;
-                        case CentralDeviceType.Infrared:
+                        case CentralDeviceType.InfraredType:
                             //红外
                             typeCmd = 0x22;
                             isExtend = true;
@@ -949,31 +948,31 @@ namespace EvdeVex.Core.Services
                     // code 0.
                     switch (port.BaudRate)
                     {
-                        case CentralBaudRateType.BaudRate_1200:
+                        case CentralBaudRateType.BaudRate1200:
                             baudrate = 0;
                             break;
-                        case CentralBaudRateType.BaudRate_2400:
+                        case CentralBaudRateType.BaudRate2400:
                             baudrate = 0x01;
                             break;
-                        case CentralBaudRateType.BaudRate_4800:
+                        case CentralBaudRateType.BaudRate4800:
                             baudrate = 0x02;
                             break;
-                        case CentralBaudRateType.BaudRate_9600:
+                        case CentralBaudRateType.BaudRate9600:
                             baudrate = 0x03;
                             break;
-                        case CentralBaudRateType.BaudRate_19200:
+                        case CentralBaudRateType.BaudRate19200:
                             baudrate = 0x04;
                             break;
-                        case CentralBaudRateType.BaudRate_38400:
+                        case CentralBaudRateType.BaudRate38400:
                             baudrate = 0x05;
                             break;
-                        case CentralBaudRateType.BaudRate_57600:
+                        case CentralBaudRateType.BaudRate57600:
                             baudrate = 0x06;
                             break;
-                        case CentralBaudRateType.BaudRate_115200:
+                        case CentralBaudRateType.BaudRate115200:
                             baudrate = 0x07;
                             break;
-                        case CentralBaudRateType.BaudRate_256000:
+                        case CentralBaudRateType.BaudRate256000:
                             baudrate = 0x08;
                             break;
                     }
@@ -985,43 +984,43 @@ namespace EvdeVex.Core.Services
 
                     switch (port.StopBit)
                     {
-                        case CentralStopBitType.Stop_BIT_0:
+                        case CentralStopBitType.StopBit1:
                             stopBit = "0";
                             break;
-                        case CentralStopBitType.Stop_BIT_1:
+                        case CentralStopBitType.StopBit2:
                             stopBit = "1";
                             break;
                     }
                     switch (port.DataLength)
                     {
-                        case CentralDataLengthType.Data_BIT_5:
+                        case CentralDataLengthType.DataLength5:
                             dataLength = "00";
                             break;
-                        case CentralDataLengthType.Data_BIT_6:
+                        case CentralDataLengthType.DataLength6:
                             dataLength = "01";
                             break;
-                        case CentralDataLengthType.Data_BIT_7:
+                        case CentralDataLengthType.DataLength7:
                             dataLength = "10";
                             break;
-                        case CentralDataLengthType.Data_BIT_8:
+                        case CentralDataLengthType.DataLength8:
                             dataLength = "11";
                             break;
                     }
                     switch (port.CheckType)
                     {
-                        case CentralCheckType.Parity_NO:
+                        case CentralCheckType.No:
                             checkType = "000";
                             break;
-                        case CentralCheckType.Parity_ODD:
+                        case CentralCheckType.Odd:
                             checkType = "001";
                             break;
-                        case CentralCheckType.Parity_EVEN:
+                        case CentralCheckType.Even:
                             checkType = "010";
                             break;
-                        case CentralCheckType.Parity_MARK:
+                        case CentralCheckType.MarkHigh:
                             checkType = "011";
                             break;
-                        case CentralCheckType.Parity_SPACE:
+                        case CentralCheckType.SpaceLow:
                             checkType = "100";
                             break;
                     }
@@ -1069,31 +1068,31 @@ namespace EvdeVex.Core.Services
             byte baudrate = 0x00;
             switch (port.BaudRate)
             {
-                case CentralBaudRateType.BaudRate_1200:
+                case CentralBaudRateType.BaudRate1200:
                     baudrate = 0;
                     break;
-                case CentralBaudRateType.BaudRate_2400:
+                case CentralBaudRateType.BaudRate2400:
                     baudrate = 0x01;
                     break;
-                case CentralBaudRateType.BaudRate_4800:
+                case CentralBaudRateType.BaudRate4800:
                     baudrate = 0x02;
                     break;
-                case CentralBaudRateType.BaudRate_9600:
+                case CentralBaudRateType.BaudRate9600:
                     baudrate = 0x03;
                     break;
-                case CentralBaudRateType.BaudRate_19200:
+                case CentralBaudRateType.BaudRate19200:
                     baudrate = 0x04;
                     break;
-                case CentralBaudRateType.BaudRate_38400:
+                case CentralBaudRateType.BaudRate38400:
                     baudrate = 0x05;
                     break;
-                case CentralBaudRateType.BaudRate_57600:
+                case CentralBaudRateType.BaudRate57600:
                     baudrate = 0x06;
                     break;
-                case CentralBaudRateType.BaudRate_115200:
+                case CentralBaudRateType.BaudRate115200:
                     baudrate = 0x07;
                     break;
-                case CentralBaudRateType.BaudRate_256000:
+                case CentralBaudRateType.BaudRate256000:
                     baudrate = 0x08;
                     break;
             }
@@ -1115,43 +1114,43 @@ namespace EvdeVex.Core.Services
 
             switch (port.StopBit)
             {
-                case CentralStopBitType.Stop_BIT_0:
+                case CentralStopBitType.StopBit1:
                     stopBit = "0";
                     break;
-                case CentralStopBitType.Stop_BIT_1:
+                case CentralStopBitType.StopBit2:
                     stopBit = "1";
                     break;
             }
             switch (port.DataLength)
             {
-                case CentralDataLengthType.Data_BIT_5:
+                case CentralDataLengthType.DataLength5:
                     dataLength = "00";
                     break;
-                case CentralDataLengthType.Data_BIT_6:
+                case CentralDataLengthType.DataLength6:
                     dataLength = "01";
                     break;
-                case CentralDataLengthType.Data_BIT_7:
+                case CentralDataLengthType.DataLength7:
                     dataLength = "10";
                     break;
-                case CentralDataLengthType.Data_BIT_8:
+                case CentralDataLengthType.DataLength8:
                     dataLength = "11";
                     break;
             }
             switch (port.CheckType)
             {
-                case CentralCheckType.Parity_NO:
+                case CentralCheckType.No:
                     checkType = "000";
                     break;
-                case CentralCheckType.Parity_ODD:
+                case CentralCheckType.Odd:
                     checkType = "001";
                     break;
-                case CentralCheckType.Parity_EVEN:
+                case CentralCheckType.Even:
                     checkType = "010";
                     break;
-                case CentralCheckType.Parity_MARK:
+                case CentralCheckType.MarkHigh:
                     checkType = "011";
                     break;
-                case CentralCheckType.Parity_SPACE:
+                case CentralCheckType.SpaceLow:
                     checkType = "100";
                     break;
             }
@@ -1424,14 +1423,14 @@ namespace EvdeVex.Core.Services
             byte[] sendNum = BitConverter.GetBytes(sequence);
             bit.Sequence = sendNum[0];
             byte[] strLengths = BitConverter.GetBytes(content.Length);
-            if (type == CentralDeviceType.SerialPort)
+            if (type == CentralDeviceType.SerialType)
             {
                 if (strLengths.Length > 1 && strLengths[1] > 0)
                 {
                     bit.Sequence = strLengths[1];
                 }
             }
-            if (type == CentralDeviceType.Infrared)
+            if (type == CentralDeviceType.InfraredType)
             {
                 if (strLengths.Length > 1 && strLengths[1] > 0)
                 {
@@ -1495,25 +1494,25 @@ namespace EvdeVex.Core.Services
             // Only rates up to 57600 are mapped here. Any other rate leaves code 0.
             switch (baudrateType)
             {
-                case CentralBaudRateType.BaudRate_1200:
+                case CentralBaudRateType.BaudRate1200:
                     baudrate = 0;
                     break;
-                case CentralBaudRateType.BaudRate_2400:
+                case CentralBaudRateType.BaudRate2400:
                     baudrate = 0x01;
                     break;
-                case CentralBaudRateType.BaudRate_4800:
+                case CentralBaudRateType.BaudRate4800:
                     baudrate = 0x02;
                     break;
-                case CentralBaudRateType.BaudRate_9600:
+                case CentralBaudRateType.BaudRate9600:
                     baudrate = 0x03;
                     break;
-                case CentralBaudRateType.BaudRate_19200:
+                case CentralBaudRateType.BaudRate19200:
                     baudrate = 0x04;
                     break;
-                case CentralBaudRateType.BaudRate_38400:
+                case CentralBaudRateType.BaudRate38400:
                     baudrate = 0x05;
                     break;
-                case CentralBaudRateType.BaudRate_57600:
+                case CentralBaudRateType.BaudRate57600:
                     baudrate = 0x06;
                     break;
             }
@@ -1523,43 +1522,43 @@ namespace EvdeVex.Core.Services
 
             switch (stopbitType)
             {
-                case CentralStopBitType.Stop_BIT_0:
+                case CentralStopBitType.StopBit1:
                     stopBit = "0";
                     break;
-                case CentralStopBitType.Stop_BIT_1:
+                case CentralStopBitType.StopBit2:
                     stopBit = "1";
                     break;
             }
             switch (lenthtype)
             {
-                case CentralDataLengthType.Data_BIT_5:
+                case CentralDataLengthType.DataLength5:
                     dataLength = "00";
                     break;
-                case CentralDataLengthType.Data_BIT_6:
+                case CentralDataLengthType.DataLength6:
                     dataLength = "01";
                     break;
-                case CentralDataLengthType.Data_BIT_7:
+                case CentralDataLengthType.DataLength7:
                     dataLength = "10";
                     break;
-                case CentralDataLengthType.Data_BIT_8:
+                case CentralDataLengthType.DataLength8:
                     dataLength = "11";
                     break;
             }
             switch (checktype)
             {
-                case CentralCheckType.Parity_NO:
+                case CentralCheckType.No:
                     checkType = "000";
                     break;
-                case CentralCheckType.Parity_ODD:
+                case CentralCheckType.Odd:
                     checkType = "001";
                     break;
-                case CentralCheckType.Parity_EVEN:
+                case CentralCheckType.Even:
                     checkType = "010";
                     break;
-                case CentralCheckType.Parity_MARK:
+                case CentralCheckType.MarkHigh:
                     checkType = "011";
                     break;
-                case CentralCheckType.Parity_SPACE:
+                case CentralCheckType.SpaceLow:
                     checkType = "100";
                     break;
             }
@@ -1747,7 +1746,7 @@ namespace EvdeVex.Core.Services
             if (file != null)
             {
                 //保存到数据库
-                bool isSaved = SQLiteSystem.SaveInfraredFiles(ApplicationType.CENTRALCARD, file);
+                bool isSaved = SQLiteSystem.SaveInfraredFiles(ApplicationType.CentralApp, file);
                 // The in-memory mapping is updated only after the database save succeeds, so
                 // memory never holds keys that were not saved.
                 if (isSaved)
@@ -1793,7 +1792,7 @@ namespace EvdeVex.Core.Services
             }
             // A connected device first gets the IP-setting command built from its stored record.
             // The database save follows without waiting for the reply.
-            return SQLiteSystem.SaveCentralDeviceInfos(ApplicationType.CENTRALCARD, device);
+            return SQLiteSystem.SaveCentralDeviceInfos(ApplicationType.CentralApp, device);
 
         }
         /// <summary>
@@ -1803,7 +1802,7 @@ namespace EvdeVex.Core.Services
         /// <returns></returns>
         public static bool DeleteDeviceInfo(CentralDevice device)
         {
-            return SQLiteSystem.DeleteCentralDeviceInfos(ApplicationType.CENTRALCARD, device);
+            return SQLiteSystem.DeleteCentralDeviceInfos(ApplicationType.CentralApp, device);
         }
 
         /// <summary>
@@ -1812,7 +1811,7 @@ namespace EvdeVex.Core.Services
         /// <returns></returns>
         public static List<CentralDevice> GetDeviceInfosList()
         {
-            return SQLiteSystem.GetCentralDeviceInfosList(ApplicationType.CENTRALCARD);
+            return SQLiteSystem.GetCentralDeviceInfosList(ApplicationType.CentralApp);
         }
         /// <summary>
         /// 保存设备信息
@@ -1821,7 +1820,7 @@ namespace EvdeVex.Core.Services
         /// <returns></returns>
         public static bool SaveDevicePortInfo(CentralDevicePort port)
         {
-            return SQLiteSystem.SaveCentralDevicePortInfos(ApplicationType.CENTRALCARD, port);
+            return SQLiteSystem.SaveCentralDevicePortInfos(ApplicationType.CentralApp, port);
         }
         /// <summary>
         /// 获取端口信息
@@ -1829,7 +1828,7 @@ namespace EvdeVex.Core.Services
         /// <param name="port"></param>
         public static void GetDevicePortInfo(CentralDevicePort port)
         {
-            SQLiteSystem.GetCentralDevicePortInfos(ApplicationType.CENTRALCARD, port);
+            SQLiteSystem.GetCentralDevicePortInfos(ApplicationType.CentralApp, port);
         }
         /// <summary>
         /// 获取可以加载的页面列表数据
@@ -1837,7 +1836,7 @@ namespace EvdeVex.Core.Services
         /// <returns></returns>
         public static List<CentralUIItem> GetUIPageItemList()
         {
-            return SQLiteSystem.GetCentralUIPageItemLists(ApplicationType.CENTRALCARD);
+            return SQLiteSystem.GetCentralUIPageItemLists(ApplicationType.CentralApp);
         }
         /// <summary>
         /// 保存页面列表数据
@@ -1848,7 +1847,7 @@ namespace EvdeVex.Core.Services
         {
             // Memory is updated even when the database save fails, so the two can differ until the
             // next load.
-            bool isSuccess = SQLiteSystem.SaveCentralUIPageItemLists(ApplicationType.CENTRALCARD, lists);
+            bool isSuccess = SQLiteSystem.SaveCentralUIPageItemLists(ApplicationType.CentralApp, lists);
             //更新到内存
             CentralCardData.UpdateUIPanelData(lists);
             return isSuccess;
@@ -1860,7 +1859,7 @@ namespace EvdeVex.Core.Services
         /// <returns></returns>
         public static List<CentralUIItem> GetUITempleteItemList()
         {
-            return SQLiteSystem.GetCentralUITempleteItemLists(ApplicationType.CENTRALCARD);
+            return SQLiteSystem.GetCentralUITempleteItemLists(ApplicationType.CentralApp);
 
         }
         /// <summary>
@@ -1871,7 +1870,7 @@ namespace EvdeVex.Core.Services
         /// <returns></returns>
         public static bool SaveUITempleteItemList(int templeteID, List<CentralUIItem> lists)
         {
-            return SQLiteSystem.SaveCentralUITempleteItemLists(ApplicationType.CENTRALCARD, templeteID, lists);
+            return SQLiteSystem.SaveCentralUITempleteItemLists(ApplicationType.CentralApp, templeteID, lists);
         }
 
 
@@ -1882,7 +1881,7 @@ namespace EvdeVex.Core.Services
         /// <returns></returns>
         public static bool DeleteUITtempleteItem(int templeteID)
         {
-            return SQLiteSystem.DeleteCentralUITempleteItems(ApplicationType.CENTRALCARD, templeteID);
+            return SQLiteSystem.DeleteCentralUITempleteItems(ApplicationType.CentralApp, templeteID);
         }
         /// <summary>
         /// 获取学习到的红外信号
@@ -1890,7 +1889,7 @@ namespace EvdeVex.Core.Services
         /// <returns></returns>
         public static List<InfraredFileKeyItem> GetInfraredKeyItemList()
         {
-            return SQLiteSystem.GetInfraredFileItems(ApplicationType.CENTRALCARD);
+            return SQLiteSystem.GetInfraredFileItems(ApplicationType.CentralApp);
         }
         /// <summary>
         /// 获取设备MAC地址
@@ -1898,7 +1897,7 @@ namespace EvdeVex.Core.Services
         /// <returns></returns>
         public static DeviceMacInfo GetDeviceMacInfo()
         {
-            return SQLiteSystem.GetLastMacValues(ApplicationType.CENTRALCARD);
+            return SQLiteSystem.GetLastMacValues(ApplicationType.CentralApp);
         }
         /// <summary>
         /// 保存设备MAC地址
@@ -1907,7 +1906,7 @@ namespace EvdeVex.Core.Services
         /// <returns></returns>
         public static bool SaveDeviceMacInfo(DeviceMacInfo macInfo)
         {
-            return SQLiteSystem.SaveDeviceMacInfos(ApplicationType.CENTRALCARD, macInfo);
+            return SQLiteSystem.SaveDeviceMacInfos(ApplicationType.CentralApp, macInfo);
         }
 
         /// <summary>
@@ -1964,7 +1963,7 @@ namespace EvdeVex.Core.Services
             {
                 CentralDevice device = CentralCardData.DeviceIDDeviceItemMapping[deviceID];
                 //红外不需要发送序列号
-                if (device.Type == CentralDeviceType.Infrared)
+                if (device.Type == CentralDeviceType.InfraredType)
                 {
                     bit = CardBITBuildRequest.GetInfraredSendCommandRequest(content);
                 }
@@ -1999,7 +1998,7 @@ namespace EvdeVex.Core.Services
             // device and port it belongs to.
             param.ParamInt = deviceID;
             param.ParamInt2 = portID;
-            param.ProtocolNumber = CentralCardBitProtocol.PROTOCOLS_CONTROLSERIALCMD;
+            param.ProtocolNumber = CentralMessageDefineKeys.MSG_SEND_SERIAL_CMD;
             Request(deviceID, new RequestArgs(bit, param));
             logger.Info("Send Command request.");
         }
@@ -2035,7 +2034,7 @@ namespace EvdeVex.Core.Services
             param.ParamInt = deviceID;
             param.ParamInt2 = portID;
 
-            param.ProtocolNumber = CentralCardBitProtocol.PROTOCOLS_SETCENTRALPROPERTY;
+            param.ProtocolNumber = CentralMessageDefineKeys.MSG_SET_SERIAL_PROPERTY;
             Request(deviceID, new RequestArgs(bit, param));
             logger.Info("Send Set Serial Property Command request.");
         }
@@ -2068,7 +2067,7 @@ namespace EvdeVex.Core.Services
             //发送网络请求
             SendParamInfo param = new SendParamInfo();
             param.ParamInt = deviceID;
-            param.ProtocolNumber = CentralCardBitProtocol.PROTOCOLS_SETDEVICEIP;
+            param.ProtocolNumber = CentralMessageDefineKeys.MSG_SET_DEVICE_IP;
             Request(deviceID, new RequestArgs(bit, param));
             logger.Info("Send Set Device IP Command request.");
         }
@@ -2100,19 +2099,19 @@ namespace EvdeVex.Core.Services
                     switch (type)
                     {
                         //获取集控器的IP地址和MAC地址
-                        case CentralCardBitProtocol.PROTOCOLS_GETDEVICEIP:
+                        case CentralMessageDefineKeys.MSG_QUERY_DEVICE_IP:
                             CentralCardData.DataLayer_GetDeviceIPResponse(bit, param);
                             break;
                         //设置集控器的IP地址
-                        case CentralCardBitProtocol.PROTOCOLS_SETDEVICEIP:
+                        case CentralMessageDefineKeys.MSG_SET_DEVICE_IP:
                             CentralCardData.DataLayer_SetDeviceIPResponse(bit, param);
                             break;
                         //设置集控器串口控制命令
-                        case CentralCardBitProtocol.PROTOCOLS_CONTROLSERIALCMD:
+                        case CentralMessageDefineKeys.MSG_SEND_SERIAL_CMD:
                             CentralCardData.DataLayer_SendDeviceCMDResponse(bit, param);
                             break;
                         //设置集控器的MAC和IP地址
-                        case CentralCardBitProtocol.PROTOCOLS_SETDEVICE:
+                        case CentralMessageDefineKeys.MSG_SET_DEVICE_MAC_IP:
                             // Same teardown as in the configuration handler. It makes the
                             // temporary set-MAC connection single-use.
                             if (SetMacNetworkSyetem != null)
@@ -2125,7 +2124,7 @@ namespace EvdeVex.Core.Services
                             CentralCardData.DataLayer_SetDeviceMACIPResponse(bit, param);
                             break;
                         //设置集控器的端口属性包括串口属性
-                        case CentralCardBitProtocol.PROTOCOLS_SETCENTRALPROPERTY:
+                        case CentralMessageDefineKeys.MSG_SET_SERIAL_PROPERTY:
                             CentralCardData.DataLayer_SetSerialDevicePropertyResponse(bit, param);
                             break;
                         default:
@@ -2372,7 +2371,7 @@ namespace EvdeVex.Core.Services
             //发送网络请求
             SendParamInfo param = new SendParamInfo();
             param.ParamInt = deviceID;
-            param.ProtocolNumber = CentralCardBitProtocol.PROTOCOLS_GETDEVICEIP;
+            param.ProtocolNumber = CentralMessageDefineKeys.MSG_QUERY_DEVICE_IP;
             Request(deviceID, new RequestArgs(bit, param));
             logger.Info("Get Device IP Information request.");
         }
@@ -2401,7 +2400,7 @@ namespace EvdeVex.Core.Services
             SendParamInfo param = new SendParamInfo();
             // The MAC info travels with the request so the reply handler can get it back.
             param.ObjectParam = macInfo;
-            param.ProtocolNumber = CentralCardBitProtocol.PROTOCOLS_SETDEVICE;
+            param.ProtocolNumber = CentralMessageDefineKeys.MSG_SET_DEVICE_MAC_IP;
             RequestForSetMac(ip, new RequestArgs(bit, param));
             logger.Info("Send Set Device MAC AND IP Command request.");
         }

@@ -261,7 +261,7 @@ namespace EvdeVex.Core.Services
 							    // Protocol marks the item as Macro and needs an integer ID child
 							    // element; when Options is also present it is read afterwards and
 							    // the item ends up as Code.
-							    ccUIItem.Type_Protocol = ProtocolType.Macro;
+							    ccUIItem.Type_Protocol = ProtocolType.Protocols;
 							    ccUIItem.ProtocolID = (int)Protocol.Element("ID");
 							    ccUIItem.Param1 = (string)Protocol.Element("Param1");
 							    ccUIItem.Param2 = (string)Protocol.Element("Param2");
@@ -274,7 +274,7 @@ namespace EvdeVex.Core.Services
 							    // The command type is overwritten by each Option in turn, so the
 							    // last Option decides Type_Command; ids other than 1 and 2 set
 							    // only the type.
-							    ccUIItem.Type_Protocol = ProtocolType.Code;
+							    ccUIItem.Type_Protocol = ProtocolType.Options;
 							    var Option = from optionDatas in Options.Elements("Option")
 										     select optionDatas;
 							    foreach (var option in Option)
@@ -406,7 +406,7 @@ namespace EvdeVex.Core.Services
                             var Protocol = row.Element("Protocol");
                             if (Protocol != null)
                             {
-                                ccUIItem.Type_Protocol = ProtocolType.Macro;
+                                ccUIItem.Type_Protocol = ProtocolType.Protocols;
                                 ccUIItem.ProtocolID = (int)Protocol.Element("ID");
                                 ccUIItem.Param1 = (string)Protocol.Element("Param1");
                                 ccUIItem.Param2 = (string)Protocol.Element("Param2");
@@ -418,7 +418,7 @@ namespace EvdeVex.Core.Services
                             // sets the protocol type to Code.
                             if (Options != null)
                             {
-                                ccUIItem.Type_Protocol = ProtocolType.Code;
+                                ccUIItem.Type_Protocol = ProtocolType.Options;
                                 var Option = from optionDatas in Options.Elements("Option")
                                              select optionDatas;
                                 foreach (var option in Option)
@@ -519,7 +519,7 @@ namespace EvdeVex.Core.Services
                        
                         // Only buttons, side menus, top menus and sliders write Destination and
                         // command data; items of any other type are saved with attributes only.
-                        if (ccUIItem.Type == CentralWidgetType.Button || ccUIItem.Type == CentralWidgetType.SideMenu || ccUIItem.Type == CentralWidgetType.TopMenu || ccUIItem.Type == CentralWidgetType.Slider)
+                        if (ccUIItem.Type == CentralWidgetType.NormalButton || ccUIItem.Type == CentralWidgetType.SideMenu || ccUIItem.Type == CentralWidgetType.TopMenu || ccUIItem.Type == CentralWidgetType.Slider)
                         {
                             //2.3.1. Destination de.
                             XElement element_item_de = new XElement("Destination");
@@ -529,7 +529,7 @@ namespace EvdeVex.Core.Services
 
                             // Every type other than Macro is written as Options, so after a reload
                             // such items read back as Code.
-                            if (ccUIItem.Type_Protocol == ProtocolType.Macro)
+                            if (ccUIItem.Type_Protocol == ProtocolType.Protocols)
                             {
                                 //2.3.2. Protocol de.
                                 XElement element_item_pc = new XElement("Protocol");
@@ -639,7 +639,7 @@ namespace EvdeVex.Core.Services
         public static List<CentralConfigUIItem> GetUIPageItemList()
         {
             // Data always comes from the CentralConfiguration application's records.
-            return SQLiteSystem.GetCentralConfigUIPageItemLists(ApplicationType.CentralConfiguration);
+            return SQLiteSystem.GetCentralConfigUIPageItemLists(ApplicationType.CentralConfigApp);
         }
         /// <summary>
         /// save ui page items to sqlite database
@@ -650,7 +650,7 @@ namespace EvdeVex.Core.Services
         {
             // The result of the SQLite call is passed straight back to the caller; this method
             // adds no checks of its own.
-            bool succeed = SQLiteSystem.SaveCentralConfigUIPageItemLists(ApplicationType.CentralConfiguration, lists);
+            bool succeed = SQLiteSystem.SaveCentralConfigUIPageItemLists(ApplicationType.CentralConfigApp, lists);
             return succeed;
         }
 
@@ -662,7 +662,7 @@ namespace EvdeVex.Core.Services
         /// <returns>CentralConfigUIItem list</returns>
         public static List<CentralConfigUIItem> GetUITempleteItemList()
         {
-            return SQLiteSystem.GetCentralConfigUITempleteItemLists(ApplicationType.CentralConfiguration);
+            return SQLiteSystem.GetCentralConfigUITempleteItemLists(ApplicationType.CentralConfigApp);
         }
 
         /// <summary>
@@ -676,7 +676,7 @@ namespace EvdeVex.Core.Services
         {
             // The template id selects which template's items are saved within the
             // CentralConfiguration data.
-            return SQLiteSystem.SaveCentralConfigUITempleteItemLists(ApplicationType.CentralConfiguration, templeteID, lists);
+            return SQLiteSystem.SaveCentralConfigUITempleteItemLists(ApplicationType.CentralConfigApp, templeteID, lists);
         }
 
         /// <summary>
@@ -686,7 +686,7 @@ namespace EvdeVex.Core.Services
         /// <returns>save succeed</returns>
         public static bool DeleteUITtempleteItem(int templeteID)
         {
-            return SQLiteSystem.DeleteCentralConfigUITempleteItems(ApplicationType.CentralConfiguration, templeteID);
+            return SQLiteSystem.DeleteCentralConfigUITempleteItems(ApplicationType.CentralConfigApp, templeteID);
         }
         #endregion
 
@@ -696,7 +696,7 @@ namespace EvdeVex.Core.Services
         {
             // Sets up shared state for the CentralConfiguration application; call before code that
             // depends on CentralConfigData.
-            CentralConfigData.Init(ApplicationType.CentralConfiguration);
+            CentralConfigData.Init(ApplicationType.CentralConfigApp);
         }
 
         public static void Clear()

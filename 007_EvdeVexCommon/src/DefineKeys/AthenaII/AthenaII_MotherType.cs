@@ -17,6 +17,9 @@ namespace EvdeVex.Common.DefineKeys.AthenaII
         /// <summary>
         /// Reserved is -1, below every other value, so it never collides with a card type.
         /// </summary>
-        Reserved = -1               // 保留
+        Reserved = -1,              // 保留
+        TYPE_NETOUTBOARD = 5,
+        AIDE = 6,
+        MASTER_BACK_BOARD = 7,
     }
 }

@@ -40,6 +40,29 @@ namespace EvdeVex.Common.DefineKeys.AthenaII
         Serial = 0xFF02,            // 232/485 口
         Relay = 0xFF03,             // 继电器口
         USB_Sender = 0xFF04,        // USB发送板
-        USB_Receiver = 0xFF05       // USB接收板
+        USB_Receiver = 0xFF05,      // USB接收板
+        POLY,
+        PIATTO,
+        USB_CAMERA,
+        NTSC,
+        SUB_DVI_16M,
+        SUB_DVI_WITH_BLUETOOTH,
+        SUB_320,
+        SUB_320_GB,
+        SUB_320_16M,
+        SUB_320_9488,
+        SUB_320_DVI,
+        SUB_320_HDBaseT,
+        SUB_320_SNODE,
+        SUB_320_VGA,
+        SUB_TYPE_E910,
+        SUB_FPC,
+        SUB_8000_8PORT,
+        SUB_2800,
+        SUB_3280,
+        SUB_GB,
+        SUB_320_TSI,
+        SUB_320_HDSDI,
+        SUB_320_PREVIEW,
     }
 }
