@@ -20,6 +20,11 @@ namespace Valtano.Applications.ApolloPro.Views
             this.DataContext = viewModel;
         }
 
+        private void AboutBtn_Click(object sender, RoutedEventArgs e)
+        {
+            new Dialogs.AboutDialog() { ShowInTaskbar = false, Owner = this }.ShowDialog();
+        }
+
         public void ShowMessageInfoPage(MessageInfo info)
         {
             messageHost.Content = new MessageInfoPage(info);

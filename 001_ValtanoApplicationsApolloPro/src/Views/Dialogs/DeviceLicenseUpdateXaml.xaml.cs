@@ -18,6 +18,7 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
         {
             // OK does not close the dialog. Only Cancel or the close button close it, and each of
             // them clears the view model first.
+            viewModel.LicenseTxt = new System.Windows.Documents.TextRange(richText.Document.ContentStart, richText.Document.ContentEnd).Text.Trim();
             viewModel.UpdateLicense();
         }
 
