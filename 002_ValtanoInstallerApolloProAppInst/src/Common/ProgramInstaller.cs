@@ -300,7 +300,7 @@ namespace Valtano.Installer.ApolloProAppInstall.Common
                 catch
                 {
                     OnInstallProcessEvent(100, "Install finished");
-                    OnInstallMessageEvent(true, string.Format("You have installed {0} platform。(install failed！)", "Avxwall-Plus Controller"));
+                    OnInstallMessageEvent(false, string.Format("You have installed {0} platform。(install failed！)", "Avxwall-Plus Controller"));
                     return;
                 }
 

@@ -47,9 +47,7 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
         /// </summary>
         public void BeginUninstall(bool isDeleteFile)
         {
-            // Raises the event directly, so it throws NullReferenceException if no handler is
-            // attached.
-            InstallProcessEvent(10, "Stopping services...");
+            OnInstallProcessEvent(10, "Stopping services...");
 
             //Trying to stop the service 
             ServiceController[] services = ServiceController.GetServices();
@@ -99,7 +97,7 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
                 }
             }
 
-            InstallProcessEvent(20, "Stopping application...");
+            OnInstallProcessEvent(20, "Stopping application...");
 
             //Trying to close the process
             Process[] processes = Process.GetProcessesByName(strProductNameEnglish);
@@ -115,7 +113,7 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
             string strCustomFile = String.Format("C:/Program Files/{0}/{1}", strCompanyNameEnglish, strProductName);
 
             //load the uninstall item for installing. If the installation program can not find the installation directory again, illustrated by the application folder has been moved.
-            InstallProcessEvent(30, "Unloading register item...");
+            OnInstallProcessEvent(30, "Unloading register item...");
 
             RegistryKey rkUnInstall = null;
             RegistryKey rkProduct = null;
@@ -154,7 +152,7 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
                 catch (Exception) { }
             }
 
-            InstallProcessEvent(80, "Deleting shortcut...");
+            OnInstallProcessEvent(80, "Deleting shortcut...");
             //remove shortcut icon on Desktop
             String desktopShortcutPath = String.Format(@"{0}\{1}.lnk", System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "Avxwall-Plus Controller");
             // File.Delete does nothing when the shortcut is absent, so no existence check is
@@ -178,7 +176,7 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
                 }
             }
 
-            InstallProcessEvent(90, "Deleting datas...");
+            OnInstallProcessEvent(90, "Deleting datas...");
             //remove the contorl platfrom date file
             if (isDeleteFile)
             {
@@ -224,9 +222,13 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
                     {
                         /*It still has folder inside, recursive invocation */
                         DeleteFolder(filename, percent);
-                        // Throws if the subfolder still holds an undeletable file, which aborts
-                        // the rest of this folder.
-                        Directory.Delete(filename);
+                        // The call above removed the subfolder when it emptied it; one still
+                        // there holds an undeletable file, and this throws, aborting the rest of
+                        // this folder.
+                        if (Directory.Exists(filename))
+                        {
+                            Directory.Delete(filename);
+                        }
                     }
                     percent += 2;
                     // Capped at 99 so 100 is reported only by the completion step.
@@ -234,7 +236,7 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
                     {
                         percent = 99;
                     }
-                    InstallProcessEvent(percent, String.Format("deleting file{0}...", filename));
+                    OnInstallProcessEvent(percent, String.Format("deleting file{0}...", filename));
                 }
 
                 //Delete the folders after emptying

@@ -3,6 +3,7 @@ using System.Windows.Media;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System;
+using Valtano.Frameworks.Theme.Controls;
 
 namespace Valtano.Installer.ApolloProAppUninstall.UninstallThemes
 {

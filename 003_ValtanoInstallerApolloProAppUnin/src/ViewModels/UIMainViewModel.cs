@@ -1,4 +1,5 @@
 using Valtano.Installer.ApolloProAppUninstall.Common;
+using EvdeVex.Common.MVVM;
 using System.Windows;
 
 namespace Valtano.Installer.ApolloProAppUninstall.ViewModels
@@ -138,6 +139,7 @@ namespace Valtano.Installer.ApolloProAppUninstall.ViewModels
             set
             {
                 state = value;
+                OnPropertyChanged("State");
                 switch (state)
                 {
                     case InstallState.PrepareState:

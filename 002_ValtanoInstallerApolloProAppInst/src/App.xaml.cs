@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Valtano.Installer.ApolloProAppInstall
+{
+    public partial class App : Application
+    {
+    }
+}
