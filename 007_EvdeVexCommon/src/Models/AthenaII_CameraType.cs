@@ -6,6 +6,8 @@ namespace EvdeVex.Common.Models
     public enum AthenaII_CameraType
     {
         org = 0,
-        cam = 1
+        cam = 1,
+        FILE,
+        CLIENT,
     }
 }

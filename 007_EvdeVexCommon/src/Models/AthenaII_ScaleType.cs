@@ -24,5 +24,7 @@ namespace EvdeVex.Common.Models
         Scale_NO_BOARD = 0x1111,
         Scale_56U = 0x0110,
         Scale_Unknown = -1,
+        Scale_10U = 0x0111,
+        Scale_16U = 0x1000,
     }
 }

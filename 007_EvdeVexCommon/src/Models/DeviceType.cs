@@ -10,6 +10,9 @@ namespace EvdeVex.Common.Models
         Athena,
         Matrix,
         Screen,
-        Titans
+        Titans,
+        SERVER,
+        CLIENT,
+        OUTPUT_CARD,
     }
 }

@@ -18,5 +18,13 @@ namespace EvdeVex.Common.Utilitys
         {
             return (int)uint.Parse(color.TrimStart('#'), NumberStyles.HexNumber);
         }
+
+        /// <summary>
+        /// Opaque colour from its components, in the same 0xAARRGGBB form as ConvertFromString.
+        /// </summary>
+        public static int ConvertFromRGB(int red, int green, int blue)
+        {
+            return (int)(0xFF000000u | (uint)((red & 0xFF) << 16 | (green & 0xFF) << 8 | (blue & 0xFF)));
+        }
     }
 }

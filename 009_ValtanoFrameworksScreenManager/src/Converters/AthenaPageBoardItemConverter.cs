@@ -20,7 +20,7 @@ namespace Valtano.Frameworks.ScreenManager.Converters
 
         public object Convert(object value, Type targeType, object parameter, CultureInfo culture)
         {
-            AthenaII_SubType retValue = AthenaII_SubType.UNKNOWN;
+            AthenaII_SubType retValue = AthenaII_SubType.UnKnown;
             var deviceInfo = value as AthenaII_Info;
             var paramArray = parameter as string;
             if (null != deviceInfo && !string.IsNullOrEmpty(paramArray))

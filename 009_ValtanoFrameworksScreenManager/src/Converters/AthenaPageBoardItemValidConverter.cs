@@ -34,7 +34,7 @@ namespace Valtano.Frameworks.ScreenManager.Converters
                     // Each slot holds four channel numbers, so "1_2" gives signal ID 1 * 4 + 2 =
                     // 6.
                     int signalId = slot * 4 + channel;
-                    if (AthenaIIService.CurrentApplicationType == ApplicationType.ATHENA_II_XIO_IFLY || AthenaIIService.CurrentApplicationType == ApplicationType.ATHENA_II_XIO_IFLY_II)
+                    if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp || AthenaIIService.CurrentApplicationType == ApplicationType.ATHENA_II_XIO_IFLY_II)
                     {
                         int logicalId = -1;
                         // In the two IFLY application types the signal list is keyed by logical

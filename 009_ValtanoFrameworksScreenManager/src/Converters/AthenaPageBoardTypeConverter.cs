@@ -20,7 +20,7 @@ namespace Valtano.Frameworks.ScreenManager.Converters
 
         public object Convert(object value, Type targeType, object parameter, CultureInfo culture)
         {
-            AthenaII_MotherType retValue = AthenaII_MotherType.UNKNOWN;
+            AthenaII_MotherType retValue = AthenaII_MotherType.None;
             var deviceInfo = value as AthenaII_Info;
             var paramArray = parameter as string;
             // An empty or missing parameter gives UNKNOWN before any parsing.

@@ -15,38 +15,38 @@ namespace Valtano.Frameworks.ScreenManager.Converters
 
         public object Convert(object value, Type targeType, object parameter, CultureInfo culture)
         {
-            AthenaII_ScaleType scale = AthenaII_ScaleType.UNKNOWN;
+            AthenaII_ScaleType scale = AthenaII_ScaleType.Scale_Unknown;
             // The boxed value must be an AthenaII_ScaleType or its underlying type, otherwise the
             // cast throws.
             scale = (AthenaII_ScaleType)value;
             string retValue = string.Empty;
             switch (scale)
             {
-                case AthenaII_ScaleType.SCALE_2U:
+                case AthenaII_ScaleType.Scale_2U:
                     retValue = "2U";
                     break;
 
-                case AthenaII_ScaleType.SCALE_4U:
+                case AthenaII_ScaleType.Scale_4U:
                     retValue = "4U";
                     break;
 
-                case AthenaII_ScaleType.SCALE_10U:
+                case AthenaII_ScaleType.Scale_10U:
                     retValue = "10U";
                     break;
 
-                case AthenaII_ScaleType.SCALE_16U:
+                case AthenaII_ScaleType.Scale_16U:
                     retValue = "16U";
                     break;
 
-                case AthenaII_ScaleType.SCALE_28U:
+                case AthenaII_ScaleType.Scale_28U:
                     retValue = "28U";
                     break;
 
-                case AthenaII_ScaleType.SCALE_28eU:
+                case AthenaII_ScaleType.Scale_28eU:
                     retValue = "28eU";
                     break;
 
-                case AthenaII_ScaleType.UNKNOWN:
+                case AthenaII_ScaleType.Scale_Unknown:
                     retValue = string.Empty;
                     break;
 

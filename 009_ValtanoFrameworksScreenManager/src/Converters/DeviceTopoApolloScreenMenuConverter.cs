@@ -21,7 +21,7 @@ namespace Valtano.Frameworks.ScreenManager.Converters
         {
             Visibility retValue = Visibility.Collapsed;
             DeviceType type = (DeviceType)value;
-            if (type == DeviceType.SCREEN && AthenaIIService.CurrentApplicationType == ApplicationType.ATHENA_II_XIO_IFLY)
+            if (type == DeviceType.Screen && AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
             {
                 retValue = Visibility.Visible;
             }

@@ -21,7 +21,7 @@ namespace Valtano.Frameworks.ScreenManager.Converters
         {
             Visibility retValue = Visibility.Collapsed;
             DeviceType type = (DeviceType)value;
-            if (type ==  DeviceType.OUTPUT_CARD && AthenaIIService.CurrentApplicationType == ApplicationType.ATHENA_II_XIO_MULTIPORT)
+            if (type ==  DeviceType.OUTPUT_CARD && AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
             {
                 retValue = Visibility.Visible;
             }

@@ -23,7 +23,7 @@ namespace Valtano.Frameworks.ScreenManager.Converters
             // The scale is read from the shared AthenaIIInfo, not from the bound item, so it
             // reflects the current device.
             if (type == DeviceType.OUTPUT_CARD
-                && AthenaIIData.AthenaIIInfo.Scale == AthenaII_ScaleType.SCALE_28eU
+                && AthenaIIData.AthenaIIInfo.Scale == AthenaII_ScaleType.Scale_28eU
                 && AthenaIIService.IsEchoCardContained())
             {
                 retValue = Visibility.Visible;

@@ -130,8 +130,8 @@ namespace Valtano.Frameworks.ScreenManager.Models
         private string name = string.Empty;
         private string name2 = string.Empty;
 
-        private AthenaII_SubType type = AthenaII_SubType.SUBTYPE_UNKNOWN;
-        private AthenaII_SubType type2 = AthenaII_SubType.SUBTYPE_UNKNOWN;
+        private AthenaII_SubType type = AthenaII_SubType.UnKnown;
+        private AthenaII_SubType type2 = AthenaII_SubType.UnKnown;
 
         /// <summary>
         /// The starting icon is the blue unknown one even under the black theme; it is replaced
@@ -429,7 +429,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_HDMI:
+                case AthenaII_SubType.HDMI:
                 case AthenaII_SubType.SUBTYPE_HDMI_VIEW2:
                     {
                         if (IsValid)
@@ -442,7 +442,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_DUAL:
+                case AthenaII_SubType.DUAL_LINK:
                     {
                         if (IsValid)
                         {
@@ -454,7 +454,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_DVI:
+                case AthenaII_SubType.DVI:
                     {
                         if (IsValid)
                         {
@@ -466,7 +466,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_KVM:
+                case AthenaII_SubType.KVM:
                     {
                         if (IsValid)
                         {
@@ -503,7 +503,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_SDI:
+                case AthenaII_SubType.SDI:
                 case AthenaII_SubType.SUBTYPE_END2END_SDI:
                     {
                         if (IsValid)
@@ -529,7 +529,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_DP:
+                case AthenaII_SubType.DP:
                     {
                         if (IsValid)
                         {
@@ -555,7 +555,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_HDBT:
+                case AthenaII_SubType.HDBASE_T:
                 case AthenaII_SubType.SUBTYPE_HDBT_BASIC:
                     {
                         if (IsValid)
@@ -568,7 +568,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_YPBPR:
+                case AthenaII_SubType.YPBPR:
                     {
                         if (IsValid)
                         {
@@ -624,7 +624,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_HDMI:
+                case AthenaII_SubType.HDMI:
                 case AthenaII_SubType.SUBTYPE_HDMI_VIEW2:
                     {
                         if (IsValid2)
@@ -637,7 +637,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_DUAL:
+                case AthenaII_SubType.DUAL_LINK:
                     {
                         if (IsValid2)
                         {
@@ -649,7 +649,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_DVI:
+                case AthenaII_SubType.DVI:
                     {
                         if (IsValid2)
                         {
@@ -661,7 +661,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_KVM:
+                case AthenaII_SubType.KVM:
                     {
                         if (IsValid2)
                         {
@@ -698,7 +698,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_SDI:
+                case AthenaII_SubType.SDI:
                 case AthenaII_SubType.SUBTYPE_END2END_SDI:
                     {
                         if (IsValid2)
@@ -724,7 +724,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_DP:
+                case AthenaII_SubType.DP:
                     {
                         if (IsValid2)
                         {
@@ -750,7 +750,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_HDBT:
+                case AthenaII_SubType.HDBASE_T:
                 case AthenaII_SubType.SUBTYPE_HDBT_BASIC:
                     {
                         if (IsValid2)
@@ -763,7 +763,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         }
                         break;
                     }
-                case AthenaII_SubType.SUBTYPE_YPBPR:
+                case AthenaII_SubType.YPBPR:
                     {
                         if (IsValid2)
                         {

@@ -278,7 +278,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
         /// <summary>
         /// The starting value is UNKNOWN, which falls to the default branch of ChangeIcon.
         /// </summary>
-        private AthenaII_SubType type = AthenaII_SubType.UNKNOWN;
+        private AthenaII_SubType type = AthenaII_SubType.UnKnown;
         public AthenaII_SubType Type
         {
             get { return type; }
@@ -551,7 +551,7 @@ namespace Valtano.Frameworks.ScreenManager.Models
                         Icon = SPFPathUn;
                     }
                     break;
-                case AthenaII_SubType.HD_BASE_T:
+                case AthenaII_SubType.HDBASE_T:
                 case AthenaII_SubType.IHD_BASE_T:
                     if (IsValid)
                     {

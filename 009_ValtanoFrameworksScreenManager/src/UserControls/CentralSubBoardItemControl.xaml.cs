@@ -13,8 +13,8 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
     /// </summary>
     public class CentralSubBoardViewModel : BindableBase
     {
-        public AthenaII_MotherType BoardType = AthenaII_MotherType.UNKNOWN;
-        public AthenaII_SubType SubType = AthenaII_SubType.UNKNOWN;
+        public AthenaII_MotherType BoardType = AthenaII_MotherType.None;
+        public AthenaII_SubType SubType = AthenaII_SubType.UnKnown;
 
         /// <summary>
         /// -1 until SetStartPortID is called; this file only stores it.
@@ -121,35 +121,35 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             SubType = type;
             switch (SubType)
             {
-                case AthenaII_SubType.COM:
+                case AthenaII_SubType.Serial:
                     {
                         TypeName = "Serial";
                         ImagePath = SerialPath;
                         InfraredIndicatorVisible = Visibility.Collapsed;
                     }
                     break;
-                case AthenaII_SubType.INFRARED:
+                case AthenaII_SubType.Infrared:
                     {
                         TypeName = "Infrared";
                         ImagePath = InfraredPath;
                         InfraredIndicatorVisible = Visibility.Visible;
                     }
                     break;
-                case AthenaII_SubType.RELAY:
+                case AthenaII_SubType.Relay:
                     {
                         TypeName = "Relay";
                         ImagePath = RelayPath;
                         InfraredIndicatorVisible = Visibility.Collapsed;
                     }
                     break;
-                case AthenaII_SubType.USBS:
+                case AthenaII_SubType.USB_Sender:
                     {
                         TypeName = "USB_S";
                         ImagePath = USBSPath;
                         InfraredIndicatorVisible = Visibility.Collapsed;
                     }
                     break;
-                case AthenaII_SubType.USBR:
+                case AthenaII_SubType.USB_Receiver:
                     {
                         TypeName = "USB_R";
                         ImagePath = USBRPath;

@@ -73,7 +73,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         const string UnValidPath = "/ScreenManager;component/Resources/indicator_gray.png";
 
         public AthenaII_MotherType BoardType = AthenaII_MotherType.Normal;
-        public AthenaII_SubType SubType = AthenaII_SubType.Unknown;
+        public AthenaII_SubType SubType = AthenaII_SubType.UnKnown;
 
         /// <summary>
         /// Stays -1 until SetStartPortID is called.
@@ -173,7 +173,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     this.ImagePath = SerialPath;
                     this.InfraredIndicatorVisible = Visibility.Collapsed;
                     break;
-                case AthenaII_SubType.IR:
+                case AthenaII_SubType.Infrared:
                     this.TypeName = "Infrared";
                     this.ImagePath = InfraredPath;
                     this.InfraredIndicatorVisible = Visibility.Visible;
@@ -183,12 +183,12 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     this.ImagePath = RelayPath;
                     this.InfraredIndicatorVisible = Visibility.Collapsed;
                     break;
-                case AthenaII_SubType.USB_Send:
+                case AthenaII_SubType.USB_Sender:
                     this.TypeName = "USB_S";
                     this.ImagePath = USBSPath;
                     this.InfraredIndicatorVisible = Visibility.Collapsed;
                     break;
-                case AthenaII_SubType.USB_Receive:
+                case AthenaII_SubType.USB_Receiver:
                     this.TypeName = "USB_R";
                     this.ImagePath = USBRPath;
                     this.InfraredIndicatorVisible = Visibility.Collapsed;

@@ -18,7 +18,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
             // In AthenaPage mode the RF image and the network and USB indicators are hidden.
             // Hidden keeps their layout space, unlike Collapsed.
-            if(AthenaIIService.CurrentApplicationType == EvdeVex.Common.DefineKeys.ApplicationType.AthenaPage)
+            if(AthenaIIService.CurrentApplicationType == EvdeVex.Common.DefineKeys.ApplicationType.AthenaIIApp)
             {
                 this.rfImage.Visibility = Visibility.Hidden;
                 this.net1.Visibility = Visibility.Hidden;
@@ -36,7 +36,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 e.Handled = true;
 
                 // AthenaPage mode goes straight to IP setup and skips the board info dialog.
-                if(AthenaIIService.CurrentApplicationType == EvdeVex.Common.DefineKeys.ApplicationType.AthenaPage)
+                if(AthenaIIService.CurrentApplicationType == EvdeVex.Common.DefineKeys.ApplicationType.AthenaIIApp)
                 {
                     AthenaPage_DeviceIPSetupDialog setupDialog = new AthenaPage_DeviceIPSetupDialog();
                     // Owning it by the main window keeps it above that window. It also gets no

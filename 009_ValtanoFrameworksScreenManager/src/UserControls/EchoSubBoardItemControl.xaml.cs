@@ -14,7 +14,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
     /// </summary>
     public class EchoSubBoardViewModel : BindableBase
     {
-        public AthenaII_MotherType BoardType = AthenaII_MotherType.UNKNOWN;
+        public AthenaII_MotherType BoardType = AthenaII_MotherType.None;
         /// <summary>
         /// Nothing in this file assigns SubType, so the port dialog handlers always see ECHO unless
         /// outside code sets this public field.

@@ -56,7 +56,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 {
                     e.Handled = true;
 
-                    if(this.viewModel.SubType != AthenaII_SubType.Unknown)
+                    if(this.viewModel.SubType != AthenaII_SubType.UnKnown)
                     {
                         bool NeedNetConfig = false;
                         bool NeedUSBConfig = false;
@@ -68,7 +68,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                         {
                             NeedNetConfig = true;
                         }
-                        if(this.viewModel.SubType == AthenaII_SubType.USB_Receive)
+                        if(this.viewModel.SubType == AthenaII_SubType.USB_Receiver)
                         {
                             NeedUSBConfig = true;
                         }
@@ -97,7 +97,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 {
                     e.Handled = true;
 
-                    if(this.viewModel.SubType != AthenaII_SubType.Unknown)
+                    if(this.viewModel.SubType != AthenaII_SubType.UnKnown)
                     {
                         bool NeedNetConfig = false;
                         bool NeedUSBConfig = false;
@@ -107,7 +107,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                         {
                             NeedNetConfig = true;
                         }
-                        if (this.viewModel.SubType == AthenaII_SubType.USB_Receive)
+                        if (this.viewModel.SubType == AthenaII_SubType.USB_Receiver)
                         {
                             NeedUSBConfig = true;
                         }

@@ -28,7 +28,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// <remarks>这里注册的依赖属性并没有包含属性的安全封装。</remakrs>
         public static readonly DependencyProperty SubBoardOneTypeProperty =
             DependencyProperty.Register("SubBoardOneType", typeof(AthenaII_SubType), typeof(IOBoardItemControl),
-            new FrameworkPropertyMetadata((AthenaII_SubType)AthenaII_SubType.NONE,
+            new FrameworkPropertyMetadata((AthenaII_SubType)AthenaII_SubType.NO_CARD,
                 new PropertyChangedCallback(OnPropertyTypeOneChanged)));
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// <remarks>这里注册的依赖属性并没有包含属性的安全封装。</remakrs>
         public static readonly DependencyProperty SubBoardTwoTypeProperty =
             DependencyProperty.Register("SubBoardTwoType", typeof(AthenaII_SubType), typeof(IOBoardItemControl),
-            new FrameworkPropertyMetadata((AthenaII_SubType)AthenaII_SubType.NONE,
+            new FrameworkPropertyMetadata((AthenaII_SubType)AthenaII_SubType.NO_CARD,
                 new PropertyChangedCallback(OnPropertyTypeTwoChanged)));
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// <remarks>这里注册的依赖属性并没有包含属性的安全封装。</remakrs>
         public static readonly DependencyProperty BoardTypeProperty =
             DependencyProperty.Register("BoardType", typeof(AthenaII_MotherType), typeof(IOBoardItemControl),
-            new FrameworkPropertyMetadata((AthenaII_MotherType)AthenaII_MotherType.NONE,
+            new FrameworkPropertyMetadata((AthenaII_MotherType)AthenaII_MotherType.None,
                 new PropertyChangedCallback(OnPropertyBoardTypeChanged)));
 
         /// <summary>
@@ -380,7 +380,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 this.centralCard.Visibility = Visibility.Visible;
                 this.centralBoard.SetSubType(SubBoardOneType);
             }
-            else if (BoardType == AthenaII_MotherType.ECHO)
+            else if (BoardType == AthenaII_MotherType.Echo)
             {
                 this.echoBoardOne.Visibility = Visibility.Visible;
             }
@@ -399,7 +399,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         {
             // A CTL board ignores the second sub type, because the central card shows only
             // SubBoardOneType.
-            if (BoardType == AthenaII_MotherType.ECHO)
+            if (BoardType == AthenaII_MotherType.Echo)
             {
                 this.echoBoardTwo.Visibility = Visibility.Visible;
             }
@@ -418,7 +418,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         {
             // For any board that is not ECHO, including CTL, the map number goes to the IO
             // sub-board. TypeChanged keeps that sub-board hidden for CTL.
-            if (BoardType == AthenaII_MotherType.ECHO)
+            if (BoardType == AthenaII_MotherType.Echo)
                 this.echoBoardOne.SetMapID(0, SubBoardOneMapOneID);
             else
                 this.subBoardOne.SetMapID(0, SubBoardOneMapOneID);
@@ -429,7 +429,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// </summary>
         private void BoardOneMapTwoChanged()
         {
-            if (BoardType == AthenaII_MotherType.ECHO)
+            if (BoardType == AthenaII_MotherType.Echo)
                 this.echoBoardOne.SetMapID(1, SubBoardOneMapTwoID);
             else
                 this.subBoardOne.SetMapID(1, SubBoardOneMapTwoID);
@@ -440,7 +440,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// </summary>
         private void BoardTwoMapOneChanged()
         {
-            if (BoardType == AthenaII_MotherType.ECHO)
+            if (BoardType == AthenaII_MotherType.Echo)
                 this.echoBoardTwo.SetMapID(0, SubBoardTwoMapOneID);
             else
                 this.subBoardTwo.SetMapID(0, SubBoardTwoMapOneID);
@@ -451,7 +451,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// </summary>
         private void BoardTwoMapTwoChanged()
         {
-            if (BoardType == AthenaII_MotherType.ECHO)
+            if (BoardType == AthenaII_MotherType.Echo)
                 this.echoBoardTwo.SetMapID(1, SubBoardTwoMapTwoID);
             else
                 this.subBoardTwo.SetMapID(1, SubBoardTwoMapTwoID);
@@ -466,7 +466,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             // flag changed last decides what is shown.
             if (BoardType == AthenaII_MotherType.CTL)
                 this.centralBoard.SetValid(0, SubBoardOneValidOne);
-            else if (BoardType == AthenaII_MotherType.ECHO)
+            else if (BoardType == AthenaII_MotherType.Echo)
                 this.echoBoardOne.SetValid(0, SubBoardOneValidOne);
             else
             {
@@ -488,7 +488,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         {
             if (BoardType == AthenaII_MotherType.CTL)
                 this.centralBoard.SetValid(1, SubBoardOneValidTwo);
-            else if (BoardType == AthenaII_MotherType.ECHO)
+            else if (BoardType == AthenaII_MotherType.Echo)
                 this.echoBoardOne.SetValid(1, SubBoardOneValidTwo);
             else
             {
@@ -506,7 +506,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         {
             if (BoardType == AthenaII_MotherType.CTL)
                 this.centralBoard.SetValid(0, SubBoardTwoValidOne);
-            else if (BoardType == AthenaII_MotherType.ECHO)
+            else if (BoardType == AthenaII_MotherType.Echo)
                 this.echoBoardTwo.SetValid(0, SubBoardTwoValidOne);
             else
             {
@@ -526,7 +526,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         {
             if (BoardType == AthenaII_MotherType.CTL)
                 this.centralBoard.SetValid(1, SubBoardTwoValidTwo);
-            else if (BoardType == AthenaII_MotherType.ECHO)
+            else if (BoardType == AthenaII_MotherType.Echo)
                 this.echoBoardTwo.SetValid(1, SubBoardTwoValidTwo);
             else
             {
@@ -545,7 +545,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             // 根据Type来改变二个SUBBOARD的类型
             if (BoardType == AthenaII_MotherType.CTL)
                 this.centralBoard.SetMotherType(BoardType);
-            else if (BoardType == AthenaII_MotherType.ECHO)
+            else if (BoardType == AthenaII_MotherType.Echo)
                 this.echoBoardTwo.SetMotherType(BoardType);
             else
             {
@@ -562,12 +562,12 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
             switch (BoardType)
             {
-                case AthenaII_MotherType.NONE:
+                case AthenaII_MotherType.None:
                 default:
                     type = "None";
                     break;
 
-                case AthenaII_MotherType.INPUT:
+                case AthenaII_MotherType.Input:
                     type = "IN";
 
                     // The colour depends on SlotID, and nothing recomputes it when SlotID changes
@@ -576,30 +576,30 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     boardColor = GetTypeColor();
                     // Sub-boards are only made visible here, never hidden. One left visible by an
                     // earlier type or by TypeOneChanged stays visible even if its type is NONE.
-                    if (SubBoardOneType != AthenaII_SubType.NONE)
+                    if (SubBoardOneType != AthenaII_SubType.NO_CARD)
                         this.subBoardOne.Visibility = Visibility.Visible;
 
-                    if (SubBoardTwoType != AthenaII_SubType.NONE)
+                    if (SubBoardTwoType != AthenaII_SubType.NO_CARD)
                         this.subBoardTwo.Visibility = Visibility.Visible;
                     this.echoBoardOne.Visibility = Visibility.Hidden;
                     this.echoBoardTwo.Visibility = Visibility.Hidden;
                     this.centralCard.Visibility = Visibility.Hidden;
                     break;
 
-                case AthenaII_MotherType.OUTPUT:
+                case AthenaII_MotherType.Output:
                     type = "OUT";
 
-                    if (SubBoardOneType != AthenaII_SubType.NONE)
+                    if (SubBoardOneType != AthenaII_SubType.NO_CARD)
                         this.subBoardOne.Visibility = Visibility.Visible;
 
-                    if (SubBoardTwoType != AthenaII_SubType.NONE)
+                    if (SubBoardTwoType != AthenaII_SubType.NO_CARD)
                         this.subBoardTwo.Visibility = Visibility.Visible;
                     this.echoBoardOne.Visibility = Visibility.Hidden;
                     this.echoBoardTwo.Visibility = Visibility.Hidden;
                     this.centralCard.Visibility = Visibility.Hidden;
                     break;
 
-                case AthenaII_MotherType.ECHO:
+                case AthenaII_MotherType.Echo:
                     type = "ECHO";
                     this.subBoardOne.Visibility = Visibility.Hidden;
                     this.subBoardTwo.Visibility = Visibility.Hidden;
@@ -608,12 +608,12 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     // For an ECHO board, each echo sub-board is shown or hidden by whether its sub
                     // type is NONE. Unlike the input and output cases, this fully resets both echo
                     // sub-boards.
-                    if (SubBoardOneType != AthenaII_SubType.NONE)
+                    if (SubBoardOneType != AthenaII_SubType.NO_CARD)
                         this.echoBoardOne.Visibility = Visibility.Visible;
                     else
                         this.echoBoardOne.Visibility = Visibility.Hidden;
 
-                    if (SubBoardTwoType != AthenaII_SubType.NONE)
+                    if (SubBoardTwoType != AthenaII_SubType.NO_CARD)
                         this.echoBoardTwo.Visibility = Visibility.Visible;
                     else
                         this.echoBoardTwo.Visibility = Visibility.Hidden;
@@ -756,7 +756,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             // bubbling.
             if (e.ClickCount == 2 && AthenaIIService.CurrentApplicationType != ApplicationType.VIEWER)
             {
-                if (BoardType == AthenaII_MotherType.INPUT)
+                if (BoardType == AthenaII_MotherType.Input)
                 {
                     e.Handled = true;
                     Views.Dialogs.AthenaPage_BoardInfoDialog dia = new Views.Dialogs.AthenaPage_BoardInfoDialog(
@@ -776,7 +776,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                         dia2.ShowDialog();
                     }
                 }
-                else if (BoardType == AthenaII_MotherType.OUTPUT)
+                else if (BoardType == AthenaII_MotherType.Output)
                 {
                     e.Handled = true;
                     Views.Dialogs.AthenaPage_BoardInfoDialog dia = new Views.Dialogs.AthenaPage_BoardInfoDialog(
@@ -785,7 +785,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     dia.Owner = Application.Current.MainWindow;
                     dia.ShowDialog();
                 }
-                else if (BoardType == AthenaII_MotherType.ECHO)
+                else if (BoardType == AthenaII_MotherType.Echo)
                 {
                     e.Handled = true;
                     Views.Dialogs.AthenaPage_BoardInfoDialog dia = new Views.Dialogs.AthenaPage_BoardInfoDialog(
@@ -808,7 +808,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             // the board-info dialog.
             if (e.ClickCount == 2 && AthenaIIService.CurrentApplicationType == ApplicationType.SCM)
             {
-                if (BoardType == AthenaII_MotherType.INPUT)
+                if (BoardType == AthenaII_MotherType.Input)
                 {
                     e.Handled = true;
                     // The setup dialog is modal, so the chassis view cannot be changed until it

@@ -54,7 +54,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
           "SubBoardOneType",
           typeof(AthenaII_SubType),
           typeof(IOBoardItemControl2),
-          new FrameworkPropertyMetadata(AthenaII_SubType.NONE, new PropertyChangedCallback(OnPropertyTypeOneChanged)));
+          new FrameworkPropertyMetadata(AthenaII_SubType.NO_CARD, new PropertyChangedCallback(OnPropertyTypeOneChanged)));
 
         /// <summary>
         ///  One Card Type
@@ -78,7 +78,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
           "SubBoardTwoType",
           typeof(AthenaII_SubType),
           typeof(IOBoardItemControl2),
-          new FrameworkPropertyMetadata(AthenaII_SubType.NONE, new PropertyChangedCallback(OnPropertyTypeTwoChanged)));
+          new FrameworkPropertyMetadata(AthenaII_SubType.NO_CARD, new PropertyChangedCallback(OnPropertyTypeTwoChanged)));
 
         /// <summary>
         /// Two Card Type
@@ -216,7 +216,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
           "BoardType",
           typeof(AthenaII_MotherType),
           typeof(IOBoardItemControl2),
-          new FrameworkPropertyMetadata(AthenaII_MotherType.NONE, new PropertyChangedCallback(OnPropertyBoardTypeChanged)));
+          new FrameworkPropertyMetadata(AthenaII_MotherType.None, new PropertyChangedCallback(OnPropertyBoardTypeChanged)));
 
         /// <summary>
         /// Type
@@ -743,18 +743,18 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             string backgroundColor = "Transparent";
             switch (this.BoardType)
             {
-                case AthenaII_MotherType.IN:
+                case AthenaII_MotherType.Input:
                     {
                         text = "IN";
                         backgroundColor = GetTypeColor();
                         // IN and OUT show a sub card only when its type is not NONE. A card that
                         // is already visible is not hidden again here.
-                        if (this.SubBoardOneType != AthenaII_SubType.NONE)
+                        if (this.SubBoardOneType != AthenaII_SubType.NO_CARD)
                         {
                             this.subBoardOne.Visibility = Visibility.Visible;
 
                         }
-                        if (this.SubBoardTwoType != AthenaII_SubType.NONE)
+                        if (this.SubBoardTwoType != AthenaII_SubType.NO_CARD)
                         {
                             this.subBoardTwo.Visibility = Visibility.Visible;
 
@@ -768,15 +768,15 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                         this.centralCard.Visibility = Visibility.Hidden;
                         break;
                     }
-                case AthenaII_MotherType.OUT:
+                case AthenaII_MotherType.Output:
                     {
                         text = "OUT";
-                        if (this.SubBoardOneType != AthenaII_SubType.NONE)
+                        if (this.SubBoardOneType != AthenaII_SubType.NO_CARD)
                         {
                             this.subBoardOne.Visibility = Visibility.Visible;
 
                         }
-                        if (this.SubBoardTwoType != AthenaII_SubType.NONE)
+                        if (this.SubBoardTwoType != AthenaII_SubType.NO_CARD)
                         {
                             this.subBoardTwo.Visibility = Visibility.Visible;
 
@@ -794,7 +794,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                         this.centralCard.Visibility = Visibility.Hidden;
                         // An echo card is visible exactly when its sub type is not NONE, unlike IN
                         // and OUT, which never hide here.
-                        if (this.SubBoardOneType != AthenaII_SubType.NONE)
+                        if (this.SubBoardOneType != AthenaII_SubType.NO_CARD)
                         {
                             this.echoBoardOne.Visibility = Visibility.Visible;
 
@@ -803,7 +803,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                         {
                             this.echoBoardOne.Visibility = Visibility.Hidden;
                         }
-                        if (this.SubBoardTwoType != AthenaII_SubType.NONE)
+                        if (this.SubBoardTwoType != AthenaII_SubType.NO_CARD)
                         {
                             this.echoBoardTwo.Visibility = Visibility.Visible;
 
@@ -938,7 +938,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             // argument.
             if (e.ClickCount == 2 && AthenaIIService.CurrentApplicationType != ApplicationType.Simulator)
             {
-                if (this.BoardType == AthenaII_MotherType.IN)
+                if (this.BoardType == AthenaII_MotherType.Input)
                 {
                     // Marking the event handled stops it bubbling further once a dialog is about
                     // to open.
@@ -959,7 +959,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                         return;
                     }
                 }
-                if (this.BoardType == AthenaII_MotherType.OUT)
+                if (this.BoardType == AthenaII_MotherType.Output)
                 {
                     e.Handled = true;
                     AthenaPage_BoardInfoDialog dialog = new AthenaPage_BoardInfoDialog(AthenaIIData.AthenaIIInfo, 4, this.SlotID);
@@ -991,7 +991,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             // runs. In the TextEditor, a double click on an IN board's head therefore opens the
             // setup dialog directly, without the board info dialog. In every other case the event
             // bubbles on to ioBoard.
-            if (e.ClickCount == 2 && AthenaIIService.CurrentApplicationType == ApplicationType.TextEditor && this.BoardType == AthenaII_MotherType.IN)
+            if (e.ClickCount == 2 && AthenaIIService.CurrentApplicationType == ApplicationType.TextEditor && this.BoardType == AthenaII_MotherType.Input)
             {
                 e.Handled = true;
                 new AthenaPage_IOBoardInputSetupDialog(this.SlotID) { Owner = Application.Current.MainWindow, ShowInTaskbar = false }.ShowDialog();

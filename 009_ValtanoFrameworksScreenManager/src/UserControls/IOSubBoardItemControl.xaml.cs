@@ -23,7 +23,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
             // In the GUI application the whole slot starts covered by the mask until SetMotherType
             // says the board is not a MiniMother.
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.GUI)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
             {
                 mask.Visibility = Visibility.Visible;
                 mask1.Visibility = Visibility.Collapsed;
@@ -53,7 +53,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
             // Only the GUI application uses the masks; the per-port masks are always collapsed
             // here, so only the whole-slot mask changes.
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.GUI)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
             {
                 if (viewModel.BoardType == AthenaII_MotherType.MiniMother)
                 {
@@ -138,16 +138,16 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// </summary>
         private void DoubleClickedEvent(int portID)
         {
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.GUI)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
             {
                 if (viewModel.BoardType == AthenaII_MotherType.MiniMother)
                 {
                     bool is4k = false;
 
                     // These three network input types are the ones treated as 4K.
-                    if (viewModel.SubType == AthenaII_SubType.Gen2_Input_IP ||
-                        viewModel.SubType == AthenaII_SubType.Gen2_Input_IP_S ||
-                        viewModel.SubType == AthenaII_SubType.Gen2_Input_H265
+                    if (viewModel.SubType == AthenaII_SubType.IP ||
+                        viewModel.SubType == AthenaII_SubType.IP_S ||
+                        viewModel.SubType == AthenaII_SubType.H265
                         )
                     {
                         is4k = true;
@@ -165,7 +165,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 // on XL opens nothing either.
                 if (viewModel.BoardType == AthenaII_MotherType.XL)
                 {
-                    if (viewModel.SubType != AthenaII_SubType.Unknown)
+                    if (viewModel.SubType != AthenaII_SubType.UnKnown)
                     {
                         if (viewModel.SubType == AthenaII_SubType.KVM)
                         {
@@ -182,9 +182,9 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                         bool is4k = false;
                         bool isHdbaseT = false;
 
-                        if (viewModel.SubType == AthenaII_SubType.Gen2_Input_IP ||
-                            viewModel.SubType == AthenaII_SubType.Gen2_Input_IP_S ||
-                            viewModel.SubType == AthenaII_SubType.Gen2_Input_H265
+                        if (viewModel.SubType == AthenaII_SubType.IP ||
+                            viewModel.SubType == AthenaII_SubType.IP_S ||
+                            viewModel.SubType == AthenaII_SubType.H265
                             )
                         {
                             is4k = true;
@@ -216,9 +216,9 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                         portID -= 2;
                     }
 
-                    if (viewModel.SubType == AthenaII_SubType.Gen2_Input_IP ||
-                        viewModel.SubType == AthenaII_SubType.Gen2_Input_IP_S ||
-                        viewModel.SubType == AthenaII_SubType.Gen2_Input_H265
+                    if (viewModel.SubType == AthenaII_SubType.IP ||
+                        viewModel.SubType == AthenaII_SubType.IP_S ||
+                        viewModel.SubType == AthenaII_SubType.H265
                         )
                     {
                         // The MiniMother type is passed as its integer value; the last argument is
@@ -228,7 +228,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                         testDialog.Owner = Application.Current.MainWindow;
                         testDialog.ShowDialog();
                     }
-                    else if (viewModel.SubType != AthenaII_SubType.Unknown)
+                    else if (viewModel.SubType != AthenaII_SubType.UnKnown)
                     {
                         Window testDialog = new ScreenPage_OutputTestDialog((int)AthenaII_MotherType.MiniMother, portID, false);
                         testDialog.ShowInTaskbar = false;

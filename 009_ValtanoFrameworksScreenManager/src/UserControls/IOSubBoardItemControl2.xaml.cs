@@ -21,7 +21,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             // In Apollo mode the whole tile starts under the dimming mask. SetMotherType removes
             // the mask again for cards that are not outputs, so the mask only has the right state
             // after the mother type has been set.
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.Apollo)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
             {
                 mask.Visibility = Visibility.Visible;
                 mask1.Visibility = Visibility.Collapsed;
@@ -55,7 +55,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
             // Outside Apollo the masks are never touched here, so they keep the Collapsed state
             // set in the XAML.
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.Apollo)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
             {
                 if (viewModel.BoardType == AthenaII_MotherType.Output)
                 {
@@ -149,7 +149,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             // In Apollo mode only output cards react, and they always open the resolution dialog.
             // Input cards do nothing there, which matches the mask drawn over the tile in
             // SetMotherType.
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.Apollo)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
             {
                 if (viewModel.BoardType == AthenaII_MotherType.Output)
                 {
@@ -174,7 +174,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             {
                 if (viewModel.BoardType == AthenaII_MotherType.Input)
                 {
-                    if (viewModel.SubType != AthenaII_SubType.NONE)
+                    if (viewModel.SubType != AthenaII_SubType.NO_CARD)
                     {
                         if (viewModel.SubType == AthenaII_SubType.KVM)
                         {
@@ -232,7 +232,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     }
                     else
                     {
-                        if (viewModel.SubType != AthenaII_SubType.NONE)
+                        if (viewModel.SubType != AthenaII_SubType.NO_CARD)
                         {
                             Valtano.Frameworks.ScreenManager.Views.Dialogs.ScreenPage_OutputTestDialog dialog = new Valtano.Frameworks.ScreenManager.Views.Dialogs.ScreenPage_OutputTestDialog(1, portID, false);
                             dialog.ShowInTaskbar = false;
@@ -281,7 +281,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// changing them never updates any binding.
         /// </summary>
         public AthenaII_MotherType BoardType = AthenaII_MotherType.None;
-        public AthenaII_SubType SubType = AthenaII_SubType.NONE;
+        public AthenaII_SubType SubType = AthenaII_SubType.NO_CARD;
         public int StartPortID = -1;
 
         private string typeName = string.Empty;
@@ -578,7 +578,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     AudioVisible2 = Visibility.Collapsed;
                     ItemWidth = 70;
                     break;
-                case AthenaII_SubType.SFP_25G:
+                case AthenaII_SubType.SFP_2_5G:
                     TypeName = "SFP_2_5G";
                     ImagePath = SPF_25Path;
                     Item2Visible = Visibility.Visible;
@@ -608,7 +608,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     AudioVisible2 = Visibility.Collapsed;
                     ItemWidth = 70;
                     break;
-                case AthenaII_SubType.HDBaseT:
+                case AthenaII_SubType.HDBASE_T:
                     TypeName = "HDBase-T";
                     ImagePath = NETPath;
                     Item2Visible = Visibility.Visible;
@@ -618,7 +618,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     AudioVisible2 = Visibility.Collapsed;
                     ItemWidth = 70;
                     break;
-                case AthenaII_SubType.HDBaseT_4k:
+                case AthenaII_SubType.HDBASE_T_4K:
                     TypeName = "HDBase-T_4k";
                     ImagePath = NETPath;
                     Item2Visible = Visibility.Collapsed;
@@ -630,7 +630,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     break;
                 // NONE changes only the label, the icon and the width. The cell visibilities and
                 // the lamps keep whatever the previous type set.
-                case AthenaII_SubType.NONE:
+                case AthenaII_SubType.NO_CARD:
                     TypeName = "Unknow";
                     ImagePath = NONEPath;
                     ItemWidth = 70;

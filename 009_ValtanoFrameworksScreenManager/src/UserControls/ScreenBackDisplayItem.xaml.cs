@@ -99,7 +99,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 {
                     if (EvdeVex.Core.Datas.AthenaIIData.OutSignalInfoList.ContainsKey(signalListItem.ID))
                     {
-                        EvdeVex.Common.Models.OutputCardInfo outputCardInfo = EvdeVex.Core.Datas.AthenaIIData.OutSignalInfoList[signalListItem.ID];
+                        EvdeVex.Common.Models.SignalInfo outputCardInfo = EvdeVex.Core.Datas.AthenaIIData.OutSignalInfoList[signalListItem.ID];
                         this.viewModel.State = ChannelMappingState.NotValidate;
                         this.viewModel.PhysicalID = signalListItem.ID;
                         // The logical index is recovered as NumText minus one, so NumText must
@@ -108,7 +108,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     }
                     else if (EvdeVex.Core.Datas.AthenaIIData.EchoSignalInfoList.ContainsKey(signalListItem.ID))
                     {
-                        EvdeVex.Common.Models.EchoCardInfo echoCardInfo = EvdeVex.Core.Datas.AthenaIIData.EchoSignalInfoList[signalListItem.ID];
+                        EvdeVex.Common.Models.SignalInfo echoCardInfo = EvdeVex.Core.Datas.AthenaIIData.EchoSignalInfoList[signalListItem.ID];
                         this.viewModel.State = ChannelMappingState.NotValidate;
                         this.viewModel.PhysicalID = signalListItem.ID;
                         this.ParentWall.ModifyChannelLogicalPhysicalMappingRequest(this.viewModel.NumText - 1, signalListItem.ID);

@@ -45,8 +45,8 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// Plain public fields, not notifying properties; the view does not bind to them and they
         /// are read only by the code-behind.
         /// </summary>
-        public AthenaII_MotherType BoardType = AthenaII_MotherType.Unknown;
-        public AthenaII_SubType SubType = AthenaII_SubType.Unknown;
+        public AthenaII_MotherType BoardType = AthenaII_MotherType.None;
+        public AthenaII_SubType SubType = AthenaII_SubType.UnKnown;
         /// <summary>
         /// -1 until SetStartPortID is called; double-click port numbers are derived from it.
         /// </summary>
@@ -381,7 +381,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     ItemWidth = 60;
                     break;
 
-                case AthenaII_SubType.Gen2_Input_IP:
+                case AthenaII_SubType.IP:
                     TypeName = "IP";
                     ImagePath = NETPath;
                     Item2Visible = Visibility.Collapsed;
@@ -392,7 +392,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     ItemWidth = 60;
                     break;
 
-                case AthenaII_SubType.Gen2_Input_IP_S:
+                case AthenaII_SubType.IP_S:
                     TypeName = "IP_S";
                     ImagePath = NETPath;
                     Item2Visible = Visibility.Collapsed;
@@ -403,7 +403,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     ItemWidth = 60;
                     break;
 
-                case AthenaII_SubType.Gen2_Input_H265:
+                case AthenaII_SubType.H265:
                     TypeName = "H265";
                     ImagePath = NETPath;
                     Item2Visible = Visibility.Collapsed;
@@ -440,7 +440,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
                 // DUAL LINK shows one port tile plus the item3 tile, which has no double-click
                 // handler.
-                case AthenaII_SubType.DUALLINK:
+                case AthenaII_SubType.DUAL_LINK:
                     TypeName = "DUAL LINK";
                     ImagePath = DVIPath;
                     Item2Visible = Visibility.Collapsed;
@@ -473,7 +473,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     ItemWidth = 60;
                     break;
 
-                case AthenaII_SubType.SFP_25:
+                case AthenaII_SubType.SFP_2_5G:
                     TypeName = "SFP_2_5G";
                     ImagePath = SPF_25Path;
                     Item2Visible = Visibility.Visible;
@@ -506,7 +506,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     ItemWidth = 60;
                     break;
 
-                case AthenaII_SubType.HDBaseT:
+                case AthenaII_SubType.HDBASE_T:
                     TypeName = "HDBase-T";
                     ImagePath = NETPath;
                     Item2Visible = Visibility.Visible;
@@ -517,7 +517,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     ItemWidth = 60;
                     break;
 
-                case AthenaII_SubType.HDBaseT_4K:
+                case AthenaII_SubType.HDBASE_T_4K:
                     TypeName = "HDBase-T_4k";
                     ImagePath = NETPath;
                     Item2Visible = Visibility.Collapsed;
@@ -530,7 +530,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
                 // Unknown changes only label, icon and width, so tiles from the previously set
                 // type stay as they were.
-                case AthenaII_SubType.Unknown:
+                case AthenaII_SubType.UnKnown:
                     TypeName = "Unknow";
                     ImagePath = NONEPath;
                     ItemWidth = 60;

@@ -19,6 +19,7 @@ using System.Reflection;
 
 using EvdeVex.Common;
 using EvdeVex.Common.DefineKeys;
+using EvdeVex.Common.DefineKeys.AthenaII;
 using System.Windows.Controls;
 
 namespace Valtano.Frameworks.ScreenManager.ViewModels
@@ -557,7 +558,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                 if (!GroupNameItemMapping.ContainsKey(item.GroupName))
                                 {
                                     groupSignalItem = new SignalListItem();
-                                    groupSignalItem.Type = AthenaII.AthenaII_SubType.NotSet;
+                                    groupSignalItem.Type = AthenaII_SubType.NotSet;
                                     // Group IDs are 1000 plus the number of groups already mapped,
                                     // so the IDs depend on the order of SignalInfoList. They are
                                     // renumbered on every rebuild.
@@ -744,7 +745,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                 if (!GroupNameItemMapping.ContainsKey(item.GroupName))
                                 {
                                     groupSignalItem = new SignalListItem();
-                                    groupSignalItem.Type = AthenaII.AthenaII_SubType.NotSet;
+                                    groupSignalItem.Type = AthenaII_SubType.NotSet;
                                     groupSignalItem.ID = 1000 + GroupNameItemMapping.Count;
                                     groupSignalItem.Name = item.GroupName;
                                     groupSignalItem.IsValid = item.IsValid;
@@ -888,7 +889,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                 if (!GroupNameItemMapping.ContainsKey(name))
                 {
                     group = new SignalListItem();
-                    group.Type = AthenaII.AthenaII_SubType.NotSet;
+                    group.Type = AthenaII_SubType.NotSet;
                     group.Name = name;
                     group.ID = 1000 + GroupNameItemMapping.Count;
                     GroupNameItemMapping.Add(name, group);
@@ -983,7 +984,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             int index = 0;
             foreach (SignalListItem item in this.SignalList)
             {
-                if (item.Type == AthenaII.AthenaII_SubType.NotSet)
+                if (item.Type == AthenaII_SubType.NotSet)
                 {
                     if (groupItem.MinChildID < item.MinChildID)
                     {

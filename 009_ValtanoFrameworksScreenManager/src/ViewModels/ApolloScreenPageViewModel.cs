@@ -673,7 +673,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             this.ScreenInfomation = info;
 
             // Echo uses the 320 path unless the device scale is 8x8 and an echo card is present.
-            if (AthenaIIData.AthenaIIInfo.Scale != AthenaII_Scale.S_Scale_8_8 || !AthenaIIService.IsEchoCardContained())
+            if (AthenaIIData.AthenaIIInfo.Scale != AthenaII_ScaleType.Scale_8U || !AthenaIIService.IsEchoCardContained())
             {
                 Is320Echo = true;
             }
@@ -819,7 +819,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                             if (!GroupNameItemMapping.ContainsKey(signal.GroupName))
                             {
                                 SignalListItem groupItem = new SignalListItem();
-                                groupItem.Type = AthenaII_SubType.AthenaII_SubType_Reserve_65534;
+                                groupItem.Type = AthenaII_SubType.FILE;
                                 // Group headers get IDs of 1000 plus the number of groups so far,
                                 // in the order groups are first met. For example, the first group
                                 // gets 1000 and the second gets 1001. Headers are added to
@@ -975,7 +975,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                             if (!GroupNameItemMapping.ContainsKey(signal.GroupName))
                             {
                                 SignalListItem groupItem = new SignalListItem();
-                                groupItem.Type = AthenaII_SubType.AthenaII_SubType_Reserve_65534;
+                                groupItem.Type = AthenaII_SubType.FILE;
                                 groupItem.ID = 1000 + GroupNameItemMapping.Count;
                                 groupItem.Name = signal.GroupName;
                                 groupItem.IsValid = signal.IsValid;
@@ -1166,7 +1166,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                 if (!GroupNameItemMapping.ContainsKey(name))
                 {
                     groupItem = new SignalListItem();
-                    groupItem.Type = AthenaII_SubType.AthenaII_SubType_Reserve_65534;
+                    groupItem.Type = AthenaII_SubType.FILE;
                     groupItem.Name = name;
                     groupItem.ID = 1000 + GroupNameItemMapping.Count;
                     GroupNameItemMapping.Add(name, groupItem);
@@ -1257,7 +1257,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             int insertPos = 0;
             foreach (SignalListItem item in this.SignalList)
             {
-                if (item.Type == AthenaII_SubType.AthenaII_SubType_Reserve_65534)
+                if (item.Type == AthenaII_SubType.FILE)
                 {
                     if (groupItem.MinChildID < item.MinChildID)
                     {

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Collections.Generic;
 using EvdeVex.Common;
+using EvdeVex.Common.DefineKeys;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.Models;
 using EvdeVex.Common.MVVM;
@@ -108,9 +109,9 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             {
                 switch (node.Type)
                 {
-                    case DeviceType.DEVICE:
+                    case DeviceType.Athena:
                         {
-                            if (AthenaIIService.CurrentApplicationType == DefineKeys.ApplicationType.INSTRUMENT)
+                            if (AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
                             {
                                 bool isExist = ScreenManagerViewModel.GetInstance().CheckTabItemExist(node.URL);
                                 if (isExist == true)
@@ -125,22 +126,22 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                     // thrown.
                                     switch (AthenaIIData.AthenaIIInfo.Scale)
                                     {
-                                        case AthenaII_ScaleType.Type_Athena_2U:
+                                        case AthenaII_ScaleType.Scale_2U:
                                             inst_page = new AthenaPage_2U(AthenaIIData.AthenaIIInfo);
                                             break;
-                                        case AthenaII_ScaleType.Type_Athena_4U:
+                                        case AthenaII_ScaleType.Scale_4U:
                                             inst_page = new AthenaPage_4U(AthenaIIData.AthenaIIInfo);
                                             break;
-                                        case AthenaII_ScaleType.Type_Athena_8U:
+                                        case AthenaII_ScaleType.Scale_8U:
                                             inst_page = new AthenaPage_8U(AthenaIIData.AthenaIIInfo);
                                             break;
-                                        case AthenaII_ScaleType.Type_Athena_14U:
+                                        case AthenaII_ScaleType.Scale_14U:
                                             inst_page = new AthenaPage_14U(AthenaIIData.AthenaIIInfo);
                                             break;
-                                        case AthenaII_ScaleType.Type_Athena_28U:
+                                        case AthenaII_ScaleType.Scale_28U:
                                             inst_page = new AthenaPage_28U(AthenaIIData.AthenaIIInfo);
                                             break;
-                                        case AthenaII_ScaleType.Type_Athena_28eU:
+                                        case AthenaII_ScaleType.Scale_28eU:
                                             inst_page = new AthenaPage_28eU(AthenaIIData.AthenaIIInfo);
                                             break;
                                     }
@@ -154,7 +155,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                     }
                                 }
                             }
-                            else if (AthenaIIService.CurrentApplicationType == DefineKeys.ApplicationType.APOLLO)
+                            else if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
                             {
                                 bool isExist = ApolloScreenManagerViewModel.GetInstance().CheckTabItemExist(node.URL);
                                 if (isExist == true)
@@ -166,22 +167,22 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                     UserControl inst_page = null;
                                     switch (AthenaIIData.AthenaIIInfo.Scale)
                                     {
-                                        case AthenaII_ScaleType.Type_Athena_2U:
+                                        case AthenaII_ScaleType.Scale_2U:
                                             inst_page = new AthenaPage_2U(AthenaIIData.AthenaIIInfo);
                                             break;
-                                        case AthenaII_ScaleType.Type_Athena_4U:
+                                        case AthenaII_ScaleType.Scale_4U:
                                             inst_page = new AthenaPage_4U(AthenaIIData.AthenaIIInfo);
                                             break;
-                                        case AthenaII_ScaleType.Type_Athena_8U:
+                                        case AthenaII_ScaleType.Scale_8U:
                                             inst_page = new AthenaPage_8U(AthenaIIData.AthenaIIInfo);
                                             break;
-                                        case AthenaII_ScaleType.Type_Athena_14U:
+                                        case AthenaII_ScaleType.Scale_14U:
                                             inst_page = new AthenaPage_14U(AthenaIIData.AthenaIIInfo);
                                             break;
-                                        case AthenaII_ScaleType.Type_Athena_28U:
+                                        case AthenaII_ScaleType.Scale_28U:
                                             inst_page = new AthenaPage_28U(AthenaIIData.AthenaIIInfo);
                                             break;
-                                        case AthenaII_ScaleType.Type_Athena_28eU:
+                                        case AthenaII_ScaleType.Scale_28eU:
                                             inst_page = new AthenaPage_28eU(AthenaIIData.AthenaIIInfo);
                                             break;
                                     }
@@ -207,7 +208,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
 
                             break;
                         }
-                    case DeviceType.SCREEN:
+                    case DeviceType.Screen:
                         ScreenInfo screen = null;
                         // Screens are matched by URI and not by ID, because the node carries the
                         // same URI the tab is keyed on.
@@ -223,7 +224,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                         {
                             if (screen.IsEnabled)
                             {
-                                if (AthenaIIService.CurrentApplicationType == DefineKeys.ApplicationType.INSTRUMENT)
+                                if (AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
                                 {
                                     bool isExist = ScreenManagerViewModel.GetInstance().CheckTabItemExist(screen.URI);
                                     if (isExist == true)
@@ -236,7 +237,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                         ScreenManagerViewModel.GetInstance().AddTabItemToView(node.Name, screen.URI, screen_page, 2, screen.ID + 1);
                                     }
                                 }
-                                else if (AthenaIIService.CurrentApplicationType == DefineKeys.ApplicationType.APOLLO)
+                                else if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
                                 {
                                     bool isExist = ApolloScreenManagerViewModel.GetInstance().CheckTabItemExist(screen.URI);
                                     if (isExist == true)
@@ -355,7 +356,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             Node node = device as Node;
             if (node != null)
             {
-                if (node.Type == DeviceType.SCREEN)
+                if (node.Type == DeviceType.Screen)
                 {
                     if (AthenaIIData.ScreenIDScreenInfoMapping.ContainsKey(node.ID))
                     {
@@ -603,11 +604,11 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                 {
                     switch (item.Type)
                     {
-                        case DeviceType.DEVICE:
+                        case DeviceType.Athena:
                             item.Name = (string)Application.Current.FindResource("ScreenManager_DeviceTopo_Device");
                             break;
-                        case DeviceType.SCREEN:
-                            if (AthenaIIService.CurrentApplicationType == DefineKeys.ApplicationType.INSTRUMENT)
+                        case DeviceType.Screen:
+                            if (AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
                             {
                                 // In instrument mode, screens are numbered from 1, so ScreenID 0
                                 // is shown as screen 1. Other modes keep the name from the
@@ -699,7 +700,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                         // Add Screen is offered only on the device node, and only while it has
                         // fewer children than ScreenCountMaxValue. If AthenaIIInfo is null, the
                         // menu stays disabled.
-                        if (item.Type == DeviceType.DEVICE && AthenaIIData.AthenaIIInfo != null && item.Children.Count < AthenaIIData.AthenaIIInfo.ScreenCountMaxValue)
+                        if (item.Type == DeviceType.Athena && AthenaIIData.AthenaIIInfo != null && item.Children.Count < AthenaIIData.AthenaIIInfo.ScreenCountMaxValue)
                         {
                             isHadScreen = true;
                         }
@@ -784,7 +785,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                             // A child that is a screen and cannot be controlled is skipped. It
                             // gets no position and does not advance index, so the visible siblings
                             // stay packed together.
-                            if (target.IsCanControled || target.Type != DeviceType.SCREEN)
+                            if (target.IsCanControled || target.Type != DeviceType.Screen)
                             {
                                 break;
                             }
@@ -962,7 +963,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         {
             foreach (Node node in GraphList.Nodes)
             {
-                if (node.Type == DeviceType.SCREEN && AthenaIIData.ScreenIDScreenInfoMapping.ContainsKey(node.ID))
+                if (node.Type == DeviceType.Screen && AthenaIIData.ScreenIDScreenInfoMapping.ContainsKey(node.ID))
                 {
                     ScreenInfo screenInfo = AthenaIIData.ScreenIDScreenInfoMapping[node.ID];
                     bool isOSDEnabled = true;

@@ -513,7 +513,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             this.ScreenInfomation = info;
             // The loading bar stays visible until InitViewModel ends the query chain. If a step
             // that needs success fails, the chain stops and the bar never hides.
-            AthenaIIService.QueryScreenDetailInfo(info.ID, QueryDeviceType.AthenaII);
+            AthenaIIService.QueryScreenDetailInfo(info.ID, QueryDeviceType.Screen_ScreenPage);
         }
 
         /// <summary>
@@ -833,7 +833,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             camera.Name = cameraItem.Name;
             camera.Py = NameHelper.GetStringSpellCode(camera.Name);
 
-            if (camera.Type == AthenaII_CameraType.Channel)
+            if (camera.Type == AthenaII_CameraType.cam)
             {
                 camera.IP = cameraItem.IP;
                 camera.Port = cameraItem.Port;
@@ -972,7 +972,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                         {
                             if (info.ID == item.ID)
                             {
-                                if (info.Type == AthenaII_SubType.SIGNAL_HDMI || info.Type == AthenaII_SubType.SIGNAL_DVI || info.Type == AthenaII_SubType.SIGNAL_SDI)
+                                if (info.Type == AthenaII_SubType.HDMI || info.Type == AthenaII_SubType.DVI || info.Type == AthenaII_SubType.SDI)
                                 {
                                     // Sub-channel children are rebuilt only when their count
                                     // changes. Names of existing sub-items are left alone.
@@ -1627,7 +1627,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                         }
                     }
                     break;
-                case ScreenOperationType.CloseAllWindow:
+                case ScreenOperationType.CloseAllWindows:
                     {
                         if (args.IsSuccess && args.ScreenID == this.ID)
                         {
@@ -1639,7 +1639,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                         }
                     }
                     break;
-                case ScreenOperationType.MoveWindow:
+                case ScreenOperationType.ModifyWindow:
                     {
                         // Move and signal-change replies are passed on even on failure, so the
                         // view can roll back the window it changed in advance.
@@ -1652,7 +1652,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                         }
                     }
                     break;
-                case ScreenOperationType.ModifyWindowZIndex:
+                case ScreenOperationType.ModifyZIndex:
                     {
                         if (args.IsSuccess && args.ScreenID == this.ID)
                         {
@@ -1663,7 +1663,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                         }
                     }
                     break;
-                case ScreenOperationType.ModifyWindowSignal:
+                case ScreenOperationType.ModifyWinSignal:
                     {
                         if (args.ScreenID == this.ID)
                         {

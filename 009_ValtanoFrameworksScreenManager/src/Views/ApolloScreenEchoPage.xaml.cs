@@ -165,7 +165,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
                         switch (signal.Type)
                         {
                             case AthenaII_SubType.iLightSX40:
-                            case AthenaII_SubType.SignalHDMI:
+                            case AthenaII_SubType.HDMI:
                                 {
                                     // An ungrouped signal offers New group and Add to group, and a
                                     // grouped signal offers only Remove group.

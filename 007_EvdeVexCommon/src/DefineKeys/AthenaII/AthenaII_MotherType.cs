@@ -21,5 +21,15 @@ namespace EvdeVex.Common.DefineKeys.AthenaII
         TYPE_NETOUTBOARD = 5,
         AIDE = 6,
         MASTER_BACK_BOARD = 7,
+        CTL,
+        ECHO_OUT,
+        MiniMother,
+        Primary,
+        RELAY,
+        SWITCH,
+        Second,
+        BIDIRECTIONAL,
+        Normal,
+        XL,
     }
 }

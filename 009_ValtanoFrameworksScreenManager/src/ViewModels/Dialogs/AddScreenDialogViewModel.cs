@@ -864,7 +864,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                 TitleTxt = Application.Current.FindResource("ScreenManager_Dialog_ModifyScreen").ToString();
                 //修改屏幕
                 AthenaIIService.QueryScreenDisplayInfo(ID);
-                AthenaIIService.QueryScreenDetailInfo(ID, QueryDeviceType.UHD);
+                AthenaIIService.QueryScreenDetailInfo(ID, QueryDeviceType.Screen_AddScreen);
             }
         }
         /// <summary>

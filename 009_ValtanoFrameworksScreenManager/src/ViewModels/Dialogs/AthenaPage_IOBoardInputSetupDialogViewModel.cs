@@ -650,7 +650,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                         }
                     }));
                     break;
-                case ScreenOperationType.ModifyWindowParam:
+                case ScreenOperationType.ModifyWindow:
                     
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
@@ -670,7 +670,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                         }
                     }));
                     break;
-                case ScreenOperationType.ModifyWindowZIndex:
+                case ScreenOperationType.ModifyZIndex:
                     
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {

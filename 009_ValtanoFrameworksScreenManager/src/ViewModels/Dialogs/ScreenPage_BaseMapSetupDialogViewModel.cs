@@ -375,7 +375,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
             this.TitleTxt = string.Format("{0}{1} {2}", Application.Current.FindResource("ScreenManager_Dialog_Screen").ToString(), this.ScreenID + 1, Application.Current.FindResource("ScreenManager_Dialog_BasemapConfig").ToString());
             // This query starts the loading chain. Its reply arrives in
             // AthenaIIService_OnQueryBasemapScreenInfoComplete.
-            AthenaIIService.QueryScreenDetailInfo(this.ScreenID, QueryDeviceType.SERVER_SIDE);
+            AthenaIIService.QueryScreenDetailInfo(this.ScreenID, QueryDeviceType.Screen_Basemap);
         }
 
         /// <summary>

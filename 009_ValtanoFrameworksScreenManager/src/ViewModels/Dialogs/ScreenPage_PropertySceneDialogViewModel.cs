@@ -88,11 +88,11 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                 IsInput = sceneInfo.IsInput;
                 // Only the two known application types send a detail query; any other type keeps
                 // the values copied here.
-                if (AthenaIIService.CurrentApplicationType == ApplicationType.Athena)
+                if (AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
                 {
                     AthenaIIService.QuerySceneDetailInfo(scene);
                 }
-                else if (AthenaIIService.CurrentApplicationType == ApplicationType.Apollo)
+                else if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
                 {
                     AthenaIIService.QueryApolloSceneDetailInfo(sceneInfo);
                 }
@@ -104,13 +104,13 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
         /// </summary>
         public void RenameScene()
         {
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.Athena)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
             {
-                AthenaIIService.EditSceneInfo(sceneInfo, EvdeVex.Common.Models.EditDeviceType.Name, Name);
+                AthenaIIService.EditSceneInfo(sceneInfo, EvdeVex.Common.Models.EditDeviceType.Rename, Name);
             }
-            else if (AthenaIIService.CurrentApplicationType == ApplicationType.Apollo)
+            else if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
             {
-                AthenaIIService.EditApolloSceneInfo(sceneInfo, EvdeVex.Common.Models.EditDeviceType.Name, Name);
+                AthenaIIService.EditApolloSceneInfo(sceneInfo, EvdeVex.Common.Models.EditDeviceType.Rename, Name);
             }
         }
 

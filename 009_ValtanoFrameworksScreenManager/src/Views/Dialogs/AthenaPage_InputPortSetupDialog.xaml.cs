@@ -394,7 +394,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                         // This is passed by ref, and whatever it holds afterwards is what the font
                         // list is matched against below.
                         var familyName = this.viewModel.TextFontFamily.ToString();
-                        var fontSize = OSDFontStyleHelper.ConvertDescToFontSize(desc, ref familyName);
+                        var fontSize = OSDFontStyleHelper.ConvertDescToFontSize(desc, out familyName);
                         // Sizes with no exact entry map down to the entry below, e.g. 17 selects
                         // index 1 (16) and 27 selects index 6 (26). Any size not listed leaves the
                         // selection as it was. Setting SelectedIndex raises

@@ -213,12 +213,12 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             {
                 SignalInfo signalInfo = AthenaIIData.SignalInfoList[this.LogicalID];
                 // A signal type outside these four leaves both visibilities as they were.
-                if (signalInfo.Type == AthenaII_SubType.DVI_In || signalInfo.Type == AthenaII_SubType.SDI3G_In)
+                if (signalInfo.Type == AthenaII_SubType.DVI || signalInfo.Type == AthenaII_SubType.SDI3G_In)
                 {
                     this.VGAVisible = System.Windows.Visibility.Visible;
                     this.CVBSVisible = System.Windows.Visibility.Collapsed;
                 }
-                else if (signalInfo.Type == AthenaII_SubType.CVBS_In || signalInfo.Type == AthenaII_SubType.SDI_In)
+                else if (signalInfo.Type == AthenaII_SubType.CVBS_In || signalInfo.Type == AthenaII_SubType.SDI)
                 {
                     this.VGAVisible = System.Windows.Visibility.Collapsed;
                     this.CVBSVisible = System.Windows.Visibility.Visible;

@@ -111,12 +111,12 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             if (type.SelectedIndex == 0)
             {
                 viewModel.CameraVisible = Visibility.Collapsed;
-                viewModel.Type = AthenaII_CameraType.TYPE_GROUP;
+                viewModel.Type = AthenaII_CameraType.org;
             }
             else
             {
                 viewModel.CameraVisible = Visibility.Visible;
-                viewModel.Type = AthenaII_CameraType.TYPE_CAMERA;
+                viewModel.Type = AthenaII_CameraType.cam;
             }
         }
     }

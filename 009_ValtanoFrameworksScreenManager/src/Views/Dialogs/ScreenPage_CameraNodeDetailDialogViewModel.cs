@@ -207,7 +207,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                     ID = item.ID;
                     // Camera-only fields are loaded only for cameras, so groups keep empty
                     // defaults. Index 1 selects the camera entry in the type combo.
-                    if (Type == AthenaII_CameraType.TYPE_CAMERA)
+                    if (Type == AthenaII_CameraType.cam)
                     {
                         TypeSelectedIndex = 1;
                         IP = item.IP;
@@ -242,7 +242,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             node.ID = ID;
             node.Name = Name;
             node.Py = NameHelper.GetStringSpellCode(node.Name);
-            if (node.Type == AthenaII_CameraType.TYPE_CAMERA)
+            if (node.Type == AthenaII_CameraType.cam)
             {
                 node.IP = IP;
                 node.Port = Port;
@@ -266,7 +266,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             node.ID = ID;
             node.Name = Name;
             node.Py = NamePY;
-            if (node.Type == AthenaII_CameraType.TYPE_CAMERA)
+            if (node.Type == AthenaII_CameraType.cam)
             {
                 node.IP = IP;
                 node.Port = Port;
@@ -285,7 +285,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             node.ID = ID;
             node.Name = Name;
             node.Py = NamePY;
-            if (node.Type == AthenaII_CameraType.TYPE_CAMERA)
+            if (node.Type == AthenaII_CameraType.cam)
             {
                 node.IP = IP;
                 node.Port = Port;

@@ -8,6 +8,7 @@ using EvdeVex.Core.Services;
 using EvdeVex.Core.Utilitys;
 using EvdeVex.Core.Datas;
 using EvdeVex.Common.DefineKeys;
+using EvdeVex.Common.DefineKeys.AthenaII;
 
 namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
 {
@@ -339,7 +340,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 VGapWidth = info.ClipVGapSize;
                 // Both CVBS and CVBS_HD count as composite sources; IsCvbs is sent back unchanged
                 // with every set request.
-                if (info.Type == AthenaII.AthenaII_SubType.CVBS || info.Type == AthenaII.AthenaII_SubType.CVBS_HD)
+                if (info.Type == AthenaII_SubType.CVBS || info.Type == AthenaII_SubType.CVBS_HD)
                 {
                     IsCvbs = true;
                     CvbsVisibled = Visibility.Visible;

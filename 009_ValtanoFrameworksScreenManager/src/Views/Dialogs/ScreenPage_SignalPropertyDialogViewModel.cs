@@ -97,7 +97,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             }
         }
 
-        private AthenaII_SubType type = AthenaII_SubType.eUnknown;
+        private AthenaII_SubType type = AthenaII_SubType.UnKnown;
         /// <summary>
         /// 通道类型
         /// </summary>
@@ -634,7 +634,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             // Apollo (querying or not) hides the mouse-focus group. Its IP-type channels show the
             // single subscription URL box, while other platforms show the split-mode group with up
             // to nine URLs. The other visibility rules are the same in both branches.
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.eApollo || AthenaIIService.CurrentApplicationType == ApplicationType.eApolloNonQuery)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp || AthenaIIService.CurrentApplicationType == ApplicationType.eApolloNonQuery)
             {// Apollo应用
                 if (AthenaIIData.LogicalIDPhysicalIDMapping.ContainsKey(this.ChannelID))
                 {
@@ -645,7 +645,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
 
                 switch (this.Type)
                 {
-                    case AthenaII_SubType.eVga:
+                    case AthenaII_SubType.VGA:
                         this.NormalVisible = Visibility.Collapsed;
                         this.VgaVisible = Visibility.Visible;
                         this.IpVisible = Visibility.Collapsed;
@@ -655,7 +655,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                         this.ModeVisible = Visibility.Collapsed;
                         break;
                     case AthenaII_SubType.EXT6K_90 :
-                    case AthenaII_SubType.eDisplayPort :
+                    case AthenaII_SubType.DP :
                         this.NormalVisible = Visibility.Visible;
                         this.VgaVisible = Visibility.Collapsed;
                         this.IpVisible = Visibility.Collapsed;
@@ -664,9 +664,9 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                         this.URLVisible = Visibility.Collapsed;
                         this.ModeVisible = Visibility.Collapsed;
                         break;
-                    case AthenaII_SubType.eDVI:
-                    case AthenaII_SubType.eApollo_Camera:
-                    case AthenaII_SubType.eH265:
+                    case AthenaII_SubType.DVI:
+                    case AthenaII_SubType.CAMERA:
+                    case AthenaII_SubType.H265:
                         this.NormalVisible = Visibility.Collapsed;
                         this.VgaVisible = Visibility.Collapsed;
                         this.IpVisible = Visibility.Visible;
@@ -692,7 +692,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
 
                 switch (this.Type)
                 {
-                    case AthenaII_SubType.eVga:
+                    case AthenaII_SubType.VGA:
                         this.NormalVisible = Visibility.Collapsed;
                         this.VgaVisible = Visibility.Visible;
                         this.IpVisible = Visibility.Collapsed;
@@ -702,7 +702,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                         this.ModeVisible = Visibility.Collapsed;
                         break;
                     case AthenaII_SubType.EXT6K_90:
-                    case AthenaII_SubType.eDisplayPort:
+                    case AthenaII_SubType.DP:
                         this.NormalVisible = Visibility.Visible;
                         this.VgaVisible = Visibility.Collapsed;
                         this.IpVisible = Visibility.Collapsed;
@@ -711,9 +711,9 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                         this.URLVisible = Visibility.Collapsed;
                         this.ModeVisible = Visibility.Collapsed;
                         break;
-                    case AthenaII_SubType.eDVI:
-                    case AthenaII_SubType.eApollo_Camera:
-                    case AthenaII_SubType.eH265:
+                    case AthenaII_SubType.DVI:
+                    case AthenaII_SubType.CAMERA:
+                    case AthenaII_SubType.H265:
                         this.NormalVisible = Visibility.Collapsed;
                         this.VgaVisible = Visibility.Collapsed;
                         this.IpVisible = Visibility.Visible;
@@ -738,7 +738,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             // first. Other platforms query signal details, whose reply then asks for audio, except
             // for PiP, touch and PC channels. The loading indicator stays visible until
             // InitViewModel runs at the end of the chain.
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.eApollo || AthenaIIService.CurrentApplicationType == ApplicationType.eApolloNonQuery)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp || AthenaIIService.CurrentApplicationType == ApplicationType.eApolloNonQuery)
             {
                 AthenaIIService.QueryInputAudioEnable(this.ChannelID);
             }
@@ -810,11 +810,11 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                     info.Name = this.ChannelName;
                     List<SignalInfo> list = new List<SignalInfo>();
                     list.Add(info);
-                    if (AthenaIIService.CurrentApplicationType == ApplicationType.eAthena)
+                    if (AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
                     {
                         AthenaIIService.SetSignalListInfo(list);
                     }
-                    else if (AthenaIIService.CurrentApplicationType == ApplicationType.eApollo || AthenaIIService.CurrentApplicationType == ApplicationType.eApolloNonQuery)
+                    else if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp || AthenaIIService.CurrentApplicationType == ApplicationType.eApolloNonQuery)
                     {
                         AthenaIIService.SetApolloSignalListInfo(list);
                     }
@@ -823,16 +823,16 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
 
             // Receiver updates apply only to IP-type channels: eAthena uses the split-mode path
             // and eApollo the single-URL path. eApolloNonQuery sends no receiver update.
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.eAthena)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
             {
-                if (this.Type == AthenaII_SubType.eDVI || this.Type == AthenaII_SubType.eApollo_Camera ||  this.Type == AthenaII_SubType.eH265)
+                if (this.Type == AthenaII_SubType.DVI || this.Type == AthenaII_SubType.CAMERA ||  this.Type == AthenaII_SubType.H265)
                 {// 修改接收卡模式                
                     this.SetNetMode();
                 }
             }
-            else if (AthenaIIService.CurrentApplicationType == ApplicationType.eApollo)
+            else if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
             {
-                if (this.Type == AthenaII_SubType.eDVI || this.Type == AthenaII_SubType.eApollo_Camera || this.Type == AthenaII_SubType.eH265)
+                if (this.Type == AthenaII_SubType.DVI || this.Type == AthenaII_SubType.CAMERA || this.Type == AthenaII_SubType.H265)
                 {
                     this.SetNetUrl();
                 }
@@ -879,7 +879,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 // The end-port type is 1 only for eApollo and 0 otherwise, so the non-querying
                 // Apollo variant also sends 0.
                 int endPortType = 0;
-                if (AthenaIIService.CurrentApplicationType == ApplicationType.eApollo)
+                if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
                 {
                     endPortType = 1;
                 }
@@ -900,7 +900,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 this.LoadingVisibled = Visibility.Visible;
 
                 int endPortType = 0;
-                if (AthenaIIService.CurrentApplicationType == ApplicationType.eApollo)
+                if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
                 {
                     endPortType = 1;
                 }
@@ -963,15 +963,15 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 // PhysicalID. Every other type completes loading here.
                 switch (this.Type)
                 {
-                    case AthenaII_SubType.eDVI:
-                    case AthenaII_SubType.eApollo_Camera:
-                    case AthenaII_SubType.eH265:
+                    case AthenaII_SubType.DVI:
+                    case AthenaII_SubType.CAMERA:
+                    case AthenaII_SubType.H265:
                         // These are set directly on the calling thread, unlike the default branch,
                         // which sets them inside the dispatcher call.
                         this.IsEnableAudio = isEnable;
                         this.AudioValue = value;
 
-                        if (AthenaIIService.CurrentApplicationType == ApplicationType.eApollo || AthenaIIService.CurrentApplicationType == ApplicationType.eApolloNonQuery)
+                        if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp || AthenaIIService.CurrentApplicationType == ApplicationType.eApolloNonQuery)
                         {
                             AthenaIIService.QueryNetCardURL(this.ChannelID);
                         }
@@ -1018,7 +1018,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
 
                     if (isSuccess)
                     {
-                        if (AthenaIIService.CurrentApplicationType == ApplicationType.eApollo || AthenaIIService.CurrentApplicationType == ApplicationType.eApolloNonQuery)
+                        if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp || AthenaIIService.CurrentApplicationType == ApplicationType.eApolloNonQuery)
                         {
                             // orgUrl and URL are set together, so SetNetUrl sees no change until
                             // the user edits the box.
@@ -1100,7 +1100,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                         this.OrgSelectedModeIndex = this.SelectedModeIndex;
 
                         int endPortType = 0;
-                        if (AthenaIIService.CurrentApplicationType == ApplicationType.eApollo)
+                        if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
                         {
                             endPortType = 1;
                         }
