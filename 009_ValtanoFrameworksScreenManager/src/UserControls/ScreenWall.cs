@@ -1,10 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Media.Imaging;
 using EvdeVex.Common.Models;
 using EvdeVex.Core.Services;
+using Valtano.Frameworks.ScreenManager.ViewModels;
 using Valtano.Frameworks.ScreenManager.Views.Dialogs;
 
 namespace Valtano.Frameworks.ScreenManager.UserControls
@@ -25,6 +28,48 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             root.Children.Add(tiles);
             root.Children.Add(windows);
             Content = root;
+            ScreenPageViewModel.OnNotifyWindowImageEvent += ScreenPageViewModel_OnNotifyWindowImageEvent;
+            ScreenPageViewModel.OnNotifyClearWindowImageEvent += ScreenPageViewModel_OnNotifyClearWindowImageEvent;
+        }
+
+        /// <summary>
+        /// 取消对预览图像事件（静态事件）的订阅
+        /// </summary>
+        public void Clear()
+        {
+            ScreenPageViewModel.OnNotifyWindowImageEvent -= ScreenPageViewModel_OnNotifyWindowImageEvent;
+            ScreenPageViewModel.OnNotifyClearWindowImageEvent -= ScreenPageViewModel_OnNotifyClearWindowImageEvent;
+        }
+
+        /// <summary>
+        /// 预览线程送来的本屏图像交给显示该信号的窗口
+        /// </summary>
+        private void ScreenPageViewModel_OnNotifyWindowImageEvent(int screenID, int channelID, BitmapFrame frame, int imagePos, int imageType)
+        {
+            if (screenID == ID)
+            {
+                Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    foreach (ScreenWindowItemEx item in Windows)
+                    {
+                        item.UpdateWindowImage(channelID, frame);
+                    }
+                }));
+            }
+        }
+
+        private void ScreenPageViewModel_OnNotifyClearWindowImageEvent(int screenID)
+        {
+            if (screenID == ID)
+            {
+                Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    foreach (ScreenWindowItemEx item in Windows)
+                    {
+                        item.ClearWindowImage();
+                    }
+                }));
+            }
         }
 
         public int ID { get; set; }

@@ -75,7 +75,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
         }
 
         /// <summary>
-        /// 关闭前先释放页面（AthenaPage_8U.Clear），再从标签页中移除
+        /// 关闭前先释放页面（AthenaPage_8U、ScreenPage 的 Clear），再从标签页中移除
         /// </summary>
         private void Remove(TabItem item)
         {
@@ -83,6 +83,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
             if (frame != null)
             {
                 (frame.Content as AthenaPage_8U)?.Clear();
+                (frame.Content as ScreenPage)?.Clear();
                 frame.Content = null;
             }
             item.Content = null;
