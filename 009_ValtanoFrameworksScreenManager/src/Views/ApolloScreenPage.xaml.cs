@@ -1,10 +1,15 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
+using EvdeVex.Common.DefineKeys.AthenaII;
 using EvdeVex.Common.Models;
+using EvdeVex.Core.Datas;
 using EvdeVex.Core.Services;
+using Valtano.Frameworks.ApolloScreenManager.Views.Dialogs;
 using Valtano.Frameworks.ScreenManager.Models;
 using Valtano.Frameworks.ScreenManager.ViewModels;
+using Valtano.Frameworks.ScreenManager.Views.Dialogs;
 using Valtano.Frameworks.Theme.Controls;
 
 namespace Valtano.Frameworks.ScreenManager.Views
@@ -23,6 +28,9 @@ namespace Valtano.Frameworks.ScreenManager.Views
             viewModel.Init(info, this);
             DataContext = viewModel;
             screenWall.SetLogicalEvent += (physicalID, logicalID) => AthenaIIService.SetLogicalInputMapping(new Dictionary<int, int> { { physicalID, logicalID } });
+            screenWall.SetChannelNameEvent += ScreenWall_SetChannelNameEvent;
+            screenWall.SetStillPicEvent += physicalID => AthenaIIService.SetApolloStillPic(physicalID);
+            screenWall.SetPixelEvent += physicalID => ScreenPage.ShowModal(new ApolloOutputResolution(physicalID));
         }
 
         public void Clear()
@@ -115,6 +123,92 @@ namespace Valtano.Frameworks.ScreenManager.Views
                     viewModel.SignalList.RemoveAt(i);
                     break;
                 }
+            }
+        }
+
+        /// <summary>
+        /// 输出通道改名：输入新名称后发给设备，设备应答后由视图模型调用 ModifyChannelName
+        /// </summary>
+        private void ScreenWall_SetChannelNameEvent(int physicalID, string name)
+        {
+            ScreenPage_SetlogicalNameDialog dialog = new ScreenPage_SetlogicalNameDialog(name, name);
+            if (ScreenPage.ShowModal(dialog))
+            {
+                AthenaIIService.SetApolloChannelNameInfo(physicalID, dialog.NameTxt);
+            }
+        }
+
+        private void signalList_PreviewMouseMove(object sender, MouseEventArgs e)
+        {
+            ScreenPage.DragSignal(signalList, e);
+        }
+
+        private void GroupMenu_Click(object sender, RoutedEventArgs e)
+        {
+            SignalListItem signal = signalList.SelectedItem as SignalListItem;
+            if (signal != null && (signal.Type == AthenaII_SubType.FILE || signal.IsSubChannel))
+            {
+                signal = null;
+            }
+            ScreenPage_NewSignalGroupDialog dialog = new ScreenPage_NewSignalGroupDialog("New group", "New group");
+            if (ScreenPage.ShowModal(dialog))
+            {
+                viewModel.AddSignalGroup(dialog.GroupName, signal);
+            }
+        }
+
+        private void PropertyMenu_Click(object sender, RoutedEventArgs e)
+        {
+            SignalListItem signal = signalList.SelectedItem as SignalListItem;
+            if (signal != null && signal.Type != AthenaII_SubType.FILE && !signal.IsSubChannel)
+            {
+                ScreenPage.ShowModal(new ScreenPage_SignalPropertyDialog(signal));
+            }
+        }
+
+        /// <summary>
+        /// 逻辑输入与物理端口的对应表（新增、删除信号在对话框内调用 AddSignal / DeleteCurrentItem）
+        /// </summary>
+        private void SignalMappingBtn_Click(object sender, RoutedEventArgs e)
+        {
+            ScreenPage.ShowModal(new ScreenPage_SetApolloScreen(this, viewModel));
+        }
+
+        private SceneInfo SelectedScene
+        {
+            get { return ScreenPage.Find(AthenaIIData.SceneIDSceneInfoMapping, (sceneList.SelectedItem as SceneListItem)?.ID); }
+        }
+
+        private void ApplySceneMenu_Click(object sender, RoutedEventArgs e)
+        {
+            if (SelectedScene != null)
+            {
+                AthenaIIService.ApplyApolloSceneInfo(SelectedScene);
+            }
+        }
+
+        /// <summary>
+        /// 以屏幕墙截图保存新场景或覆盖选中的场景；设备的场景通知更新场景列表
+        /// </summary>
+        private void SaveSceneMenu_Click(object sender, RoutedEventArgs e)
+        {
+            ScreenPage.ShowModal(new ScreenPage_SaveSceneDialog(viewModel.ID, screenWall.GetScreenPictrue(), sceneList.SelectedItem as SceneListItem));
+        }
+
+        private void RenameSceneMenu_Click(object sender, RoutedEventArgs e)
+        {
+            SceneInfo scene = SelectedScene;
+            if (scene != null && ScreenPage.ShowModal(new ScreenPage_PropertySceneDialog(scene)))
+            {
+                (sceneList.SelectedItem as SceneListItem).Name = scene.Name;
+            }
+        }
+
+        private void DeleteSceneMenu_Click(object sender, RoutedEventArgs e)
+        {
+            if (SelectedScene != null)
+            {
+                AthenaIIService.EditApolloSceneInfo(SelectedScene, EditDeviceType.Delete, null);
             }
         }
     }

@@ -358,7 +358,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
         /// <summary>
         /// 列表中选中项（按 ID）对应的设备数据
         /// </summary>
-        private static T Find<T>(IDictionary<int, T> mapping, int? id) where T : class
+        internal static T Find<T>(IDictionary<int, T> mapping, int? id) where T : class
         {
             T value = null;
             if (id.HasValue)
