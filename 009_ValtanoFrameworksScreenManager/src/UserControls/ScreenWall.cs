@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Imaging;
 using EvdeVex.Common.Models;
+using EvdeVex.Core.Datas;
 using EvdeVex.Core.Services;
 using Valtano.Frameworks.ScreenManager.ViewModels;
 using Valtano.Frameworks.ScreenManager.Views.Dialogs;
@@ -30,6 +31,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             Content = root;
             ScreenPageViewModel.OnNotifyWindowImageEvent += ScreenPageViewModel_OnNotifyWindowImageEvent;
             ScreenPageViewModel.OnNotifyClearWindowImageEvent += ScreenPageViewModel_OnNotifyClearWindowImageEvent;
+            AthenaIIData.OnNotifyScreenWindowsComplate += AthenaIIData_OnNotifyScreenWindowsComplate;
         }
 
         /// <summary>
@@ -39,6 +41,34 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         {
             ScreenPageViewModel.OnNotifyWindowImageEvent -= ScreenPageViewModel_OnNotifyWindowImageEvent;
             ScreenPageViewModel.OnNotifyClearWindowImageEvent -= ScreenPageViewModel_OnNotifyClearWindowImageEvent;
+            AthenaIIData.OnNotifyScreenWindowsComplate -= AthenaIIData_OnNotifyScreenWindowsComplate;
+        }
+
+        /// <summary>
+        /// 设备通知本屏窗口变化（如调用场景后）时按缓存重建窗口
+        /// </summary>
+        private void AthenaIIData_OnNotifyScreenWindowsComplate(int screenID)
+        {
+            if (screenID == ID)
+            {
+                Dispatcher.BeginInvoke(new Action(InitScreenWindows));
+            }
+        }
+
+        /// <summary>
+        /// 按设备缓存的该屏窗口重建屏幕墙上的窗口
+        /// </summary>
+        public void InitScreenWindows()
+        {
+            ClearWindows();
+            Dictionary<int, ScreenWinInfo> windows;
+            if (AthenaIIData.ScreenIDWindowItemsList.TryGetValue(ID, out windows))
+            {
+                foreach (ScreenWinInfo winInfo in windows.Values)
+                {
+                    AddWindow(winInfo);
+                }
+            }
         }
 
         /// <summary>

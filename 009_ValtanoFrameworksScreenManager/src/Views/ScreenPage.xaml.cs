@@ -83,15 +83,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
         /// </summary>
         public void InitScreenWindows()
         {
-            screenWall.ClearWindows();
-            Dictionary<int, ScreenWinInfo> windows;
-            if (AthenaIIData.ScreenIDWindowItemsList.TryGetValue(screenWall.ID, out windows))
-            {
-                foreach (ScreenWinInfo winInfo in windows.Values)
-                {
-                    screenWall.AddWindow(winInfo);
-                }
-            }
+            screenWall.InitScreenWindows();
         }
 
         public void ManualChangeLaguage()

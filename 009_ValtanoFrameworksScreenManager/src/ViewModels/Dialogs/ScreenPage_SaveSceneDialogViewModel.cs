@@ -250,7 +250,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
             sscene.IsInput = IsInput;
             sscene.ImageData = ImageDatas;
             // Any other application type sends nothing and gets no reply.
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.ReadyScreenAthenaIIApp)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
             {
                 AthenaIIService.SaveSceneInfo(sscene);
             }
