@@ -143,6 +143,18 @@ namespace Valtano.Frameworks.ScreenManager.Views
             ScreenPage.DragSignal(signalList, e);
         }
 
+        /// <summary>
+        /// 双击信号：切到大流并显示大预览，关闭后切回小流
+        /// </summary>
+        private void signalList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            SignalListItem signal = signalList.SelectedItem as SignalListItem;
+            if (signal != null && signal.Type != AthenaII_SubType.FILE)
+            {
+                ScreenPage.ShowBigPreview(signal, viewModel.SetBigPreview, viewModel.SetSmallPreview);
+            }
+        }
+
         private void GroupMenu_Click(object sender, RoutedEventArgs e)
         {
             SignalListItem signal = signalList.SelectedItem as SignalListItem;

@@ -74,6 +74,10 @@ namespace Valtano.Frameworks.ScreenManager.Views
                 screenWall.ScreenProportion = System.Math.Min(wallArea.ActualWidth / screenWall.TotalWidth, wallArea.ActualHeight / screenWall.TotalHeight);
                 screenWall.Width = screenWall.TotalWidth * screenWall.ScreenProportion;
                 screenWall.Height = screenWall.TotalHeight * screenWall.ScreenProportion;
+                foreach (ScreenWindowItemEx item in screenWall.Windows)
+                {
+                    item.UpdateWindowMargin();
+                }
             }
             screenWall.InitScreenItems(viewModel.ScreenItemIDNameMapping ?? new Dictionary<int, string>());
         }
@@ -214,10 +218,15 @@ namespace Valtano.Frameworks.ScreenManager.Views
             SignalListItem signal = SelectedSignal;
             if (signal != null && signal.Type != AthenaII_SubType.GROUP)
             {
-                viewModel.SetBigPreview(signal.ID);
-                ShowModal(new ScreenPage_BigPreviewDialog(signal));
-                viewModel.SetSmallPreview(signal.ID);
+                ShowBigPreview(signal, viewModel.SetBigPreview, viewModel.SetSmallPreview);
             }
+        }
+
+        internal static void ShowBigPreview(SignalListItem signal, System.Action<int> setBigPreview, System.Action<int> setSmallPreview)
+        {
+            setBigPreview(signal.ID);
+            ShowModal(new ScreenPage_BigPreviewDialog(signal));
+            setSmallPreview(signal.ID);
         }
 
         /// <summary>
