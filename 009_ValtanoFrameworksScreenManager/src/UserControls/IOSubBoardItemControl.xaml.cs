@@ -23,7 +23,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
             // In the GUI application the whole slot starts covered by the mask until SetMotherType
             // says the board is not a MiniMother.
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
             {
                 mask.Visibility = Visibility.Visible;
                 mask1.Visibility = Visibility.Collapsed;
@@ -53,7 +53,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
             // Only the GUI application uses the masks; the per-port masks are always collapsed
             // here, so only the whole-slot mask changes.
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
             {
                 if (viewModel.BoardType == AthenaII_MotherType.MiniMother)
                 {
@@ -138,7 +138,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// </summary>
         private void DoubleClickedEvent(int portID)
         {
-            if (AthenaIIService.CurrentApplicationType == ApplicationType.ApolloApp)
+            if (AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
             {
                 if (viewModel.BoardType == AthenaII_MotherType.MiniMother)
                 {
