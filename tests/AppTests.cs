@@ -5,6 +5,8 @@ using System.Linq;
 using System.Text;
 using EvdeVex.Common.Models;
 using EvdeVex.Common.Utilitys;
+using EvdeVex.Core.Datas;
+using Valtano.Applications.ApolloPro.ViewModels.Dialogs;
 using Xunit;
 
 namespace Tests
@@ -80,6 +82,39 @@ namespace Tests
             Assert.All(tree, o => Assert.Equal(AthenaII_CameraType.org, o.Type));
             Assert.Equal(new[] { "A", "C" }, tree[0].Children.Select(c => c.Name));
             Assert.True(tree[0].Children[0].IsPtz);
+        }
+    
+        [Fact]
+        public void ChangeOwnPasswordChecksTheOldPasswordThenTheConfirmationThenThatItChanges()
+        {
+            AthenaIIData.Password = "old";
+            ModifyPasswordDialogViewModel viewModel = new ModifyPasswordDialogViewModel();
+            try
+            {
+                viewModel.Password = "wrong";
+                viewModel.NewPass = "new";
+                viewModel.VerifyPass = "new";
+                viewModel.SetPassword();
+                Assert.NotEmpty(viewModel.PassErrTxt);
+
+                viewModel.Password = "old";
+                viewModel.VerifyPass = "other";
+                viewModel.SetPassword();
+                Assert.Empty(viewModel.PassErrTxt);
+                Assert.NotEmpty(viewModel.VerifyErrTxt);
+
+                viewModel.NewPass = "old";
+                viewModel.VerifyPass = "old";
+                viewModel.SetPassword();
+                Assert.Empty(viewModel.VerifyErrTxt);
+                Assert.NotEmpty(viewModel.NewErrTxt);
+                Assert.True(viewModel.OKBtnEnabled);
+            }
+            finally
+            {
+                viewModel.Clear();
+                AthenaIIData.Password = string.Empty;
+            }
         }
     }
 }

@@ -24,5 +24,6 @@ namespace EvdeVex.Common.DefineKeys
         UHX,
         DEMOULDING,
         Auxiliary,
+        GUI,                      // ApolloPro, the main program
     }
 }
