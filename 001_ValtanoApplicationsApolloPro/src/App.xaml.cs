@@ -39,9 +39,8 @@ namespace Valtano.Applications.ApolloPro
         /// </summary>
         public App()
         {
-            this.DispatcherUnhandledException += new System.Windows.Threading.DispatcherUnhandledExceptionEventHandler(App_DispatcherUnhandledException);
-            // This and the handler above attach to the same event on the same instance, so each
-            // dispatcher exception is logged twice; only this handler marks it handled.
+            // Marking the exception handled keeps the application alive after any UI-thread
+            // exception.
             Application.Current.DispatcherUnhandledException += new System.Windows.Threading.DispatcherUnhandledExceptionEventHandler(Current_DispatcherUnhandledException);
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
             try
@@ -59,20 +58,18 @@ namespace Valtano.Applications.ApolloPro
 
         private void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            logger.Error("Not UI exception!", e);
+            logger.Error("Not UI exception!", e.ExceptionObject);
         }
 
         void Current_DispatcherUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
         {
-            logger.Error(e.Exception.Message, e);
-            // Marking the exception handled keeps the application alive after any UI-thread
-            // exception.
+            logger.Error(e.Exception.Message, e.Exception);
             e.Handled = true;
         }
 
         private void App_DispatcherUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs ex)
         {
-            logger.Error(ex.Exception.Message, ex);
+            logger.Error(ex.Exception.Message, ex.Exception);
         }
 
     }

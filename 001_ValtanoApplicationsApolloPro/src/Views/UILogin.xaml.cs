@@ -78,7 +78,7 @@ namespace Valtano.Applications.ApolloPro.Views
             }
             catch (Exception)
             {
-                logger.Warn("Loading real time watching module error!");
+                logger.Warn("Loading central configuration module error!");
             }
         }
         /// <summary>

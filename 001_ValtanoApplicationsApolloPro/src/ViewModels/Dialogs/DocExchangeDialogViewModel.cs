@@ -125,9 +125,10 @@ namespace Valtano.Applications.ApolloPro.ViewModels.Dialogs
             // Disables OK before the service call. Nothing here re-enables it, so only editing a
             // path turns it back on.
             this.OKBtnEnabled = false;
-            // The result is not reported in this dialog, because no completion event is subscribed
-            // in the constructor.
-            AthenaIIService.ExchangedDocumentConfigFiles(this.FilePath, this.NewFilePath);
+            // The exchange runs locally and returns its result at once.
+            bool isSuccess = AthenaIIService.ExchangedDocumentConfigFiles(this.FilePath, this.NewFilePath);
+            this.ResultTxtColor = isSuccess ? "Green" : "Red";
+            this.ResultTxt = Application.Current.FindResource(isSuccess ? "DataLayer_UpdateSuccess" : "DataLayer_UpdateFailed").ToString();
         }
 
         /// <summary>

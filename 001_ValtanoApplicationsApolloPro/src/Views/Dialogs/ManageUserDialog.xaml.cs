@@ -22,6 +22,7 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
 
         private void OKBtn_Click(object sender, RoutedEventArgs e)
         {
+            CancelBtn_Click(sender, e);
         }
 
         public void CancelBtn_Click(object sender, RoutedEventArgs e)
