@@ -21,6 +21,10 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
             // already sees whatever Init set.
             viewModel.Init();
             this.DataContext = viewModel;
+            // However the window closes, its licence-time handler must go: while one is attached,
+            // the service hands it the login-time licence result instead of raising the licence
+            // error.
+            this.Closed += (sender, e) => viewModel.Clear();
         }
 
         private void OKBtn_Click(object sender, RoutedEventArgs e)
