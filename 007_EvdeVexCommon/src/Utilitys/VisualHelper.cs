@@ -20,7 +20,9 @@ namespace EvdeVex.Common.Utilitys
                 {
                     return found;
                 }
-                obj = VisualTreeHelper.GetParent(obj);
+                // A mouse event's source can be a content element (a Run in a TextBlock), which
+                // has only a logical parent.
+                obj = obj is Visual ? VisualTreeHelper.GetParent(obj) : LogicalTreeHelper.GetParent(obj);
             }
             return null;
         }
