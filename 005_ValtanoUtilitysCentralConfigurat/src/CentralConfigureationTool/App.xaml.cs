@@ -5,7 +5,7 @@ using EvdeVex.Common.LoggerManager;
 using Valtano.Frameworks.Theme.I18N;
 using Valtano.Frameworks.Theme.Themes;
 
-namespace CentralConfigureationTool
+namespace Valtano.Utilitys.CentralConfigurationTool
 {
     /// <summary>
     /// Interaction logic for App.xaml
@@ -36,7 +36,7 @@ namespace CentralConfigureationTool
         /// </summary>
         void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs ex)
         {
-            logger.Error(ex.Exception.Message,ex);
+            logger.Error(ex.Exception.Message, ex.Exception);
         }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using EvdeVex.Common.LoggerManager;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 using System.Reflection;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Controls

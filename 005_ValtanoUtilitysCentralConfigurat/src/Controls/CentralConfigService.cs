@@ -11,8 +11,8 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Controls
     using System.Xml.Linq;
     using System.Xml.XPath;
     using EvdeVex.Common.LoggerManager;
-    using Valtano.Utilitys.CentralConfigurationTool.DefineKeys;
-    using Valtano.Utilitys.CentralConfigurationTool.Models;
+    using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+    using Valtano.Frameworks.CentralConfigurationManager.Models;
 
     /// <summary>
     /// Reads and writes the single layout file client_central.xml in a given folder. Loading turns

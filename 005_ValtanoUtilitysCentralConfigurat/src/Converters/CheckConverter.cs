@@ -17,11 +17,11 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
             switch (preType)
             {
 
-                case CentralCheckType.NoCheck: converType = (int)0; break;
+                case CentralCheckType.No: converType = (int)0; break;
                 case CentralCheckType.Even: converType = (int)1; break;
                 case CentralCheckType.Odd: converType = (int)2; break;
-                case CentralCheckType.Mark: converType = (int)3; break;
-                case CentralCheckType.Space: converType = (int)4; break;
+                case CentralCheckType.MarkHigh: converType = (int)3; break;
+                case CentralCheckType.SpaceLow: converType = (int)4; break;
             }
 
             // A value not listed returns 0, which selects NoCheck.
@@ -33,16 +33,16 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
             int preType = (int)value;
             // Unlike the baud rate converter, an index outside 0 to 4, such as -1, yields Space
             // here.
-            CentralCheckType converType = CentralCheckType.Space;
+            CentralCheckType converType = CentralCheckType.SpaceLow;
 
             switch (preType)
             {
 
-                case 0: converType = (CentralCheckType)CentralCheckType.NoCheck; break;
+                case 0: converType = (CentralCheckType)CentralCheckType.No; break;
                 case 1: converType = (CentralCheckType)CentralCheckType.Even; break;
                 case 2: converType = (CentralCheckType)CentralCheckType.Odd; break;
-                case 3: converType = (CentralCheckType)CentralCheckType.Mark; break;
-                case 4: converType = (CentralCheckType)CentralCheckType.Space; break;
+                case 3: converType = (CentralCheckType)CentralCheckType.MarkHigh; break;
+                case 4: converType = (CentralCheckType)CentralCheckType.SpaceLow; break;
             }
             return converType;
         }

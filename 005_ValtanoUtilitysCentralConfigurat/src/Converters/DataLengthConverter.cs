@@ -17,10 +17,10 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
             switch (preDataLength)
             {
 
-                case CentralDataLengthType.Five: converDataLength = (int)0; break;
-                case CentralDataLengthType.Six: converDataLength = (int)1; break;
-                case CentralDataLengthType.Seven: converDataLength = (int)2; break;
-                case CentralDataLengthType.Eight: converDataLength = (int)3; break;
+                case CentralDataLengthType.DataLength5: converDataLength = (int)0; break;
+                case CentralDataLengthType.DataLength6: converDataLength = (int)1; break;
+                case CentralDataLengthType.DataLength7: converDataLength = (int)2; break;
+                case CentralDataLengthType.DataLength8: converDataLength = (int)3; break;
             }
             // A value not listed returns 0, which selects Five.
             return converDataLength;
@@ -30,14 +30,14 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
         {
             int preDataLength = (int)value;
             // An index outside 0 to 3 yields Eight rather than the first entry.
-            CentralDataLengthType converDataLength = CentralDataLengthType.Eight;
+            CentralDataLengthType converDataLength = CentralDataLengthType.DataLength8;
 
             switch (preDataLength)
             {
-                case 0: converDataLength = (CentralDataLengthType)CentralDataLengthType.Five; break;
-                case 1: converDataLength = (CentralDataLengthType)CentralDataLengthType.Six; break;
-                case 2: converDataLength = (CentralDataLengthType)CentralDataLengthType.Seven; break;
-                case 3: converDataLength = (CentralDataLengthType)CentralDataLengthType.Eight; break;
+                case 0: converDataLength = (CentralDataLengthType)CentralDataLengthType.DataLength5; break;
+                case 1: converDataLength = (CentralDataLengthType)CentralDataLengthType.DataLength6; break;
+                case 2: converDataLength = (CentralDataLengthType)CentralDataLengthType.DataLength7; break;
+                case 3: converDataLength = (CentralDataLengthType)CentralDataLengthType.DataLength8; break;
             }
             return converDataLength;
         }

@@ -16,8 +16,8 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
             int converStopDivisionType = 0;
             switch (preStopDivisionType)
             {
-                case CentralStopBitType.Stop_Bit_One: converStopDivisionType = (int)0; break;
-                case CentralStopBitType.Stop_Bit_Two: converStopDivisionType = (int)1; break;
+                case CentralStopBitType.StopBit1: converStopDivisionType = (int)0; break;
+                case CentralStopBitType.StopBit2: converStopDivisionType = (int)1; break;
             }
             // A value not listed returns 0, which selects one stop bit.
             return converStopDivisionType;
@@ -31,8 +31,8 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
             switch (preStopDivisionType)
             {
 
-                case 0: converStopDivisionType = (CentralStopBitType)CentralStopBitType.Stop_Bit_One; break;
-                case 1: converStopDivisionType = (CentralStopBitType)CentralStopBitType.Stop_Bit_Two; break;
+                case 0: converStopDivisionType = (CentralStopBitType)CentralStopBitType.StopBit1; break;
+                case 1: converStopDivisionType = (CentralStopBitType)CentralStopBitType.StopBit2; break;
 
             }
             return converStopDivisionType;

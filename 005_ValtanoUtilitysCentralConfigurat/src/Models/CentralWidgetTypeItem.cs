@@ -1,5 +1,5 @@
 using EvdeVex.Common.MVVM;
-using Valtano.Utilitys.CentralConfigurationTool.DefineKeys;
+using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Models
 {

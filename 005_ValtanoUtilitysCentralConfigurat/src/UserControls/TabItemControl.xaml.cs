@@ -3,8 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Valtano.Utilitys.CentralConfigurationTool.Controls;
-using Valtano.Utilitys.CentralConfigurationTool.DefineKeys;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
+using DefineKeys = Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.UserControls
 {

@@ -1,5 +1,8 @@
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 using Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget;
+using DefineKeys = Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+using MatrixWidget = Valtano.Frameworks.CentralConfigurationManager.UserControls.CentralWidget.MatrixWidget;
+using TextWidget = Valtano.Frameworks.CentralConfigurationManager.UserControls.CentralWidget.TextWidget;
 using System.Windows;
 using System.Windows.Controls;
 namespace Valtano.Utilitys.CentralConfigurationTool.UserControls

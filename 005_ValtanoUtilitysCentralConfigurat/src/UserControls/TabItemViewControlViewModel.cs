@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using EvdeVex.Common.MVVM;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.UserControls
 {

@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 using Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget;
 using Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs;
+using DefineKeys = Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+using MatrixWidget = Valtano.Frameworks.CentralConfigurationManager.UserControls.CentralWidget.MatrixWidget;
+using TextWidget = Valtano.Frameworks.CentralConfigurationManager.UserControls.CentralWidget.TextWidget;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.UserControls
 {

@@ -1,7 +1,8 @@
 using System;
 using System.Windows;
 using EvdeVex.Common.MVVM;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
+using DefineKeys = Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.UserControls
 {

@@ -6,8 +6,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views
     using System.Windows.Controls;
     using EvdeVex.Common.LoggerManager;
     using Valtano.Utilitys.CentralConfigurationTool.Controls;
-    using Valtano.Utilitys.CentralConfigurationTool.Models;
-    using Valtano.Utilitys.CentralConfigurationTool.ViewModels;
+    using Valtano.Frameworks.CentralConfigurationManager.Models;
     using Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs;
 
     /// <summary>
@@ -171,6 +170,16 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views
             {
                 if (i.Uid == uid)
                 {
+                        // The dialog edits the panel's own info in place; the tab then shows it.
+                        var tab = (UserControls.TabItemControl)i;
+                        AddTabDialog dialog = new AddTabDialog(tab.GetPanelListInfo())
+                        {
+                            Owner = System.Windows.Application.Current.MainWindow
+                        };
+                        if (dialog.ShowDialog() == true)
+                        {
+                            ((UserControls.TabItemControlViewModel)tab.DataContext).Init(dialog.PanelInfo);
+                        }
                         break;
                     }
                 }

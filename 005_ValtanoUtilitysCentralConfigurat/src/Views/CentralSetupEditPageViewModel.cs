@@ -1,9 +1,6 @@
 using System;
 using System.Windows;
-using Valtano.Controls.LogControlAddin.Models;
 using EvdeVex.Common.MVVM;
-using EvdeVex.Common.Reactive;
-using Valtano.Tools.CommonTools;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views
 {

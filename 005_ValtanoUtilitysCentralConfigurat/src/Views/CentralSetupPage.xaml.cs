@@ -9,8 +9,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views
     using System.Windows.Media;
     using EvdeVex.Common.LoggerManager;
     using EvdeVex.Common.Utilitys;
-    using Valtano.Utilitys.CentralConfigurationTool.Models;
-    using Valtano.Utilitys.CentralConfigurationTool.ViewModels;
+    using Valtano.Frameworks.CentralConfigurationManager.Models;
 
     /// <summary>
     /// CentralSetupPage.xaml 的交互逻辑

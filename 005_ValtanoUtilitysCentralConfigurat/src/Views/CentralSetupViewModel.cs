@@ -3,11 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.MVVM;
-using EvdeVex.Common.Reactive;
-using Valtano.Models;
-using Valtano.Tools.CommonTools;
-using Valtano.Utilitys.CentralConfigurationTool.DefineKeys;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views
 {

@@ -2,10 +2,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using EvdeVex.Common.LoggerManager;
-using Valtano.Tools.CommonTools;
 using Valtano.Utilitys.CentralConfigurationTool.Controls;
-using Valtano.Utilitys.CentralConfigurationTool.DefineKeys;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 using Valtano.Utilitys.CentralConfigurationTool.UserControls;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views

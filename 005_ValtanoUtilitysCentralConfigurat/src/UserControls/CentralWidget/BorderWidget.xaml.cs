@@ -1,7 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using EvdeVex.Common.LoggerManager;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
+using DefineKeys = Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+using Valtano.Frameworks.CentralConfigurationManager.UserControls;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
 {

@@ -1,7 +1,9 @@
 namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
 {
     using EvdeVex.Common.LoggerManager;
-    using Valtano.Utilitys.CentralConfigurationTool.Models;
+    using Valtano.Frameworks.CentralConfigurationManager.Models;
+    using DefineKeys = Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+    using Valtano.Frameworks.CentralConfigurationManager.UserControls;
     using System;
     using System.Linq;
     using System.Windows;
@@ -47,7 +49,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
             this.viewModel.PositionX = widgetInfo.PositionX;
             this.viewModel.PositionY = widgetInfo.PositionY;
 
-            this.viewModel.WidgetType = Utilitys.CentralConfigurationTool.DefineKeys.CentralWidgetType.ImageClick;
+            this.viewModel.WidgetType = Frameworks.CentralConfigurationManager.DefineKeys.CentralWidgetType.ImageClick;
             this.viewModel.BackImage = widgetInfo.BackImage;
             this.viewModel.ClickImage = widgetInfo.ClickImage;
             this.viewModel.OverImage = widgetInfo.OverImage;
@@ -61,11 +63,10 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
             this.viewModel.MaxValue = widgetInfo.MaxValue;
 
             this.viewModel.EventType = widgetInfo.EventType;
-            // A newly built click widget always starts as OneState with the Single click type,
-            // whatever the stored info holds. SetProperty, in contrast, copies both values from
-            // the info it is given.
-            this.viewModel.StateType = Utilitys.CentralConfigurationTool.DefineKeys.CentralImageStateType.OneState;
-            this.viewModel.ClickType = Utilitys.CentralConfigurationTool.DefineKeys.CentralClickEventType.Single;
+            // A newly built click widget always starts as OneState, and keeps the stored click
+            // type, as SetProperty does.
+            this.viewModel.StateType = Frameworks.CentralConfigurationManager.DefineKeys.CentralImageStateType.OneState;
+            this.viewModel.ClickType = widgetInfo.ClickType;
 
             this.viewModel.ConnectionType = widgetInfo.ConnectionType;
             this.viewModel.Host = widgetInfo.Host;
@@ -148,7 +149,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
                     PositionX = this.viewModel.PositionX,
                     PositionY = this.viewModel.PositionY,
 
-                    WidgetType = Utilitys.CentralConfigurationTool.DefineKeys.CentralWidgetType.ImageClick,
+                    WidgetType = Frameworks.CentralConfigurationManager.DefineKeys.CentralWidgetType.ImageClick,
                     BackImage = this.viewModel.BackImage,
                     ClickImage = this.viewModel.ClickImage,
                     OverImage = this.viewModel.OverImage,
@@ -191,7 +192,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
             this.viewModel.PositionX = widgetInfo.PositionX;
             this.viewModel.PositionY = widgetInfo.PositionY;
 
-            this.viewModel.WidgetType = Utilitys.CentralConfigurationTool.DefineKeys.CentralWidgetType.ImageClick;
+            this.viewModel.WidgetType = Frameworks.CentralConfigurationManager.DefineKeys.CentralWidgetType.ImageClick;
             this.viewModel.BackImage = widgetInfo.BackImage;
             this.viewModel.ClickImage = widgetInfo.ClickImage;
             this.viewModel.OverImage = widgetInfo.OverImage;
@@ -236,14 +237,14 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
         #endregion
 
         /// <summary>
-        /// A press swaps in the click image unless the click type is EventOnly. For the Single
+        /// A press swaps in the click image unless the click type is None. For the Single
         /// click type it also sends Command right away, on the press rather than on release. The
         /// release handler then sends Command2 only for the Double click type, so Single and Double
         /// never both send for one click.
         /// </summary>
         private void Image_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (this.viewModel.ClickType != DefineKeys.CentralClickEventType.EventOnly)
+            if (this.viewModel.ClickType != DefineKeys.CentralClickEventType.None)
             {
                 this.viewModel.CurrentStateImage = string.Format(@"{0}\Images\{1}", System.Environment.CurrentDirectory, this.viewModel.ClickImage);
             }
@@ -252,10 +253,10 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
             {
                 string code = string.Empty;
                 code = this.viewModel.Command;
-                // Any connection type other than InnerConnect is routed to the external handler
+                // Any connection type other than Inner is routed to the external handler
                 // with host and port. A new connection type would therefore go out as an external
                 // send unless it gets its own branch here.
-                if (this.viewModel.ConnectionType == DefineKeys.CentralConnectionType.InnerConnect)
+                if (this.viewModel.ConnectionType == DefineKeys.CentralConnectionType.Inner)
                 {
                     // Nothing is sent when no handler is attached, and the picture change above
                     // still takes effect.
@@ -282,7 +283,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
         /// </summary>
         private void Image_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            if (this.viewModel.ClickType != DefineKeys.CentralClickEventType.EventOnly)
+            if (this.viewModel.ClickType != DefineKeys.CentralClickEventType.None)
             {
                 this.viewModel.CurrentStateImage = string.Format(@"{0}\Images\{1}", System.Environment.CurrentDirectory, this.viewModel.OverImage);
             }
@@ -291,7 +292,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
             {
                 string code = string.Empty;
                 code = this.viewModel.Command2;
-                if (this.viewModel.ConnectionType == DefineKeys.CentralConnectionType.InnerConnect)
+                if (this.viewModel.ConnectionType == DefineKeys.CentralConnectionType.Inner)
                 {
                     if (InnerStateChangeEvent != null)
                     {
@@ -309,12 +310,12 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
         }
 
         /// <summary>
-        /// Hover shows the over image unless the click type is EventOnly. EventOnly widgets never
+        /// Hover shows the over image unless the click type is None. None widgets never
         /// change their picture in any handler.
         /// </summary>
         private void Image_MouseEnter(object sender, MouseEventArgs e)
         {
-            if (this.viewModel.ClickType != DefineKeys.CentralClickEventType.EventOnly)
+            if (this.viewModel.ClickType != DefineKeys.CentralClickEventType.None)
             {
                 this.viewModel.CurrentStateImage = string.Format(@"{0}\Images\{1}", System.Environment.CurrentDirectory, this.viewModel.OverImage);
             }
@@ -322,7 +323,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
 
         private void Image_MouseLeave(object sender, MouseEventArgs e)
         {
-            if (this.viewModel.ClickType != DefineKeys.CentralClickEventType.EventOnly)
+            if (this.viewModel.ClickType != DefineKeys.CentralClickEventType.None)
             {
                 this.viewModel.CurrentStateImage = string.Format(@"{0}\Images\{1}", System.Environment.CurrentDirectory, this.viewModel.BackImage);
             }

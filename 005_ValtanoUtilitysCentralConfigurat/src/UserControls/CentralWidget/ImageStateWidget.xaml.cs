@@ -1,7 +1,9 @@
 namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
 {
     using EvdeVex.Common.LoggerManager;
-    using Valtano.Utilitys.CentralConfigurationTool.Models;
+    using Valtano.Frameworks.CentralConfigurationManager.Models;
+    using DefineKeys = Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+    using Valtano.Frameworks.CentralConfigurationManager.UserControls;
     using System;
     using System.Windows;
     using System.Windows.Controls;
@@ -41,7 +43,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
             this.viewModel.PositionX = widgetInfo.PositionX;
             this.viewModel.PositionY = widgetInfo.PositionY;
 
-            this.viewModel.WidgetType = Utilitys.CentralConfigurationTool.DefineKeys.CentralWidgetType.ImageState;
+            this.viewModel.WidgetType = Frameworks.CentralConfigurationManager.DefineKeys.CentralWidgetType.ImageState;
             this.viewModel.BackImage = widgetInfo.BackImage;
             this.viewModel.ClickImage = widgetInfo.ClickImage;
             this.viewModel.OverImage = widgetInfo.OverImage;
@@ -59,8 +61,8 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
             // press under DoubleState or TripleState moves it to TwoState and sends Command2.
             // SetProperty, by contrast, takes StateType from the info, so a saved state carries
             // over.
-            this.viewModel.StateType = Utilitys.CentralConfigurationTool.DefineKeys.CentralImageStateType.OneState;
-            this.viewModel.ClickType = Utilitys.CentralConfigurationTool.DefineKeys.CentralClickEventType.None;
+            this.viewModel.StateType = Frameworks.CentralConfigurationManager.DefineKeys.CentralImageStateType.OneState;
+            this.viewModel.ClickType = Frameworks.CentralConfigurationManager.DefineKeys.CentralClickEventType.None;
 
             this.viewModel.ConnectionType = widgetInfo.ConnectionType;
             this.viewModel.Host = widgetInfo.Host;
@@ -133,7 +135,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
                 HeightSize = this.viewModel.HeightSize,
                 PositionX = this.viewModel.PositionX,
                 PositionY = this.viewModel.PositionY,
-                WidgetType = Utilitys.CentralConfigurationTool.DefineKeys.CentralWidgetType.ImageState,
+                WidgetType = Frameworks.CentralConfigurationManager.DefineKeys.CentralWidgetType.ImageState,
                 BackImage = this.viewModel.BackImage,
                 ClickImage = this.viewModel.ClickImage,
                 OverImage = this.viewModel.OverImage,
@@ -175,7 +177,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
             this.viewModel.PositionX = widgetInfo.PositionX;
             this.viewModel.PositionY = widgetInfo.PositionY;
 
-            this.viewModel.WidgetType = Utilitys.CentralConfigurationTool.DefineKeys.CentralWidgetType.ImageState;
+            this.viewModel.WidgetType = Frameworks.CentralConfigurationManager.DefineKeys.CentralWidgetType.ImageState;
             this.viewModel.BackImage = widgetInfo.BackImage;
             this.viewModel.ClickImage = widgetInfo.ClickImage;
             this.viewModel.OverImage = widgetInfo.OverImage;
@@ -273,9 +275,9 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
             // sends the code chosen above, and that code is the empty string if no case set it.
             if (this.viewModel.EventType != DefineKeys.CentralStateEventType.None)
             {
-                // Any connection type other than InnerConnect takes the external route with host
+                // Any connection type other than Inner takes the external route with host
                 // and port.
-                if (this.viewModel.ConnectionType == DefineKeys.CentralConnectionType.InnerConnect)
+                if (this.viewModel.ConnectionType == DefineKeys.CentralConnectionType.Inner)
                 {
                     if (InnerStateChangeEvent != null)
                     {

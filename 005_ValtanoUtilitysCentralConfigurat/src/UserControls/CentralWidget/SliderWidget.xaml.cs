@@ -5,8 +5,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.Utilitys;
-using Valtano.Utilitys.CentralConfigurationTool.DefineKeys;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
+using Valtano.Frameworks.CentralConfigurationManager.UserControls;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
 {
@@ -93,7 +94,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
             viewModel.Command = widgetInfo.Command;
             viewModel.Command2 = widgetInfo.Command2;
             viewModel.Command3 = widgetInfo.Command3;
-            viewModel.Command4 = widgetInfo.Command3;
+            viewModel.Command4 = widgetInfo.Command4;
             viewModel.Command5 = widgetInfo.Command5;
 
             /* 改變UI介面上的屬性，XAML上的UI元件會抓取viewModel的值來顯示UI介面上的外觀 */
@@ -181,7 +182,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
                 Command = viewModel.Command,
                 Command2 = viewModel.Command2,
                 Command3 = viewModel.Command3,
-                Command4 = viewModel.Command3,
+                Command4 = viewModel.Command4,
                 Command5 = viewModel.Command5
             };
 
@@ -228,7 +229,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
             viewModel.Command = widgetInfo.Command;
             viewModel.Command2 = widgetInfo.Command2;
             viewModel.Command3 = widgetInfo.Command3;
-            viewModel.Command4 = widgetInfo.Command3;
+            viewModel.Command4 = widgetInfo.Command4;
             viewModel.Command5 = widgetInfo.Command5;
 
             /* 改變UI介面上的屬性，XAML上的UI元件會抓取viewModel的值來顯示UI介面上的外觀 */
@@ -303,9 +304,9 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls.CentralWidget
                     //將目前滑動值轉成指令字串
                     code = CentralCommandHelper.SliderValueToCode(viewModel.Command, viewModel.Command3, CurrentValues, viewModel.CommandType);
 
-                    // Any connection type other than InnerConnection goes to the external host and
+                    // Any connection type other than Inner goes to the external host and
                     // port.
-                    if (viewModel.ConnectionType == CentralConnectionType.InnerConnection)
+                    if (viewModel.ConnectionType == CentralConnectionType.Inner)
                     {
                         // With no subscriber attached, the level change is dropped silently.
                         if (InnerStateChangeEvent != null)

@@ -1,9 +1,7 @@
-using Valtano.DataCenter;
 using EvdeVex.Common.LoggerManager;
 using EvdeVex.Common.MVVM;
-using Valtano.Managements.ModuleInteraction.Manager;
-using Valtano.Utilitys.CentralConfigurationTool.DefineKeys;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 using System.Collections.ObjectModel;
 using System.Reflection;
 using System.Windows;

@@ -4,7 +4,7 @@ using Valtano.Frameworks.Theme.Controls;
 using System.Windows;
 using System.Windows.Controls;
 using EvdeVex.Common.LoggerManager;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
 {

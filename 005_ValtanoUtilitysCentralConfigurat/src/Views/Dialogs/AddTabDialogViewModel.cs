@@ -2,9 +2,7 @@ using System;
 using EvdeVex.Common.MVVM;
 using System.Windows;
 using EvdeVex.Common.LoggerManager;
-using Valtano.Frameworks.Theme.ResourceDictionarys;
-using Valtano.Frameworks.Theme.Controls.Utility;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
 {
@@ -108,7 +106,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
         /// <summary>
         /// info must not be null. A null or empty Name means a new group: the title and name get
         /// the new-group text and the image paths keep their defaults. Otherwise the ID, name and
-        /// three image paths are copied from info.
+        /// four image paths are copied from info.
         /// </summary>
         public void Init(PanelListInfo info)
         {
@@ -124,6 +122,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
                 NormalImagePath = info.NormalImagePath;
                 OverImagePath = info.OverImagePath;
                 SelectedImagePath = info.SelectedImagePath;
+                ContentPath = info.ContentBackPath;
             }
         }
 

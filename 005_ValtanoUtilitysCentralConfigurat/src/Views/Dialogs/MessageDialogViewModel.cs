@@ -1,8 +1,6 @@
 using EvdeVex.Common.MVVM;
 using System.Windows;
 using EvdeVex.Common.LoggerManager;
-using Valtano.Frameworks.Theme.ResourceDictionarys;
-using Valtano.Frameworks.Theme.Controls.Utility;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
 {

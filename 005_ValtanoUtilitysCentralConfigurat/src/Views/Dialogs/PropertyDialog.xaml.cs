@@ -3,7 +3,7 @@ using EvdeVex.Common.LoggerManager;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 using Valtano.Frameworks.Theme.Controls;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs

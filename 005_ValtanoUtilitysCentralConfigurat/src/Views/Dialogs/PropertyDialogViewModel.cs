@@ -1,8 +1,8 @@
 using System;
 using System.Windows;
 using EvdeVex.Common.MVVM;
-using Valtano.Utilitys.CentralConfigurationTool.DefineKeys;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
 {
@@ -14,10 +14,6 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
 
         #region 字段
 
-        /// <summary>
-        /// Stays at its default value, because Init reads the widget type only to choose which
-        /// panels to show and never assigns this field.
-        /// </summary>
         private CentralWidgetType widgetType;
 
         string titleTxt = "控件属性";
@@ -537,6 +533,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
         {
             this.ID = widgetInfo.ID;
             this.PanelID = widgetInfo.PanelID;
+            this.WidgetType = widgetInfo.WidgetType;
             this.Name = widgetInfo.Name;
             this.WidthSize = widgetInfo.WidthSize;
             this.HeightSize = widgetInfo.HeightSize;
@@ -679,6 +676,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
             CentralWidgetInfo widgetInfo = new CentralWidgetInfo();
             widgetInfo.ID = this.ID;
             widgetInfo.PanelID = PanelID;
+            widgetInfo.WidgetType = this.WidgetType;
             widgetInfo.Name = this.Name;
             widgetInfo.WidthSize = WidthSize;
             widgetInfo.HeightSize = HeightSize;

@@ -2,7 +2,6 @@ using System.Windows;
 using EvdeVex.Common.LoggerManager;
 using Valtano.Frameworks.Theme.Controls;
 using EvdeVex.Core.Services;
-using EvdeVex.Core.Mediator;
 using System.Reflection;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs

@@ -1,11 +1,7 @@
-using System.IO.Ports;
 using System.Windows;
 using EvdeVex.Common.DefineKeys;
 using EvdeVex.Common.MVVM;
-using EvdeVex.Core.DelegateCommand;
-using EvdeVex.Core.Mediator;
 using EvdeVex.Core.Services;
-using Valtano.Utilitys.CentralConfigurationTool.DefineKeys;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
 {
@@ -26,7 +22,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
         CentralStopBitType stopBit;
         public CentralBaudRateType baudRate;
         CentralDataLengthType dataLength = CentralDataLengthType.DataLength8;
-        CentralCheckType checkType = CentralCheckType.None;
+        CentralCheckType checkType = CentralCheckType.No;
 
         private string cmd = string.Empty;
 
@@ -226,7 +222,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
             byte[] cmdContent = CentralCardService.GetSerialCMD(this.TCMPort, this.BaudRate,
                 this.StopBit, this.DataLength, this.CheckType, this.CMD);
 
-            cmdIdentifier = CentralCardService.AddCmdHeader(CentralDeviceType.TCM_C, cmdContent);
+            cmdIdentifier = CentralCardService.AddCmdHeader(CentralDeviceType.SerialType, cmdContent);
 
             return cmdIdentifier;
         }
@@ -240,7 +236,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
             string cmdIdentifier = string.Empty;
 
             byte[] cmdContent = CentralCardService.GetRelayCMD(this.TCMPort, this.State);
-            cmdIdentifier = CentralCardService.AddCmdHeader(CentralDeviceType.TCM_RELAY, cmdContent);
+            cmdIdentifier = CentralCardService.AddCmdHeader(CentralDeviceType.RelayType, cmdContent);
 
             return cmdIdentifier;
         }
@@ -254,7 +250,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
             string cmdIdentifier = string.Empty;
 
             byte[] cmdContent = CentralCardService.GetInfraredCMD(this.TCMPort, this.RepeatCount, this.CMD);
-            cmdIdentifier = CentralCardService.AddCmdHeader(CentralDeviceType.TCM_IR, cmdContent);
+            cmdIdentifier = CentralCardService.AddCmdHeader(CentralDeviceType.InfraredType, cmdContent);
 
             return cmdIdentifier;
         }
