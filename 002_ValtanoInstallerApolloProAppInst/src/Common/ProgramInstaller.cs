@@ -228,6 +228,16 @@ namespace Valtano.Installer.ApolloProAppInstall.Common
                     OnInstallProcessEvent(70, "extract file:swscale-3.dll");
                     File.WriteAllBytes(strInstallationPath + @"\" + "swscale-3.dll", Properties.InstallFiles.swscale_3);
 
+                    // The .NET programs also load their own assemblies, runtime configurations and
+                    // package libraries from beside their exe.
+                    OnInstallProcessEvent(70, "extract file:runtime libraries");
+                    foreach (string name in Properties.InstallFiles.RuntimeFileNames)
+                    {
+                        string fileName = strInstallationPath + @"\" + name.Replace('/', '\\');
+                        Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+                        File.WriteAllBytes(fileName, Properties.InstallFiles.RuntimeFile(name));
+                    }
+
                     // The resolution file is removed and rewritten on every install, so any
                     // settings saved in it are replaced by the bundled defaults.
                     if (File.Exists(string.Format(@"C:\{0}\{1}\resolution.xml", strCompanyNameEnglish, strProductName)))

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace Valtano.Installer.ApolloProAppInstall.Properties
 {
@@ -51,6 +53,14 @@ namespace Valtano.Installer.ApolloProAppInstall.Properties
         // The program's default resolution file where it ships one, else the empty document
         // that ConfigFileClient itself writes when it finds none.
         internal static string resolution => Text("resolution", "<?xml version=\"1.0\" encoding=\"utf-8\" standalone=\"yes\"?>\r\n<PixelSettings />");
+
+        /// <summary>
+        /// What the .NET programs load from beside their exe, by path in the install folder: their
+        /// own assemblies, runtime configurations and package libraries.
+        /// </summary>
+        internal static IEnumerable<string> RuntimeFileNames => typeof(InstallFiles).Assembly.GetManifestResourceNames().Where(name => name.StartsWith("Runtime/")).Select(name => name.Substring("Runtime/".Length));
+
+        internal static byte[] RuntimeFile(string name) => Get("Runtime/" + name);
 
         /// <summary>
         /// A file of this build that is not embedded (its part was not built) fails the install
