@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Valtano.Frameworks.CentralConfigurationManager.Models;
 using Valtano.Frameworks.Theme.Controls;
+using Valtano.Frameworks.ScreenManager.Views;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
 {
