@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
 using Valtano.Frameworks.CentralConfigurationManager.Models;
+using Valtano.Applications.CentralConfigTool;
 using Valtano.Utilitys.CentralConfigurationTool.Controls;
 using Xunit;
 
@@ -103,6 +104,16 @@ namespace Tests
                     Directory.Delete(root, true);
                 }
             }
+        }
+
+        [Fact]
+        public void AboutVersionIsReadFromTheToolAssembly()
+        {
+            Version version = Version.ver;
+
+            Assert.Equal("CentralConfigurationTool", version.Product);
+            Assert.Equal("1.0.0.0", version.VersionInfo);
+            Assert.False(string.IsNullOrEmpty(version.Copyright));
         }
     }
 }
