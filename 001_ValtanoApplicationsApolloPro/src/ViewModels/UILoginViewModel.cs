@@ -63,7 +63,7 @@ namespace Valtano.Applications.ApolloPro.ViewModels
             EvdeVex.Core.Services.AthenaIIService.OnLoginComplete += new EvdeVex.Core.Utilitys.LoginComplete(AthenaIIService_OnLoginComplete);
             EvdeVex.Core.Services.AthenaIIService.OnLostConnectionComplete += new EvdeVex.Core.Utilitys.LostConnectionEvent(AthenaIIService_OnLostConnectionComplete);
             EvdeVex.Core.Services.AthenaIIService.LicenseErrorEvent += new EvdeVex.Core.Utilitys.LostConnectionEvent(AthenaIIService_LicenseErrorEvent);
-            EvdeVex.Core.Services.AthenaIIService.Init(EvdeVex.Common.DefineKeys.ApplicationType.GUI);
+            EvdeVex.Core.Services.AthenaIIService.Init(EvdeVex.Common.DefineKeys.ApplicationType.AthenaIIApp);
             this.loginView = view;
             this.InitUserInfos();
         }
@@ -388,7 +388,7 @@ namespace Valtano.Applications.ApolloPro.ViewModels
             string errorMsg = string.Empty;
             if (this.ValidateLoginInfo(out errorMsg))
             {
-                EvdeVex.Core.Services.AthenaIIService.Init(EvdeVex.Common.DefineKeys.ApplicationType.GUI);
+                EvdeVex.Core.Services.AthenaIIService.Init(EvdeVex.Common.DefineKeys.ApplicationType.AthenaIIApp);
                 Valtano.Applications.ApolloPro.Views.LoginFrontPage.GetInstance().ShowLoginProcessPage();
 
                 EvdeVex.Core.Services.AthenaIIService.Login(CurrentUserName, this.password, this.host, this.port);

@@ -3,8 +3,9 @@ using EvdeVex.Common.LoggerManager;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Valtano.Utilitys.CentralConfigurationTool.Models;
+using Valtano.Frameworks.CentralConfigurationManager.Models;
 using Valtano.Frameworks.Theme.Controls;
+using Valtano.Frameworks.ScreenManager.Views;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
 {
