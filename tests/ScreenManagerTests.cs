@@ -10,13 +10,13 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The screen page's scene jobs, from the service call over the device stand-in to the event the page's view model handles.
+    /// The screen page's scene and cruise jobs, from the service call over the device stand-in to the event the page's view model handles.
     /// </summary>
     [Collection("Device")]
     public class ScreenManagerTests
     {
         [Fact]
-        public void SceneRenameAndDeleteAreSentToTheDeviceAndUpdateTheSceneList()
+        public void SceneAndCruiseEditsAreSentToTheDeviceAndUpdateTheirLists()
         {
             DeviceServer device = new DeviceServer();
             AthenaIIData.Host = "127.0.0.1";
@@ -28,6 +28,8 @@ namespace Tests
             OperateComplate deleted = (isSuccess, sceneID, errMsg) => results.Add(sceneID);
             AthenaIIService.OnRenameSceneInfoComplate += renamed;
             AthenaIIService.OnDeleteSceneInfoComplate += deleted;
+            OperateComplate edited = (isSuccess, cruise, errMsg) => results.Add(cruise);
+            AthenaIIService.OnEditCruiseInfoComplate += edited;
             try
             {
                 SceneInfo scene = new SceneInfo() { ID = 5, ScreenID = 1, Name = "Old" };
@@ -42,11 +44,21 @@ namespace Tests
                 Assert.True(results.TryTake(out result, 5000), "no delete result");
                 Assert.Equal(5, result);
                 Assert.False(AthenaIIData.SceneIDSceneInfoMapping.ContainsKey(5));
+
+                AthenaIIData.CruiseIDCruiseInfoMapping[7] = new CruiseInfo() { ID = 7, ScreenID = 1, Name = "Old" };
+                CruiseInfo cruise = new CruiseInfo() { ID = 7, ScreenID = 1, Name = "Tour", IsCycle = true };
+                cruise.CruiseSceneList.Add(new CruiseSceneInfo() { ID = 1, StayTime = 10 });
+                AthenaIIService.EditCruiseInfo(cruise);
+                Assert.True(results.TryTake(out result, 5000), "no cruise edit result");
+                Assert.Same(cruise, result);
+                CruiseInfo stored = AthenaIIData.CruiseIDCruiseInfoMapping[7];
+                Assert.Equal(("Tour", true, 10), (stored.Name, stored.IsCycle, stored.CruiseSceneList[0].StayTime));
             }
             finally
             {
                 AthenaIIService.OnRenameSceneInfoComplate -= renamed;
                 AthenaIIService.OnDeleteSceneInfoComplate -= deleted;
+                AthenaIIService.OnEditCruiseInfoComplate -= edited;
                 AthenaIIService.Clear();
                 device.Stop();
             }
