@@ -35,7 +35,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         }
 
         /// <summary>
-        /// 取消对预览图像事件（静态事件）的订阅
+        /// 取消对预览图像与窗口通知（静态事件）的订阅
         /// </summary>
         public void Clear()
         {
@@ -61,10 +61,10 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         public void InitScreenWindows()
         {
             ClearWindows();
-            Dictionary<int, ScreenWinInfo> windows;
-            if (AthenaIIData.ScreenIDWindowItemsList.TryGetValue(ID, out windows))
+            Dictionary<int, ScreenWinInfo> winInfos;
+            if (AthenaIIData.ScreenIDWindowItemsList.TryGetValue(ID, out winInfos))
             {
-                foreach (ScreenWinInfo winInfo in windows.Values)
+                foreach (ScreenWinInfo winInfo in winInfos.Values)
                 {
                     AddWindow(winInfo);
                 }
