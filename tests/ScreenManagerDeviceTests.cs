@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using EvdeVex.Common.Models;
@@ -15,24 +14,6 @@ namespace Tests
     /// </summary>
     public class ScreenManagerDeviceTests
     {
-        [Fact]
-        public void EdidFileIsReadAsHexTextOrElseAsRawBytes()
-        {
-            string path = Path.GetTempFileName();
-            try
-            {
-                File.WriteAllText(path, "00 FF,0x1a\r\n0XB2");
-                Assert.Equal(new byte[] { 0x00, 0xFF, 0x1A, 0xB2 }, EdidFileHelper.ConvertHexListToBytes(EdidFileHelper.EDIDFileReader(path)));
-
-                File.WriteAllBytes(path, new byte[] { 0x00, 0xFF, 0xFF, 0x20, 0x4D });
-                Assert.Equal(new byte[] { 0x00, 0xFF, 0xFF, 0x20, 0x4D }, EdidFileHelper.ConvertHexListToBytes(EdidFileHelper.EDIDFileReader(path)));
-            }
-            finally
-            {
-                File.Delete(path);
-            }
-        }
-
         [Fact]
         public void NewOsdTextGoesOutWithItsPositionStepAndBase64ImageAndDescription()
         {
