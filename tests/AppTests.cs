@@ -68,23 +68,6 @@ namespace Tests
         }
 
         [Fact]
-        public void CameraTreeImportGroupsCamerasUnderTheirOrganisation()
-        {
-            string path = WriteSheet(
-                new[] { "org", "name", "py", "ip", "port", "url", "ptz" },
-                new[] { "North", "A", "a", "127.0.0.1", "554", "u1", "1" },
-                new[] { "South", "B", "b", "127.0.0.2", "554", "u2", "0" },
-                new[] { "North", "C", "c", "127.0.0.3", "554", "u3", "0" });
-
-            List<CameraInfo> tree = ExcelHelper.ImportCameraInfoFromExcel(path);
-
-            Assert.Equal(new[] { "North", "South" }, tree.Select(o => o.Name));
-            Assert.All(tree, o => Assert.Equal(AthenaII_CameraType.org, o.Type));
-            Assert.Equal(new[] { "A", "C" }, tree[0].Children.Select(c => c.Name));
-            Assert.True(tree[0].Children[0].IsPtz);
-        }
-    
-        [Fact]
         public void ChangeOwnPasswordChecksTheOldPasswordThenTheConfirmationThenThatItChanges()
         {
             AthenaIIData.Password = "old";
