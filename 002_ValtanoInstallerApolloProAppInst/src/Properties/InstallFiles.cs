@@ -47,12 +47,11 @@ namespace Valtano.Installer.ApolloProAppInstall.Properties
         internal static byte[] swresample_1 => new byte[0];
         internal static byte[] swscale_3 => new byte[0];
 
-        // Configuration files: the built one where the program has one, else an empty configuration.
-        internal static string ApolloPro_exe => Text("ApolloPro_exe", "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<configuration />");
-        internal static string CentralConfigurationTool_exe => Text("CentralConfigurationTool_exe", "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<configuration />");
-        // The program's default resolution file where it ships one, else the empty document
-        // that ConfigFileClient itself writes when it finds none.
-        internal static string resolution => Text("resolution", "<?xml version=\"1.0\" encoding=\"utf-8\" standalone=\"yes\"?>\r\n<PixelSettings />");
+        // The programs of this build have no configuration file: an empty configuration.
+        internal static string ApolloPro_exe => "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<configuration />";
+        internal static string CentralConfigurationTool_exe => "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<configuration />";
+        // The empty document that ConfigFileClient itself writes when it finds none.
+        internal static string resolution => "<?xml version=\"1.0\" encoding=\"utf-8\" standalone=\"yes\"?>\r\n<PixelSettings />";
 
         /// <summary>
         /// What the .NET programs load from beside their exe, by path in the install folder: their
@@ -77,14 +76,6 @@ namespace Valtano.Installer.ApolloProAppInstall.Properties
                 MemoryStream memory = new MemoryStream();
                 stream.CopyTo(memory);
                 return memory.ToArray();
-            }
-        }
-
-        private static string Text(string name, string defaultText)
-        {
-            using (Stream stream = typeof(InstallFiles).Assembly.GetManifestResourceStream(name))
-            {
-                return stream == null ? defaultText : new StreamReader(stream).ReadToEnd();
             }
         }
     }

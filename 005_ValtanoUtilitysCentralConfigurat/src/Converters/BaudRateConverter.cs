@@ -7,7 +7,8 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
     /// <summary>
     /// Maps CentralBaudRateType to a zero-based list index and back, so a selector can bind
     /// SelectedIndex to the enum. The index order 0 to 8 runs from 2400 to 115200 and must match
-    /// the order of the items in the bound list.
+    /// the order of the items in the bound list. CentralBaudRateType has no 28800 (index 4) and no
+    /// 76800 (index 7).
     /// </summary>
     public class BaudRateConverter : IValueConverter
     {
@@ -19,15 +20,13 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
             switch (preType)
             {
 
-                case CentralBaudRateType.Baud2400: converType = (int)0; break;
-                case CentralBaudRateType.Baud4800: converType = (int)1; break;
-                case CentralBaudRateType.Baud9600: converType = (int)2; break;
-                case CentralBaudRateType.Baud19200: converType = (int)3; break;
-                case CentralBaudRateType.Baud28800: converType = (int)4; break;
-                case CentralBaudRateType.Baud38400: converType = (int)5; break;
-                case CentralBaudRateType.Baud57600: converType = (int)6; break;
-                case CentralBaudRateType.Baud76800: converType = (int)7; break;
-                case CentralBaudRateType.Baud115200: converType = (int)8; break;
+                case CentralBaudRateType.BaudRate2400: converType = (int)0; break;
+                case CentralBaudRateType.BaudRate4800: converType = (int)1; break;
+                case CentralBaudRateType.BaudRate9600: converType = (int)2; break;
+                case CentralBaudRateType.BaudRate19200: converType = (int)3; break;
+                case CentralBaudRateType.BaudRate38400: converType = (int)5; break;
+                case CentralBaudRateType.BaudRate57600: converType = (int)6; break;
+                case CentralBaudRateType.BaudRate115200: converType = (int)8; break;
             }
             // A value not listed in the switch falls back to index 0, which selects 2400.
             return converType;
@@ -36,21 +35,19 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
         public object ConvertBack(object value, Type targeType, object parameter, System.Globalization.CultureInfo culture)
         {
             int preType = (int)value;
-            // An index outside 0 to 8, such as -1 when nothing is selected, returns the enum's
-            // zero value rather than a listed rate.
+            // An index not listed, such as -1 when nothing is selected, returns the enum's zero
+            // value, 9600.
             CentralBaudRateType converType = 0;
 
             switch (preType)
             {
-                case 0: converType = (CentralBaudRateType)CentralBaudRateType.Baud2400; break;
-                case 1: converType = (CentralBaudRateType)CentralBaudRateType.Baud4800; break;
-                case 2: converType = (CentralBaudRateType)CentralBaudRateType.Baud9600; break;
-                case 3: converType = (CentralBaudRateType)CentralBaudRateType.Baud19200; break;
-                case 4: converType = (CentralBaudRateType)CentralBaudRateType.Baud28800; break;
-                case 5: converType = (CentralBaudRateType)CentralBaudRateType.Baud38400; break;
-                case 6: converType = (CentralBaudRateType)CentralBaudRateType.Baud57600; break;
-                case 7: converType = (CentralBaudRateType)CentralBaudRateType.Baud76800; break;
-                case 8: converType = (CentralBaudRateType)CentralBaudRateType.Baud115200; break;
+                case 0: converType = (CentralBaudRateType)CentralBaudRateType.BaudRate2400; break;
+                case 1: converType = (CentralBaudRateType)CentralBaudRateType.BaudRate4800; break;
+                case 2: converType = (CentralBaudRateType)CentralBaudRateType.BaudRate9600; break;
+                case 3: converType = (CentralBaudRateType)CentralBaudRateType.BaudRate19200; break;
+                case 5: converType = (CentralBaudRateType)CentralBaudRateType.BaudRate38400; break;
+                case 6: converType = (CentralBaudRateType)CentralBaudRateType.BaudRate57600; break;
+                case 8: converType = (CentralBaudRateType)CentralBaudRateType.BaudRate115200; break;
 
             }
             return converType;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using EvdeVex.Common.MVVM;
-using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+using Valtano.Utilitys.CentralConfigurationTool.DefineKeys;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Models
 {

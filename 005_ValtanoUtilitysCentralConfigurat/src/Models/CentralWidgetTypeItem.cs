@@ -1,5 +1,5 @@
 using EvdeVex.Common.MVVM;
-using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
+using Valtano.Utilitys.CentralConfigurationTool.DefineKeys;
 
 namespace Valtano.Utilitys.CentralConfigurationTool.Models
 {

@@ -311,7 +311,7 @@ namespace Valtano.Frameworks.CentralConfigurationManager.UserControls.CentralWid
                 // stored but not used here. The value sent is the last rounded value, not the
                 // slider's raw double.
                 Code = CentralCommandHelper.SliderValueToCode(viewModel.Command, viewModel.Command3, CurrentValues, viewModel.CommandType);
-                // A serial connection goes only to the inner event. If nothing listens to it, no
+                // An inner connection goes only to the inner event. If nothing listens to it, no
                 // command goes out, and the outer event is not tried instead.
                 if (viewModel.ConnectionType == CentralConnectionType.Inner)
                 {

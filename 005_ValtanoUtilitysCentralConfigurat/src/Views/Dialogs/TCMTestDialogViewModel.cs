@@ -7,8 +7,6 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
     /// </summary>
     public class TCMTestDialogViewModel : TCMConnectViewModel
     {
-        private TCMTestDialog view;
-
         private string command = string.Empty;
 
         public string Command
@@ -17,9 +15,11 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
             set { command = value; OnPropertyChanged("Command"); }
         }
 
+        /// <summary>
+        /// The test shows no reply, so the view is not kept.
+        /// </summary>
         public void Init(TCMTestDialog view)
         {
-            this.view = view;
         }
 
         public void StartTest()
