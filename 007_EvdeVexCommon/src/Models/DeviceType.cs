@@ -13,6 +13,5 @@ namespace EvdeVex.Common.Models
         Titans,
         SERVER,
         CLIENT,
-        OUTPUT_CARD,
     }
 }

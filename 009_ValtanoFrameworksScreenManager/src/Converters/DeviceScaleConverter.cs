@@ -6,7 +6,7 @@ using EvdeVex.Common.Models;
 namespace Valtano.Frameworks.ScreenManager.Converters
 {
     /// <summary>
-    /// Turns a scale enum into its label, such as SCALE_10U into "10U"; UNKNOWN and any value not
+    /// Turns a scale enum into its label, such as Scale_10U into "10U"; Scale_Unknown and any value not
     /// listed give an empty string.
     /// </summary>
     public class DeviceScaleConverter : IValueConverter

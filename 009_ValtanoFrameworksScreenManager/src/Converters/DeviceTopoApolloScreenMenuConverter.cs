@@ -10,8 +10,8 @@ using EvdeVex.Core.Services;
 namespace Valtano.Frameworks.ScreenManager.Converters
 {
     /// <summary>
-    /// Shows this screen menu only for SCREEN items while the application type is
-    /// ATHENA_II_XIO_IFLY; ATHENA_II_XIO_IFLY_II is not included.
+    /// Shows this screen menu only for Screen items while the application type is
+    /// ApolloApp; ATHENA_II_XIO_IFLY_II is not included.
     /// </summary>
     public class DeviceTopoApolloScreenMenuConverter : IValueConverter
     {

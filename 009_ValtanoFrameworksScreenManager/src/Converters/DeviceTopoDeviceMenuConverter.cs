@@ -10,8 +10,8 @@ using EvdeVex.Core.Services;
 namespace Valtano.Frameworks.ScreenManager.Converters
 {
     /// <summary>
-    /// Shows the device menu only for OUTPUT_CARD items while the application type is
-    /// ATHENA_II_XIO_MULTIPORT.
+    /// Shows the device menu only for the device (Athena) item while the application type is
+    /// AthenaIIApp.
     /// </summary>
     public class DeviceTopoDeviceMenuConverter : IValueConverter
     {
@@ -21,7 +21,7 @@ namespace Valtano.Frameworks.ScreenManager.Converters
         {
             Visibility retValue = Visibility.Collapsed;
             DeviceType type = (DeviceType)value;
-            if (type ==  DeviceType.OUTPUT_CARD && AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
+            if (type ==  DeviceType.Athena && AthenaIIService.CurrentApplicationType == ApplicationType.AthenaIIApp)
             {
                 retValue = Visibility.Visible;
             }

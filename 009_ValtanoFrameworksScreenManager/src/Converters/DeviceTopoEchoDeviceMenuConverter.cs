@@ -10,7 +10,7 @@ using EvdeVex.Common.DefineKeys.AthenaII;
 namespace Valtano.Frameworks.ScreenManager.Converters
 {
     /// <summary>
-    /// Shows the echo menu only for OUTPUT_CARD items on a 28eU device that contains an echo card.
+    /// Shows the echo menu only for the device (Athena) item on a 28eU device that contains an echo card.
     /// </summary>
     public class DeviceTopoEchoDeviceMenuConverter : IValueConverter
     {
@@ -22,7 +22,7 @@ namespace Valtano.Frameworks.ScreenManager.Converters
             DeviceType type = (DeviceType)value;
             // The scale is read from the shared AthenaIIInfo, not from the bound item, so it
             // reflects the current device.
-            if (type == DeviceType.OUTPUT_CARD
+            if (type == DeviceType.Athena
                 && AthenaIIData.AthenaIIInfo.Scale == AthenaII_ScaleType.Scale_28eU
                 && AthenaIIService.IsEchoCardContained())
             {

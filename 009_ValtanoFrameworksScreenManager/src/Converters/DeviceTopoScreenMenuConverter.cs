@@ -10,8 +10,8 @@ using EvdeVex.Core.Services;
 namespace Valtano.Frameworks.ScreenManager.Converters
 {
     /// <summary>
-    /// Shows the screen menu only for SCREEN items while the application type is
-    /// ATHENA_II_XIO_MULTIPORT.
+    /// Shows the screen menu only for Screen items while the application type is
+    /// AthenaIIApp.
     /// </summary>
     public class DeviceTopoScreenMenuConverter : IValueConverter
     {

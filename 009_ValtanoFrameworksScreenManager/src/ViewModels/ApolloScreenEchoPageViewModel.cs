@@ -558,7 +558,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                 if (!GroupNameItemMapping.ContainsKey(item.GroupName))
                                 {
                                     groupSignalItem = new SignalListItem();
-                                    groupSignalItem.Type = AthenaII_SubType.NotSet;
+                                    groupSignalItem.Type = AthenaII_SubType.NewGroup;
                                     // Group IDs are 1000 plus the number of groups already mapped,
                                     // so the IDs depend on the order of SignalInfoList. They are
                                     // renumbered on every rebuild.
@@ -745,7 +745,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                 if (!GroupNameItemMapping.ContainsKey(item.GroupName))
                                 {
                                     groupSignalItem = new SignalListItem();
-                                    groupSignalItem.Type = AthenaII_SubType.NotSet;
+                                    groupSignalItem.Type = AthenaII_SubType.NewGroup;
                                     groupSignalItem.ID = 1000 + GroupNameItemMapping.Count;
                                     groupSignalItem.Name = item.GroupName;
                                     groupSignalItem.IsValid = item.IsValid;
@@ -889,7 +889,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                 if (!GroupNameItemMapping.ContainsKey(name))
                 {
                     group = new SignalListItem();
-                    group.Type = AthenaII_SubType.NotSet;
+                    group.Type = AthenaII_SubType.NewGroup;
                     group.Name = name;
                     group.ID = 1000 + GroupNameItemMapping.Count;
                     GroupNameItemMapping.Add(name, group);
@@ -978,13 +978,13 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         /// <param name="groupItem">分组信号项</param>
         public void InsertGroupToSignalList(SignalListItem groupItem)
         {
-            // The index counts group entries (Type NotSet) whose MinChildID is not larger.
+            // The index counts group entries (Type NewGroup) whose MinChildID is not larger.
             // Ungrouped items do not advance it, so the group lands before them in position order
             // among groups.
             int index = 0;
             foreach (SignalListItem item in this.SignalList)
             {
-                if (item.Type == AthenaII_SubType.NotSet)
+                if (item.Type == AthenaII_SubType.NewGroup)
                 {
                     if (groupItem.MinChildID < item.MinChildID)
                     {

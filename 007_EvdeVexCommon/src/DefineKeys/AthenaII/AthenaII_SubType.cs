@@ -68,7 +68,6 @@ namespace EvdeVex.Common.DefineKeys.AthenaII
         DVI_88G,
         FALCON_DVI_OPTICAL,
         IN_CHX,
-        NotSet,
         GROUP,
         CVBS,
         EXT6K_90,

@@ -119,8 +119,8 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             {
                 TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
                 ContentText = message,
-                MessageIconType = MessageIconType.Error,
-                MessageType = MessageType.OK
+                MessageIconType = MessageIconType.ErrorIcon,
+                MessageType = MessageType.YESMessage
             });
         }
         #endregion
