@@ -51,7 +51,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
         }
 
         /// <summary>
-        /// 将视图模型的行列、像素与虚拟模式交给屏幕墙，按整墙宽高比放入可用区域并重建屏幕块
+        /// 将视图模型的行列、像素、分割数与虚拟模式交给屏幕墙，按整墙宽高比放入可用区域并重建屏幕块
         /// </summary>
         public void InitScreenWallSize()
         {
@@ -61,6 +61,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
             screenWall.VerticalVNumber = viewModel.VerticalVNumber;
             screenWall.HorizontalPixel = (int)viewModel.HorizontalPixel;
             screenWall.VerticalPixel = (int)viewModel.VerticalPixel;
+            screenWall.SplitCount = viewModel.SplitCount;
             screenWall.HorizontalVTotalPixel = (int)viewModel.VirtualWidth;
             screenWall.VerticalVTotalPixel = (int)viewModel.VirtualHeight;
             screenWall.HorizontalGap = viewModel.HorizontalGap;
