@@ -391,7 +391,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                             logger.Error("OSD description contains unsupported element types.", null);
                         }
                           
-                        // This is passed by ref, and whatever it holds afterwards is what the font
+                        // This is passed as out, and whatever it holds afterwards is what the font
                         // list is matched against below.
                         var familyName = this.viewModel.TextFontFamily.ToString();
                         var fontSize = OSDFontStyleHelper.ConvertDescToFontSize(desc, out familyName);
