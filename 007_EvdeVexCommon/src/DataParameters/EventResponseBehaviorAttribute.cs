@@ -10,9 +10,6 @@ namespace EvdeVex.Common.DataParameters
     {
         public EventResponseBehaviorAttribute(string name)
         {
-            Name = name;
         }
-
-        public string Name { get; private set; }
     }
 }

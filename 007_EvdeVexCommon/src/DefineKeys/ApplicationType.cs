@@ -35,7 +35,6 @@ namespace EvdeVex.Common.DefineKeys
         BSModel,
         HDMIModel,
         PortModel,
-        ReadyScreenAthenaIIApp,
         Simulator,
         VIEWER,
         WEB_ATHENA,

@@ -318,7 +318,7 @@ namespace EvdeVex.Core.Services
             {
                 if (args != null && args.bit != null)
                 {
-                    logger.Info(String.Format("Set clip informations response, state:{0}", args.bit.StateCode));
+                    logger.Info(String.Format("Set bright informations response, state:{0}", args.bit.StateCode));
                     // UImsg send failed
                     if (args.requestState == 2001)
                     {
@@ -436,7 +436,7 @@ namespace EvdeVex.Core.Services
         }
 
         /// <summary>
-        /// Handles the reply to a clip set. Only the try path raises the clip-set event.
+        /// Handles the reply to a clip set.
         /// </summary>
         public static void AthenaIIService_SetSignalClipInfoResponse(RequestArgs args)
         {

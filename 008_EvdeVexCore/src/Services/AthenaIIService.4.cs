@@ -257,7 +257,7 @@ namespace EvdeVex.Core.Services
             }
             // No SendParamInfo is attached, so the reply to this request carries no caller
             // context.
-            Request(new RequestArgs(bit, null));
+            Request(new RequestArgs(bit));
             logger.Info("Set signal list info request.");
         }
 
@@ -276,7 +276,7 @@ namespace EvdeVex.Core.Services
                 ++Sequence;
                 bit = BITBuildRequest.SetApolloSignalListResetRequest(Sequence, AthenaIIData.TokenID);
             }
-            Request(new RequestArgs(bit, null));
+            Request(new RequestArgs(bit));
             logger.Info("Set apollo signal list reset request.");
         }
 

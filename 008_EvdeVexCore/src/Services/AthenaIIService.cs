@@ -360,10 +360,8 @@ namespace EvdeVex.Core.Services
                 // Replies of length 4 or less are skipped, so no draw event fires for them.
                 if (args != null && args.bit != null && args.bit.Length > 4)
                 {
-                    // The channel id is read from arg as a string. Any other type gives null.
-                    var channelID = args.arg as string;
                     // 处理数据.
-                    AthenaIIData.DataLayer_QueryAthenaIIChannel320PreviewImageInfoResponse(args.bit, channelID);
+                    AthenaIIData.DataLayer_QueryAthenaIIChannel320PreviewImageInfoResponse(args.bit, curIP);
 
                     // The draw event is raised only after the data layer has processed the image.
                     OnDrawPreviewImageStartEvent();
