@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -13,11 +12,6 @@ namespace Valtano.Frameworks.Theme.Controls
         private Button mCloseButton;
 
         private FrameworkElement mBorderTitle;
-
-        /// <summary>
-        /// 关闭按钮（或派生类调用 base.CloseButtonEvent）时触发
-        /// </summary>
-        public event EventHandler CloseClick;
 
         /// <summary>
         /// 标题栏文字，即窗口的 Title
@@ -55,11 +49,10 @@ namespace Valtano.Frameworks.Theme.Controls
         }
 
         /// <summary>
-        /// 关闭事件。基类只通知 CloseClick，关窗由派生类决定。
+        /// 关闭事件。关窗由派生类决定。
         /// </summary>
         protected virtual void CloseButtonEvent()
         {
-            if (CloseClick != null) CloseClick(this, EventArgs.Empty);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Valtano.Frameworks.Theme.Controls
             YesBtn.Visibility = NoBtn.Visibility = config.MessageType == MessageType.YesNo ? Visibility.Visible : Visibility.Collapsed;
             buttonPanel.Visibility = config.MessageType == MessageType.OnlyText ? Visibility.Collapsed : Visibility.Visible;
 
-            Window owner = config.InCustomDialog ?? (Application.Current != null ? Application.Current.MainWindow : null);
+            Window owner = Application.Current != null ? Application.Current.MainWindow : null;
             if (owner != null && owner.IsVisible)
             {
                 Owner = owner;
@@ -40,13 +40,12 @@ namespace Valtano.Frameworks.Theme.Controls
         }
 
         /// <summary>
-        /// 显示消息框，关闭后返回按下的按钮；设置了 HandlerCallback 时也以结果回调它
+        /// 显示消息框，关闭后返回按下的按钮
         /// </summary>
         public static MessageResult Show(BaseMessageConfig config)
         {
             BaseMessageBox box = new BaseMessageBox(config);
             box.ShowDialog();
-            if (config.HandlerCallback != null) config.HandlerCallback(box.result);
             return box.result;
         }
 

@@ -1,6 +1,3 @@
-using System;
-using System.Windows;
-
 namespace Valtano.Frameworks.Theme.Controls
 {
     /// <summary>
@@ -15,15 +12,5 @@ namespace Valtano.Frameworks.Theme.Controls
         public MessageIconType MessageIconType { get; set; }
 
         public MessageType MessageType { get; set; }
-
-        /// <summary>
-        /// 消息框关闭后以结果回调
-        /// </summary>
-        public Action<MessageResult> HandlerCallback { get; set; }
-
-        /// <summary>
-        /// 消息框的所有者窗口
-        /// </summary>
-        public Window InCustomDialog { get; set; }
     }
 }

@@ -15,8 +15,8 @@ using Microsoft.Practices.Prism.Regions;
 namespace Microsoft.Practices.Prism.MefExtensions
 {
     /// <summary>
-    /// Builds the MEF container from the aggregate catalog, exports the module catalog, module
-    /// manager and region view registry, then creates the shell and loads the modules.
+    /// Builds the MEF container from the aggregate catalog, exports the module manager
+    /// and region view registry, then creates the shell and loads the modules.
     /// </summary>
     public abstract class MefBootstrapper
     {
@@ -53,7 +53,6 @@ namespace Microsoft.Practices.Prism.MefExtensions
         {
             RegionViewRegistry registry = new RegionViewRegistry(CreateView);
             RegionManager.Registry = registry;
-            Container.ComposeExportedValue<IModuleCatalog>(ModuleCatalog);
             Container.ComposeExportedValue<IRegionViewRegistry>(registry);
             Container.ComposeExportedValue<IModuleManager>(new ModuleManager(Container, ModuleCatalog));
         }

@@ -56,6 +56,9 @@ namespace Valtano.Applications.ApolloPro.Views
                 if (host != null)
                     host.Content = null;
             }
+            // The modules' views are shared too; free them for the next main window.
+            foreach (System.Windows.Controls.Frame region in new System.Windows.Controls.Frame[] { screenRegion, apolloScreenRegion, centralRegion, systemManager.screenSetup })
+                region.Content = null;
             UILogin loginWindow = new UILogin();
             Application.Current.MainWindow = loginWindow;
             loginWindow.Show();
