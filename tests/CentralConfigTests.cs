@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using EvdeVex.Common.Models.CentralConfig;
+using EvdeVex.Common.Utilitys;
 using Valtano.Frameworks.CentralConfigurationManager.Controls;
 using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
 using Valtano.Frameworks.CentralConfigurationManager.Models;
@@ -10,6 +12,15 @@ namespace Tests
 {
     public class CentralConfigTests
     {
+        [Fact]
+        public void SliderAndMatrixCodesPutTheirNumbersBetweenTheCommandPartsInDecimalOrWholeHexBytes()
+        {
+            Assert.Equal("VOL50;", CentralCommandHelper.SliderValueToCode("VOL", ";", 50, (int)CommandType.StringType));
+            Assert.Equal("AA012CFF", CentralCommandHelper.SliderValueToCode("AA", "FF", 300, (int)CommandType.Hexadecimal));
+            Assert.Equal("2V3.", CentralCommandHelper.MatrixCommandToCode(null, "V", ".", 2, 3, (int)CommandType.StringType));
+            Assert.Equal("BB0A01EE", CentralCommandHelper.MatrixCommandToCode("BB", "", "EE", 10, 1, (int)CommandType.Hexadecimal));
+        }
+
         private static string WriteCentralFile(string content)
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
