@@ -195,6 +195,30 @@ namespace Tests
         }
 
         [Fact]
+        public void IniExchangeWritesOnePixelPerResolutionThatTheResolutionReaderTakes()
+        {
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            string ini = Path.Combine(folder, "modes.ini");
+            string section = "DE_LENGTH=1920\r\nDE_HEIGHT=1080\r\nPIXELREATE=2200\r\nLINERATE=1125\r\nHSYNCWIDTH=44\r\nVSYNCWIDTH=5\r\n"
+                + "DE_LEFT=192\r\nDE_TOP=41\r\nHPOLARITY=1\r\nVPOLARITY=0\r\n";
+            File.WriteAllText(ini, "[PIXELREATE_SETTING]\r\n[1]\r\nREFRESHRATE=60\r\n" + section + "[2]\r\nREFRESHRATE=50\r\n" + section
+                + "[3]\r\nREFRESHRATE=60\r\n" + section.Replace("1920", "1280").Replace("1080", "720"));
+            string output = Path.Combine(folder, "out");
+
+            Assert.True(ConfigFileSystem.ExchangedDocumentConfigFiles(ini, output));
+
+            ConfigFileSystem.ApolloDirectoryPath = folder;
+            ConfigFileSystem.ApolloFilePath = output + "\\resolution.xml";
+            LocalResolutionInfo info = ConfigFileSystem.GetScreenPixelInfos(ApplicationType.ApolloApp, 1);
+            Assert.Equal(new[] { "1920x1080", "1280x720" }, info.NomalPixelInfoList.Select(p => p.Name));
+            ScreenPixelItemInfo[] items = info.NomalPixelInfoList[0].PixelItemList.ToArray();
+            Assert.Equal(new[] { 60, 50 }, items.Select(i => i.Freq));
+            Assert.Equal((2200, 1125, 44, 5, 192, 41, true, false),
+                (items[1].TPix, items[1].TLine, items[1].HWidth, items[1].VWidth, items[1].ACT_HPos, items[1].ACT_VPos, items[1].HPol, items[1].VPol));
+            Assert.False(ConfigFileSystem.ExchangedDocumentConfigFiles(Path.Combine(folder, "missing.ini"), output));
+        }
+
+        [Fact]
         public void InfraredFileGivesItsKeysAndAMissingOrForeignFileGivesNull()
         {
             string folder = Directory.CreateTempSubdirectory().FullName;

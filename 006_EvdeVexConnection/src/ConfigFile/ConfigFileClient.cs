@@ -174,15 +174,32 @@ namespace EvdeVex.Connection.ConfigFile
                         System.Text.RegularExpressions.MatchCollection mc = r.Matches(pixelItemStr);
                         ScreenPixelInfo info = new ScreenPixelInfo();
                         info.ScreenID = int.Parse(ID);
+                        ScreenPixelItemInfo item = new ScreenPixelItemInfo();
+                        info.PixelItemList.Add(item);
                         foreach (System.Text.RegularExpressions.Match m in mc)
                         {
                             string key = m.Groups[1].Value.Replace(breakLine, "");
                             string val = m.Groups[2].Value;
+                            switch (key.Trim())
+                            {
+                                case ConfigParameterKeys.dis_act_hsize: info.HorizontalPixel = int.Parse(val); break;
+                                case ConfigParameterKeys.dis_act_vsize: info.VerticalPixel = int.Parse(val); break;
+                                case ConfigParameterKeys.dis_freq: item.Freq = int.Parse(val); break;
+                                case ConfigParameterKeys.dis_tpix: item.TPix = int.Parse(val); break;
+                                case ConfigParameterKeys.dis_tline: item.TLine = int.Parse(val); break;
+                                case ConfigParameterKeys.dis_hwidth: item.HWidth = int.Parse(val); break;
+                                case ConfigParameterKeys.dis_vwidth: item.VWidth = int.Parse(val); break;
+                                case ConfigParameterKeys.dis_act_hpos: item.ACT_HPos = int.Parse(val); break;
+                                case ConfigParameterKeys.dis_act_vpos: item.ACT_VPos = int.Parse(val); break;
+                                case ConfigParameterKeys.dis_hpol: item.HPol = System.Xml.XmlConvert.ToBoolean(val); break;
+                                case ConfigParameterKeys.dis_vpol: item.VPol = System.Xml.XmlConvert.ToBoolean(val); break;
+                            }
                         }
                         pixelInfos.Add(info);
                     }
                     pixelAllStr = pixelAllStr.Substring(rIndex);
                 }
+                result = true;
             }
             catch (Exception ex)
             {
@@ -211,8 +228,25 @@ namespace EvdeVex.Connection.ConfigFile
                         new XElement("PixelSettings")
                     );
                 XElement root = doc.Root;
+                XElement normalPixMode = new XElement("NormalPixMode");
+                root.Add(normalPixMode);
                 foreach (ScreenPixelInfo info in pixelInfos)
                 {
+                    // Sections of one resolution become the refresh-rate items of one Pixel.
+                    XElement pixel = normalPixMode.Elements("Pixel").FirstOrDefault(p => (double)p.Attribute("hPix") == info.HorizontalPixel && (double)p.Attribute("vPix") == info.VerticalPixel);
+                    if (pixel == null)
+                    {
+                        pixel = new XElement("Pixel", new XAttribute("hPix", info.HorizontalPixel), new XAttribute("vPix", info.VerticalPixel));
+                        normalPixMode.Add(pixel);
+                    }
+                    foreach (ScreenPixelItemInfo item in info.PixelItemList)
+                    {
+                        pixel.Add(new XElement("item", new XAttribute("dis_freq", item.Freq),
+                            new XElement("dis_tpix", item.TPix), new XElement("dis_tline", item.TLine),
+                            new XElement("dis_hwidth", item.HWidth), new XElement("dis_vwidth", item.VWidth),
+                            new XElement("dis_act_hpos", item.ACT_HPos), new XElement("dis_act_vpos", item.ACT_VPos),
+                            new XElement("dis_hpol", item.HPol), new XElement("dis_vpol", item.VPol)));
+                    }
                 }
                 string destinationFile = string.Format("{0}\\resolution.xml", destinationFolder);
                 doc.Save(destinationFile);
@@ -220,6 +254,7 @@ namespace EvdeVex.Connection.ConfigFile
             catch (Exception ex)
             {
                 logger.Error(ex.Message);
+                result = false;
             }
             return result;
         }
