@@ -42,14 +42,12 @@ namespace Microsoft.Practices.Prism.Modularity
 
     public class LoadModuleCompletedEventArgs : EventArgs
     {
-        public LoadModuleCompletedEventArgs(ModuleInfo moduleInfo, Exception error)
+        public LoadModuleCompletedEventArgs(ModuleInfo moduleInfo)
         {
             ModuleInfo = moduleInfo;
-            Error = error;
         }
 
         public ModuleInfo ModuleInfo { get; private set; }
-        public Exception Error { get; private set; }
     }
 
     public class ModuleDownloadProgressChangedEventArgs : EventArgs
@@ -144,21 +142,21 @@ namespace Microsoft.Practices.Prism.Modularity
             {
                 moduleExports[moduleInfo.ModuleName].Value.Initialize();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 moduleInfo.State = ModuleState.NotStarted;
-                RaiseLoadModuleCompleted(moduleInfo, ex);
+                RaiseLoadModuleCompleted(moduleInfo);
                 throw;
             }
             moduleInfo.State = ModuleState.Initialized;
-            RaiseLoadModuleCompleted(moduleInfo, null);
+            RaiseLoadModuleCompleted(moduleInfo);
         }
 
-        private void RaiseLoadModuleCompleted(ModuleInfo moduleInfo, Exception error)
+        private void RaiseLoadModuleCompleted(ModuleInfo moduleInfo)
         {
             EventHandler<LoadModuleCompletedEventArgs> handler = LoadModuleCompleted;
             if (handler != null)
-                handler(this, new LoadModuleCompletedEventArgs(moduleInfo, error));
+                handler(this, new LoadModuleCompletedEventArgs(moduleInfo));
         }
     }
 }
