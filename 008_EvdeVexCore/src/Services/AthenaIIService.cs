@@ -360,8 +360,10 @@ namespace EvdeVex.Core.Services
                 // Replies of length 4 or less are skipped, so no draw event fires for them.
                 if (args != null && args.bit != null && args.bit.Length > 4)
                 {
+                    // The channel id is read from arg as a string. Any other type gives null.
+                    var channelID = args.arg as string;
                     // 处理数据.
-                    AthenaIIData.DataLayer_QueryAthenaIIChannel320PreviewImageInfoResponse(args.bit, curIP);
+                    AthenaIIData.DataLayer_QueryAthenaIIChannel320PreviewImageInfoResponse(args.bit, channelID);
 
                     // The draw event is raised only after the data layer has processed the image.
                     OnDrawPreviewImageStartEvent();
