@@ -16,6 +16,133 @@ using Valtano.Frameworks.Theme.Controls;
 namespace Valtano.Applications.ApolloPro.Views.Dialogs
 {
     /// <summary>
+    /// ManageUserDialog.xaml 的交互逻辑
+    /// </summary>
+    public partial class ManageUserDialog : BaseDialog
+    {
+        private ManageUserDialogViewModel viewModel = new ManageUserDialogViewModel();
+
+        public ManageUserDialog()
+        {
+            InitializeComponent();
+            viewModel.Init(this);
+            DataContext = viewModel;
+        }
+
+        /// <summary>
+        /// The list is reloaded through CloseClick when the child dialog closes, not by code after
+        /// ShowDialog returns.
+        /// </summary>
+        private void AddBtn_Click(object sender, RoutedEventArgs e)
+        {
+            AddUserDialog dialog = new AddUserDialog();
+            dialog.CloseClick += dialog_CloseClick;
+            dialog.ShowInTaskbar = false;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.DialogResult = null;
+            dialog.ShowDialog();
+        }
+
+        public void ShowMessageDialog(string message)
+        {
+            BaseMessageBox.Show(new BaseMessageConfig()
+            {
+                TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
+                ContentText = message,
+                MessageIconType = MessageIconType.Warn,
+                MessageType = MessageType.OK
+            });
+        }
+
+        protected override void CloseButtonEvent()
+        {
+            viewModel.Clear();
+            base.CloseButtonEvent();
+            this.Close();
+        }
+
+        /// <summary>
+        /// The button sits inside a row template. Walking up to the nearest ContentPresenter gives
+        /// the UserInfoItem that the row is bound to.
+        /// </summary>
+        private void EditBtn_Click(object sender, RoutedEventArgs e)
+        {
+            ContentPresenter content = findvisualchild<ContentPresenter>(e.OriginalSource as DependencyObject);
+            if (content != null)
+            {
+                UserInfoItem item = content.Content as UserInfoItem;
+                if (item != null)
+                {
+                    ModifyUserDialog dialog = new ModifyUserDialog(item);
+                    dialog.CloseClick += dialog_CloseClick;
+                    dialog.ShowInTaskbar = false;
+                    dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+                    dialog.DialogResult = null;
+                    dialog.ShowDialog();
+
+                }
+            }
+        }
+
+        private void dialog_CloseClick(object sender, EventArgs e)
+        {
+            viewModel.GetUserInfoList();
+        }
+
+        /// <summary>
+        /// Walks up the visual tree, starting with obj itself. Returns the first element of type T,
+        /// or null once the root is passed.
+        /// </summary>
+        public T findvisualchild<T>(DependencyObject obj) where T : DependencyObject
+        {
+            while (obj != null)
+            {
+                if (obj is T) return obj as T;
+                DependencyObject newobj = VisualTreeHelper.GetParent(obj);
+                obj = newobj;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Nothing is deleted here. Deletion happens in MessageCallback, and only after the user
+        /// confirms.
+        /// </summary>
+        private void DeleteBtn_Click(object sender, RoutedEventArgs e)
+        {
+            BaseMessageBox.Show(new BaseMessageConfig()
+            {
+                MessageType = MessageType.OKCancel,
+                HandlerCallback = this.MessageCallback,
+                TitleText = Application.Current.FindResource("ScreenManager_Sure").ToString(),
+                ContentText = Application.Current.FindResource("ScreenManager_DeleteThisUser").ToString(),
+                MessageIconType = MessageIconType.YorN,
+                InCustomDialog = this
+            });
+        }
+
+        /// <summary>
+        /// Only OK deletes. The row is found by walking up from DelBtn. If no bound UserInfoItem is
+        /// found, nothing is sent.
+        /// </summary>
+        private void MessageCallback(MessageResult result)
+        {
+            if (result == MessageResult.OK)
+            {
+                ContentPresenter content = findvisualchild<ContentPresenter>(this.DelBtn);
+                if (content != null)
+                {
+                    UserInfoItem item = content.Content as UserInfoItem;
+                    if (item != null)
+                    {
+                        viewModel.DeleteUser(item.UserName);
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
     /// View model for the user list. Its constructor subscribes to two static service events, so
     /// Clear must run when the dialog closes to remove both.
     /// </summary>
