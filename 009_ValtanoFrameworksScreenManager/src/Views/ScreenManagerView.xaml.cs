@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
+using EvdeVex.Common.Utilitys;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using Valtano.Frameworks.ScreenManager.ViewModels;
-using Valtano.Frameworks.Theme.Events;
 
 namespace Valtano.Frameworks.ScreenManager.Views
 {
@@ -21,18 +22,22 @@ namespace Valtano.Frameworks.ScreenManager.Views
             InitializeComponent();
             this.DataContext = viewModel;
             viewModel.SetScreenManagerView(this);
+            // The static Blue_TabControlEvent.TabItemCloseEvent belongs to the last loaded manager view
+            // (the Apollo view sits beside this one), so this view closes its tabs from the header's
+            // close button (its Tag is the tab's Uid) as the click bubbles up to its own tab control.
+            MainPanel.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((s, args) =>
+            {
+                Button button = args.OriginalSource as Button;
+                TabItem item = button == null ? null : VisualHelper.FindVisualParent<TabItem>(button);
+                if (item != null && item.Uid == button.Tag as string)
+                {
+                    RemoveTabItem(item.Uid);
+                }
+            }), true);
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            Blue_TabControlEvent.TabItemCloseEvent = (s, args) =>
-            {
-                string uid = (s as Button)?.Tag as string;
-                if (!string.IsNullOrEmpty(uid))
-                {
-                    RemoveTabItem(uid);
-                }
-            };
             viewModel.OnInitViewModelEvent();
         }
 
