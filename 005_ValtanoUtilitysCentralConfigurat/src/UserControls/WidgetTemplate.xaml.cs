@@ -363,10 +363,12 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls
             //更新控件属性
             if (propertyDialog.DialogResult == true && widget != null && propertyDialog.Info != null)
             {
-                // Width and height from the dialog are copied to the template before the widget
-                // itself is updated, so the outer grid matches the new size.
+                // Size and position from the dialog are copied to the template before the widget
+                // itself is updated, so the outer grid matches the new size and place.
                 viewModel.WidthSize = propertyDialog.Info.WidthSize;
                 viewModel.HeightSize = propertyDialog.Info.HeightSize;
+                viewModel.PositionX = propertyDialog.Info.PositionX;
+                viewModel.PositionY = propertyDialog.Info.PositionY;
                 Type type = widget.GetType();
                 if (type != null)
                 {

@@ -58,8 +58,9 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
         }
 
         /// <summary>
-        /// The Border Tag picks the colour: "0" is ForeColor and "1" is BackColor. Any other tag
-        /// starts from transparent white, and the picked colour is thrown away.
+        /// The Border Tag picks the colour: "0" is ForeColor and "1" is BackColor. An unset colour
+        /// or any other tag starts from transparent white; for another tag the picked colour is
+        /// thrown away.
         /// </summary>
         private void Border_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
@@ -71,10 +72,10 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
                 switch (tag)
                 {
                     case "0":
-                        initColor = viewModel.ForeColor;
+                        initColor = viewModel.ForeColor ?? initColor;
                         break;
                     case "1":
-                        initColor = viewModel.BackColor;
+                        initColor = viewModel.BackColor ?? initColor;
                         break;
                     default:
                         break;
