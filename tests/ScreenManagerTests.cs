@@ -28,6 +28,8 @@ namespace Tests
             OperateComplate deleted = (isSuccess, sceneID, errMsg) => results.Add(sceneID);
             AthenaIIService.OnRenameSceneInfoComplate += renamed;
             AthenaIIService.OnDeleteSceneInfoComplate += deleted;
+            OperateComplate saved = (isSuccess, scene, errMsg) => results.Add(errMsg);
+            AthenaIIService.OnSaveSceneInfoComplate += saved;
             OperateComplate edited = (isSuccess, cruise, errMsg) => results.Add(cruise);
             AthenaIIService.OnEditCruiseInfoComplate += edited;
             try
@@ -39,6 +41,11 @@ namespace Tests
                 Assert.True(results.TryTake(out object result, 5000), "no rename result");
                 Assert.Equal(true, result);
                 Assert.Equal("New", AthenaIIData.SceneIDSceneInfoMapping[5].Name);
+
+                // The Apollo page's save reply reaches the event its dialog and page wait on.
+                AthenaIIService.SaveApolloSceneInfo(scene, true);
+                Assert.True(results.TryTake(out result, 5000), "no Apollo save result");
+                Assert.Equal("override", result);
 
                 AthenaIIService.EditSceneInfo(scene, EditDeviceType.Delete, null);
                 Assert.True(results.TryTake(out result, 5000), "no delete result");
@@ -58,6 +65,7 @@ namespace Tests
             {
                 AthenaIIService.OnRenameSceneInfoComplate -= renamed;
                 AthenaIIService.OnDeleteSceneInfoComplate -= deleted;
+                AthenaIIService.OnSaveSceneInfoComplate -= saved;
                 AthenaIIService.OnEditCruiseInfoComplate -= edited;
                 AthenaIIService.Clear();
                 device.Stop();

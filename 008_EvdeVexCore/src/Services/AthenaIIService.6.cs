@@ -59,9 +59,9 @@ namespace EvdeVex.Core.Services
 
         private static void OnSaveApolloSceneInfoCompleteEvent(bool isSuccess, object scene, string errMsg)
         {
-            if (OnSaveApolloSceneInfoComplate != null)
+            if (fp != null)
             {
-                OnSaveApolloSceneInfoComplate(isSuccess, scene, errMsg);
+                fp(isSuccess, scene, errMsg);
             }
         }
 

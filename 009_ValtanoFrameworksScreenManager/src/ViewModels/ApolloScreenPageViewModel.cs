@@ -612,47 +612,50 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         //通知场景信息更新
         void AthenaIIService_OnNotifySceneComplate(int sceneID, string sceneName, string method)
         {
-            // Notifications other than "add" and "del" are ignored.
-            switch (method)
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                case "add":
+                // Notifications other than "add" and "del" are ignored.
+                switch (method)
+                {
+                    case "add":
 
-                    SceneInfo scene = new SceneInfo();
-                    scene.ID = sceneID;
-                    scene.Name = sceneName;
-                    if (AthenaIIData.SceneIDSceneInfoMapping.ContainsKey(scene.ID))
-                    {
-                        SceneInfo tempScene = AthenaIIData.SceneIDSceneInfoMapping[scene.ID];
-                        tempScene.Name = scene.Name;
-                    }
-                    else
-                    {
-                        AthenaIIData.SceneIDSceneInfoMapping.Add(scene.ID, scene);
-                    }
-
-                    SceneListItem sceneItem = new SceneListItem();
-                    sceneItem.ID = scene.ID;
-                    sceneItem.Name = scene.Name;
-                    sceneItem.ImageData = scene.ImageData;
-                    this.SceneList.Add(sceneItem);
-                    break;
-                case "del":
-                    SceneListItem tempSceneItem = null;
-                    foreach (SceneListItem item in this.SceneList)
-                    {
-                        if (item.ID == sceneID)
+                        SceneInfo scene = new SceneInfo();
+                        scene.ID = sceneID;
+                        scene.Name = sceneName;
+                        if (AthenaIIData.SceneIDSceneInfoMapping.ContainsKey(scene.ID))
                         {
-                            tempSceneItem = item;
-                            break;
+                            SceneInfo tempScene = AthenaIIData.SceneIDSceneInfoMapping[scene.ID];
+                            tempScene.Name = scene.Name;
                         }
-                    }
+                        else
+                        {
+                            AthenaIIData.SceneIDSceneInfoMapping.Add(scene.ID, scene);
+                        }
 
-                    if (tempSceneItem != null && this.SceneList.Contains(tempSceneItem))
-                    {
-                        this.SceneList.Remove(tempSceneItem);
-                    }
-                    break;
-            }
+                        SceneListItem sceneItem = new SceneListItem();
+                        sceneItem.ID = scene.ID;
+                        sceneItem.Name = scene.Name;
+                        sceneItem.ImageData = scene.ImageData;
+                        this.SceneList.Add(sceneItem);
+                        break;
+                    case "del":
+                        SceneListItem tempSceneItem = null;
+                        foreach (SceneListItem item in this.SceneList)
+                        {
+                            if (item.ID == sceneID)
+                            {
+                                tempSceneItem = item;
+                                break;
+                            }
+                        }
+
+                        if (tempSceneItem != null && this.SceneList.Contains(tempSceneItem))
+                        {
+                            this.SceneList.Remove(tempSceneItem);
+                        }
+                        break;
+                }
+            }));
         }
         #endregion
 

@@ -30,7 +30,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
             screenWall.SetLogicalEvent += (physicalID, logicalID) => AthenaIIService.SetLogicalInputMapping(new Dictionary<int, int> { { physicalID, logicalID } });
             screenWall.SetChannelNameEvent += ScreenWall_SetChannelNameEvent;
             screenWall.SetStillPicEvent += physicalID => AthenaIIService.SetApolloStillPic(physicalID);
-            screenWall.SetPixelEvent += physicalID => ScreenPage.ShowModal(new ApolloOutputResolution(physicalID));
+            screenWall.SetPixelEvent += ScreenWall_SetPixelEvent;
         }
 
         public void Clear()
@@ -138,6 +138,18 @@ namespace Valtano.Frameworks.ScreenManager.Views
             }
         }
 
+        /// <summary>
+        /// 输出分辨率：设备应答后对话框关闭并留下新的宽高，屏幕块随之更新
+        /// </summary>
+        private void ScreenWall_SetPixelEvent(int physicalID)
+        {
+            ApolloOutputResolution dialog = new ApolloOutputResolution(physicalID);
+            if (ScreenPage.ShowModal(dialog))
+            {
+                screenWall.SetOutputPixelResponse(physicalID, dialog.HorizontalPix, dialog.VerticalPix);
+            }
+        }
+
         private void signalList_PreviewMouseMove(object sender, MouseEventArgs e)
         {
             ScreenPage.DragSignal(signalList, e);
@@ -151,6 +163,15 @@ namespace Valtano.Frameworks.ScreenManager.Views
             SignalListItem signal = signalList.SelectedItem as SignalListItem;
             if (signal != null && signal.Type != AthenaII_SubType.FILE)
             {
+                // 320 模式下小图画在 DownSignalList 的项上，大预览显示同一 ID 的那一项
+                foreach (SignalListItem item in viewModel.DownSignalList)
+                {
+                    if (viewModel.Is320Echo && item.ID == signal.ID)
+                    {
+                        signal = item;
+                        break;
+                    }
+                }
                 ScreenPage.ShowBigPreview(signal, viewModel.SetBigPreview, viewModel.SetSmallPreview);
             }
         }
