@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -164,13 +165,9 @@ namespace Valtano.Frameworks.ScreenManager.Views
             if (signal != null && signal.Type != AthenaII_SubType.FILE)
             {
                 // 320 模式下小图画在 DownSignalList 的项上，大预览显示同一 ID 的那一项
-                foreach (SignalListItem item in viewModel.DownSignalList)
+                if (viewModel.Is320Echo)
                 {
-                    if (viewModel.Is320Echo && item.ID == signal.ID)
-                    {
-                        signal = item;
-                        break;
-                    }
+                    signal = viewModel.DownSignalList.FirstOrDefault(item => item.ID == signal.ID) ?? signal;
                 }
                 ScreenPage.ShowBigPreview(signal, viewModel.SetBigPreview, viewModel.SetSmallPreview);
             }
