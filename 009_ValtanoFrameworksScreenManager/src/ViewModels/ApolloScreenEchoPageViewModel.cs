@@ -437,15 +437,14 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             if (AthenaIIData.AthenaIIInfo.EchoIDScreenIDMapping.Count == 0)
             {
                 // With an empty echo-to-screen mapping, outputs 100 to 103 are added with no name
-                // and LogicalID -1. Dictionary.Add throws if InitViewModel runs again and those
-                // IDs already exist.
+                // and LogicalID -1. Outputs already there from an earlier run are kept.
                 for (int i = 0; i < 4; i++)
                 {
                     ApolloOutputInfo logicalOutput = new ApolloOutputInfo();
                     logicalOutput.ID = 100 + i;
                     logicalOutput.Name = "";
                     logicalOutput.LogicalID = -1;
-                    AthenaIIData.ApolloOutputIDAndItemInfoMapping.Add(logicalOutput.ID, logicalOutput);
+                    AthenaIIData.ApolloOutputIDAndItemInfoMapping.TryAdd(logicalOutput.ID, logicalOutput);
                 }
             }
 

@@ -117,6 +117,12 @@ namespace Valtano.Frameworks.ScreenManager.Views
                         apolloPage.Clear();
                         apolloPage = null;
                     }
+                    (frame.Content as AthenaPage_2U)?.Clear();
+                    (frame.Content as AthenaPage_4U)?.Clear();
+                    (frame.Content as AthenaPage_14U)?.Clear();
+                    (frame.Content as AthenaPage_28U)?.Clear();
+                    (frame.Content as AthenaPage_28eU)?.Clear();
+                    (frame.Content as ApolloScreenEchoPage)?.Clear();
 
                     // Nulling the frame and tab content detaches the page from the visual tree
                     // before the tab is removed.
@@ -161,6 +167,12 @@ namespace Valtano.Frameworks.ScreenManager.Views
                         apolloPage.Clear();
                         apolloPage = null;
                     }
+                    (frame.Content as AthenaPage_2U)?.Clear();
+                    (frame.Content as AthenaPage_4U)?.Clear();
+                    (frame.Content as AthenaPage_14U)?.Clear();
+                    (frame.Content as AthenaPage_28U)?.Clear();
+                    (frame.Content as AthenaPage_28eU)?.Clear();
+                    (frame.Content as ApolloScreenEchoPage)?.Clear();
 
                     frame.Content = null;
                 }

@@ -80,14 +80,19 @@ namespace Valtano.Frameworks.ScreenManager.Views
         }
 
         /// <summary>
-        /// 关闭前先释放页面（AthenaPage_8U、ScreenPage 的 Clear），再从标签页中移除
+        /// 关闭前先释放页面（AthenaPage_2U/4U/8U/14U/28U/28eU、ScreenPage 的 Clear），再从标签页中移除
         /// </summary>
         private void Remove(TabItem item)
         {
             Frame frame = item.Content as Frame;
             if (frame != null)
             {
+                (frame.Content as AthenaPage_2U)?.Clear();
+                (frame.Content as AthenaPage_4U)?.Clear();
                 (frame.Content as AthenaPage_8U)?.Clear();
+                (frame.Content as AthenaPage_14U)?.Clear();
+                (frame.Content as AthenaPage_28U)?.Clear();
+                (frame.Content as AthenaPage_28eU)?.Clear();
                 (frame.Content as ScreenPage)?.Clear();
                 frame.Content = null;
             }
