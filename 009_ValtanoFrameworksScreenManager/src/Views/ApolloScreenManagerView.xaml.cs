@@ -117,12 +117,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
                         apolloPage.Clear();
                         apolloPage = null;
                     }
-                    (frame.Content as AthenaPage_2U)?.Clear();
-                    (frame.Content as AthenaPage_4U)?.Clear();
-                    (frame.Content as AthenaPage_14U)?.Clear();
-                    (frame.Content as AthenaPage_28U)?.Clear();
-                    (frame.Content as AthenaPage_28eU)?.Clear();
-                    (frame.Content as ApolloScreenEchoPage)?.Clear();
+                    ClearPage(frame.Content);
 
                     // Nulling the frame and tab content detaches the page from the visual tree
                     // before the tab is removed.
@@ -132,6 +127,19 @@ namespace Valtano.Frameworks.ScreenManager.Views
                 removedItem.Content = null;
                 MainPanel.Items.Remove(removedItem);
             }
+        }
+
+        /// <summary>
+        /// 关闭前释放其余设备页（2U/4U/14U/28U/28eU）与回显页（Clear）
+        /// </summary>
+        private static void ClearPage(object page)
+        {
+            (page as AthenaPage_2U)?.Clear();
+            (page as AthenaPage_4U)?.Clear();
+            (page as AthenaPage_14U)?.Clear();
+            (page as AthenaPage_28U)?.Clear();
+            (page as AthenaPage_28eU)?.Clear();
+            (page as ApolloScreenEchoPage)?.Clear();
         }
 
         public void ClearTabItem()
@@ -167,12 +175,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
                         apolloPage.Clear();
                         apolloPage = null;
                     }
-                    (frame.Content as AthenaPage_2U)?.Clear();
-                    (frame.Content as AthenaPage_4U)?.Clear();
-                    (frame.Content as AthenaPage_14U)?.Clear();
-                    (frame.Content as AthenaPage_28U)?.Clear();
-                    (frame.Content as AthenaPage_28eU)?.Clear();
-                    (frame.Content as ApolloScreenEchoPage)?.Clear();
+                    ClearPage(frame.Content);
 
                     frame.Content = null;
                 }
