@@ -159,6 +159,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
         public void AddWindow(ScreenWinInfo winInfo)
         {
+            winInfo.ScreenID = ID;
             RemoveWindow(winInfo.ID);
             ScreenWindowItemEx item = new ScreenWindowItemEx(this, winInfo);
             item.CloseWindowItemEvent = winID => AthenaIIService.CloseScreenWindow(ID, winID);

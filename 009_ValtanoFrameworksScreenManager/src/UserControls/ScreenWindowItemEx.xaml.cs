@@ -459,6 +459,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                         // The 0 here is temporary. ModifyWinInfoSignalRequest replaces it with
                         // this window's ID before raising the event.
                         m.ID = 0;
+                        m.ScreenID = ParentWall.ID;
                         m.X0 = viewModel.X0;
                         m.Y0 = viewModel.Y0;
                         m.X1 = viewModel.X1;

@@ -1098,16 +1098,10 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                 AthenaIIService.Stop320Preivew("192.168.1.6", 0);
                 AthenaIIService.Stop320Preivew("192.168.1.6", 1);
             }
-            // The flag is cleared before Abort so the loop would also end by itself.
+            // The loop ends by itself on its next check of the cleared flag.
             // ClearPreviewImage then waits 100 ms before nulling the bitmaps.
             this.IsDrawPreivew = false;
-            if (this.PreviewThread != null)
-            {
-                // Thread.Abort raises ThreadAbortException inside the draw loop. The catch there
-                // logs it, and the exception is raised again at the end of the catch.
-                this.PreviewThread.Abort();
-                this.PreviewThread = null;
-            }
+            this.PreviewThread = null;
             // This runs on the caller's thread, which from PreviewIsChecked is the UI thread, so
             // the UI blocks for the 100 ms sleep.
             ClearPreviewImage();
@@ -1313,8 +1307,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         /// </summary>
         private void Draw320PreviewImage()
         {
-            // This loop runs until Stop320Preview clears IsDrawPreivew or aborts the thread. When
-            // the queue is empty it loops straight back to PopReceive320Queue with no wait.
+            // This loop runs until Stop320Preview clears IsDrawPreivew. When the queue is empty
+            // it loops straight back to PopReceive320Queue with no wait.
             while (this.IsDrawPreivew)
             {
                 try

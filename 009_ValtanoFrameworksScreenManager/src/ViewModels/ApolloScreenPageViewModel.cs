@@ -1303,14 +1303,9 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         public void StopPreview()
         {
             AthenaIIService.StopPreivew(this.ID);
-            // The flag is cleared before the thread is aborted, so a loop that survives the abort
-            // exits on its next check.
+            // The loop exits on its next check of the cleared flag.
             IsDrawPreivew = false;
-            if (PreviewThread != null)
-            {
-                PreviewThread.Abort();
-                PreviewThread = null;
-            }
+            PreviewThread = null;
             ClearPreviewImage();
         }
 
@@ -1415,11 +1410,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             }
 
             IsDrawPreivew = false;
-            if (PreviewThread != null)
-            {
-                PreviewThread.Abort();
-                PreviewThread = null;
-            }
+            PreviewThread = null;
             ClearPreviewImage();
         }
 
@@ -1704,8 +1695,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         /// </summary>
         private void DrawPreviewImage()
         {
-            // The loop runs on a background thread until IsDrawPreivew is cleared or the thread is
-            // aborted. Each pass takes at most one image from the receive queue.
+            // The loop runs on a background thread until IsDrawPreivew is cleared. Each pass takes
+            // at most one image from the receive queue.
             while (IsDrawPreivew)
             {
                 try

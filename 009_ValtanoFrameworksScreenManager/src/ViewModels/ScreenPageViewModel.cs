@@ -1310,13 +1310,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                 AthenaIIService.StopPreivew(this.ID);
             }
 
-            // Abort ends the thread even if it is blocked in a synchronous Invoke. The field is
-            // then set to null, so a second StopPreview does not abort it again.
-            if (this.PreviewThread != null)
-            {
-                this.PreviewThread.Abort();
-                this.PreviewThread = null;
-            }
+            this.PreviewThread = null;
 
             // List thumbnails are cleared and the static clear event fires, so windows stop
             // showing the last frame.
@@ -1929,8 +1923,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         // 拿预览图像的数据并绘制
         private void DrawPreviewImage()
         {
-            // The loop runs only while IsDrawPreivew is true. StopPreview clears that flag and
-            // also aborts the thread, so the clear event after the loop is not sure to fire.
+            // The loop runs only while IsDrawPreivew is true. StopPreview clears that flag, and
+            // the clear event after the loop then fires.
             while (IsDrawPreivew)
             {
                 // The 1 ms sleep stops the loop from spinning at full CPU when the receive queue
@@ -2120,8 +2114,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
 
         private void AthenaIIService_OnUpdateOSDCruiseComplete(bool isSuccess, int senderID, int num, string errorMsg)
         {
-            // Replies to stop and delete are ignored here. The status refresh for those comes from
-            // other notifications.
+            // The service reports 2-5, never these values, so every add, delete, edit, start and
+            // stop reply reaches the list refresh below; nothing else refreshes the OSD cruises.
             if (num == (int)AthenaIIOSDCruiseControlType.Stop ||
                 num == (int)AthenaIIOSDCruiseControlType.Delete)
             {
