@@ -1306,14 +1306,9 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         public void StopPreview()
         {
             AthenaIIService.StopPreivew(this.ID);
-            // The flag is cleared before the thread is aborted, so a loop that survives the abort
-            // exits on its next check.
+            // The loop exits on its next check of the cleared flag.
             IsDrawPreivew = false;
-            if (PreviewThread != null)
-            {
-                PreviewThread.Abort();
-                PreviewThread = null;
-            }
+            PreviewThread = null;
             ClearPreviewImage();
         }
 
@@ -1418,11 +1413,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             }
 
             IsDrawPreivew = false;
-            if (PreviewThread != null)
-            {
-                PreviewThread.Abort();
-                PreviewThread = null;
-            }
+            PreviewThread = null;
             ClearPreviewImage();
         }
 
@@ -1707,8 +1698,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         /// </summary>
         private void DrawPreviewImage()
         {
-            // The loop runs on a background thread until IsDrawPreivew is cleared or the thread is
-            // aborted. Each pass takes at most one image from the receive queue.
+            // The loop runs on a background thread until IsDrawPreivew is cleared. Each pass takes
+            // at most one image from the receive queue.
             while (IsDrawPreivew)
             {
                 try
