@@ -27,9 +27,10 @@ namespace Valtano.Applications.ApolloPro
             }
             catch (Exception ex)
             {
-                // A startup failure is only logged; the process keeps running with no visible
-                // window.
+                // A startup failure is logged and shown, then the application shuts down.
                 logger.Error(ex.Message,ex);
+                MessageBox.Show(ex.Message);
+                Shutdown();
             }
         }
 
@@ -105,6 +106,7 @@ namespace Valtano.Applications.ApolloPro
             catch (Exception ex)
             {
                 logger.Error(ex.Message, ex);
+                throw;
             }
         }
 
