@@ -143,7 +143,7 @@ namespace Valtano.Applications.ApolloPro.ViewModels.Dialogs
             byte[] totalBuff = null;
             try
             {
-                fs = new FileStream(this.FilePath, FileMode.Open);
+                fs = new FileStream(this.FilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 long flen = fs.Length;
                 totalBuff = new byte[flen];
                 // flen / byteSize is integer division done before the cast, so count is the floor.
