@@ -39,7 +39,6 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
             dialog.CloseClick += dialog_CloseClick;
             dialog.ShowInTaskbar = false;
             dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            dialog.DialogResult = null;
             dialog.ShowDialog();
         }
 
@@ -77,7 +76,6 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
                     dialog.CloseClick += dialog_CloseClick;
                     dialog.ShowInTaskbar = false;
                     dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-                    dialog.DialogResult = null;
                     dialog.ShowDialog();
 
                 }
@@ -104,12 +102,15 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
             return null;
         }
 
+        private DependencyObject deleteSource;
+
         /// <summary>
         /// Nothing is deleted here. Deletion happens in MessageCallback, and only after the user
         /// confirms.
         /// </summary>
         private void DeleteBtn_Click(object sender, RoutedEventArgs e)
         {
+            deleteSource = e.OriginalSource as DependencyObject;
             BaseMessageBox.Show(new BaseMessageConfig()
             {
                 MessageType = MessageType.OKCancel,
@@ -122,14 +123,14 @@ namespace Valtano.Applications.ApolloPro.Views.Dialogs
         }
 
         /// <summary>
-        /// Only OK deletes. The row is found by walking up from DelBtn. If no bound UserInfoItem is
+        /// Only OK deletes. The row is found by walking up from the clicked delete button. If no bound UserInfoItem is
         /// found, nothing is sent.
         /// </summary>
         private void MessageCallback(MessageResult result)
         {
             if (result == MessageResult.OK)
             {
-                ContentPresenter content = findvisualchild<ContentPresenter>(this.DelBtn);
+                ContentPresenter content = findvisualchild<ContentPresenter>(deleteSource);
                 if (content != null)
                 {
                     UserInfoItem item = content.Content as UserInfoItem;
