@@ -93,6 +93,10 @@ namespace Valtano.Installer.ApolloProAppInstall.Common
                                 }
                                 Thread.Sleep(10);
                             }
+                            else if (new ServiceController(strServiceNameEnglish).Status.Equals(ServiceControllerStatus.StopPending))
+                            {
+                                Thread.Sleep(10);
+                            }
                             else break;
                         }
                         catch
