@@ -82,10 +82,17 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
                                 break;
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
-                            // If Stop throws while the service is not yet Stopped, waits 10 ms and
-                            // retries.
+                            // If Stop is refused for lack of rights, reports it and ends the
+                            // uninstall; otherwise, while the service is not yet Stopped, waits
+                            // 10 ms and retries.
+                            Win32Exception win32Error = ex.InnerException as Win32Exception;
+                            if (win32Error != null && win32Error.NativeErrorCode == 5)
+                            {
+                                OnInstallMessageEvent(false, "Lacking authority, please uninstall application with administration account.");
+                                return;
+                            }
                             if (!(new ServiceController(strServiceNameEnglish).Status.Equals(ServiceControllerStatus.Stopped)))
                             {
                                 System.Threading.Thread.Sleep(10);
