@@ -64,10 +64,9 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Controls
                 string line = reader.ReadLine();
                 string temStr = reader.ReadToEnd();
                 reader.Close();
-                // Any first line holding "<?xml" is discarded before parsing. SaveToFile writes
-                // through a StringWriter, whose encoding is UTF-16, so the saved declaration names
-                // utf-16 while StreamWriter stores the bytes as UTF-8. Dropping the line keeps the
-                // parser from ever seeing that label. ReadLine strips the line break, so a first
+                // Any first line holding "<?xml" is discarded before parsing. Files saved earlier
+                // may have a declaration naming utf-16 while the bytes are UTF-8. Dropping the
+                // line keeps the parser from ever seeing that label. ReadLine strips the line break, so a first
                 // line put back is joined straight onto the second line.
                 if (!line.Contains("<?xml"))
                 {
@@ -664,13 +663,13 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Controls
                     StringBuilder sb = new StringBuilder();
                     {
                         TextWriter tw = new StringWriter(sb);
-                        // Serialising into a StringWriter puts utf-16 into the declaration. The
-                        // loader drops that first line, so the label is never used when reading.
+                        // Serialising into a StringWriter puts utf-16 into the declaration, so the
+                        // file itself is saved through the StreamWriter, whose UTF-8 is declared.
                         doc.Save(tw);
                         {
                             //// 初始化StreamWriter并将数据写入文档中
                             StreamWriter sw = new StreamWriter(string.Format("{0}\\client_central.xml", destinationFolder), false);
-                            sw.Write(sb.ToString());
+                            doc.Save(sw);
                             // The file is written only after the whole document has been built in
                             // memory. A failure while building leaves the old file unchanged,
                             // while a failure while writing can leave it cut short.
