@@ -317,10 +317,10 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls
             {
                 DragItem = sender as WidgetTemplate;
                 isDrag = true;
-                // The grab offset is the pointer position inside the widget minus the widget's
+                // The grab offset is the pointer position on the panel minus the widget's
                 // stored position. During a move, the pointer position on the panel minus this
                 // offset gives the new position.
-                dragOffset = Mouse.GetPosition(DragItem);
+                dragOffset = Mouse.GetPosition(ControlArea);
                 dragOffset.X -= DragItem.viewModel.PositionX;
                 dragOffset.Y -= DragItem.viewModel.PositionY;
                 // Capturing the mouse keeps MouseMove and MouseLeftButtonUp reaching this widget
