@@ -321,6 +321,8 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views
                     // The file write runs off the UI thread so the overlay can show while saving.
                     System.Threading.Tasks.Task.Factory.StartNew(() =>
                     {
+                        try
+                        {
                         CentralConfigService.SaveToFile(pannelListInfoList, dirPath);
 
                         // Dialog and overlay changes must run on the dispatcher thread, so they
@@ -346,6 +348,24 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views
                         // BeginInvoke does not wait, so this update can run on the worker thread
                         // before the dialog appears.
                         CentralConfigData.UpdateUIPanelData(pannelListInfoList);
+                        }
+                        catch (Exception ex)
+                        {
+                            logger.Error(ex.Message, ex);
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(
+                                new System.Action(
+                                    () =>
+                                    {
+                                        MessageDialog errorDialog = new MessageDialog("错误", ex.Message)
+                                        {
+                                            Owner = System.Windows.Application.Current.MainWindow,
+                                            ShowInTaskbar = false
+                                        };
+                                        errorDialog.ShowDialog();
+
+                                        this.viewModel.LoadingVisible = System.Windows.Visibility.Collapsed;
+                                    }));
+                        }
                     });
         }
             }
