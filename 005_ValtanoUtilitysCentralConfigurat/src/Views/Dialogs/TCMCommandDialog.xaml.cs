@@ -51,6 +51,7 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Views.Dialogs
         private void OKBtn_Click(object sender, RoutedEventArgs e)
         {
             this.ReleaseMouseCapture();
+            this.Command = viewModel.ALLCMD ?? string.Empty;
             this.DialogResult = true;
             base.CloseButtonEvent();
             this.Close();
