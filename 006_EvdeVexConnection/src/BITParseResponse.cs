@@ -206,6 +206,7 @@ namespace EvdeVex.Connection
                         receiveInfo.bit.Content = string.Empty;
                         receiveInfo.bit.BitContent = null;
                         receiveInfo.IsReadBITFinished = true;
+                        receiveInfo.IsReadBITHeaderFinished = false;
                         receiveInfo.OverReceiveBytes = receiveInfo.TempReceiveBytes;
                         if (receiveInfo.OverReceiveBytes != null && receiveInfo.OverReceiveBytes.Length > 0)
                         {
