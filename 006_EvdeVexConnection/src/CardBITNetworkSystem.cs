@@ -216,14 +216,19 @@ namespace EvdeVex.Connection
 
             try
             {
+                bool registered = false;
                 lock (RequestMappingLocker)
                 {
                     if ((!RequestMapping.ContainsKey((uint)args.cardbit.Sequence)))
                     {
                         args.timeStamp = System.DateTime.Now;
                         RequestMapping.Add((uint)args.cardbit.Sequence, args);
-                        conn.SendMessage(args.cardbit);
+                        registered = true;
                     }
+                }
+                if (registered)
+                {
+                    conn.SendMessage(args.cardbit);
                 }
             }
             catch (Exception ex)
