@@ -513,11 +513,12 @@ namespace EvdeVex.Common.Utilitys
                                 textDescribeList.Add(describeCache);
 
                                 cacheName = string.Empty;
-                                rowHeight = 0;
+                                rowHeight = formattedCache.Height;
                                 // The next line starts at the overflowing character. For example,
                                 // with i = 5 and start = 0, "abcd" is emitted and the next line
                                 // begins at index 4.
                                 start = i - 1;
+                                cache = fontString.Substring(start, i - start);
                             }
                         }
 
@@ -628,8 +629,9 @@ namespace EvdeVex.Common.Utilitys
                                     textDescribeList.Add(describeCache);
 
                                     cacheName = string.Empty;
-                                    rowHeight = 0;
+                                    rowHeight = formattedCache.Height;
                                     start = i - 1;
+                                    cache = fontString.Substring(start, i - start);
                                 }
                             }
 
