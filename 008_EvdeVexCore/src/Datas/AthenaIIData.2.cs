@@ -394,21 +394,15 @@ namespace EvdeVex.Core.Datas
                                         if (CameraIDAndCameraInfoMapping.ContainsKey(cameraID))
                                         {
                                             CameraInfo camera = CameraIDAndCameraInfoMapping[cameraID];
-                                            // Only direct children are unregistered. Grandchildren
-                                            // remain in the ID and URL maps.
-                                            foreach (CameraInfo child in camera.Children)
-                                            {
-                                                if (CameraIDAndCameraInfoMapping.ContainsKey(child.ID))
-                                                    CameraIDAndCameraInfoMapping.Remove(child.ID);
-                                                if (!string.IsNullOrEmpty(child.Url) &&
-                                                    CameraURLAndCameraInfoMapping.ContainsKey(child.Url))
-                                                {
-                                                    CameraURLAndCameraInfoMapping.Remove(child.Url);
-                                                }
-                                            }
+                                            // All descendants are unregistered from the ID and URL
+                                            // maps.
+                                            RemoveDescendantCameraMappings(camera);
                                             // The camera is removed from the top-level list only
-                                            // if it is there. It is not detached from its parent's
+                                            // if it is there. It is also detached from its parent's
                                             // Children.
+                                            CameraInfo parentCamera = FindParentNode(null, cameraPID);
+                                            if (parentCamera != null)
+                                                parentCamera.Children.Remove(camera);
                                             if (CameraInfoList.Contains(camera))
                                                 CameraInfoList.Remove(camera);
                                             if (CameraIDAndCameraInfoMapping.ContainsKey(camera.ID))
@@ -427,10 +421,20 @@ namespace EvdeVex.Core.Datas
                                             camera.Py = (string)nodeEle.Attribute("py");
                                             camera.IP = (string)nodeEle.Attribute("ip");
                                             camera.Port = (string)nodeEle.Attribute("port");
-                                            // The URL is overwritten, but the URL map is not
-                                            // rekeyed. A changed URL leaves the old key pointing
-                                            // at this camera.
+                                            // The URL is overwritten and the URL map is rekeyed
+                                            // when the address changes.
+                                            string oldUrl = camera.Url;
                                             camera.Url = (string)nodeEle.Attribute("url");
+                                            if (oldUrl != camera.Url)
+                                            {
+                                                if (!string.IsNullOrEmpty(oldUrl) &&
+                                                    CameraURLAndCameraInfoMapping.ContainsKey(oldUrl) &&
+                                                    CameraURLAndCameraInfoMapping[oldUrl] == camera)
+                                                    CameraURLAndCameraInfoMapping.Remove(oldUrl);
+                                                if (!string.IsNullOrEmpty(camera.Url) &&
+                                                    !CameraURLAndCameraInfoMapping.ContainsKey(camera.Url))
+                                                    CameraURLAndCameraInfoMapping.Add(camera.Url, camera);
+                                            }
                                             camera.IsPtz = ((int)nodeEle.Attribute("ptz") == 1);
                                             camera.IsRecord = ((int)nodeEle.Attribute("record") == 1);
                                             camera.IsAlarm = ((int)nodeEle.Attribute("alarm") == 1);
@@ -441,6 +445,21 @@ namespace EvdeVex.Core.Datas
                             }
                             break;
                     }
+                }
+            }
+        }
+
+        private static void RemoveDescendantCameraMappings(CameraInfo camera)
+        {
+            foreach (CameraInfo child in camera.Children)
+            {
+                RemoveDescendantCameraMappings(child);
+                if (CameraIDAndCameraInfoMapping.ContainsKey(child.ID))
+                    CameraIDAndCameraInfoMapping.Remove(child.ID);
+                if (!string.IsNullOrEmpty(child.Url) &&
+                    CameraURLAndCameraInfoMapping.ContainsKey(child.Url))
+                {
+                    CameraURLAndCameraInfoMapping.Remove(child.Url);
                 }
             }
         }
