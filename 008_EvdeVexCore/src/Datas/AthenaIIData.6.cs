@@ -601,11 +601,11 @@ namespace EvdeVex.Core.Datas
                 foreach (var screen in sc)
                 {
                     int id = (int)screen.Attribute("id");
-                    // An unknown screen ID stops the whole reply, so screens listed after it are
-                    // not updated either.
+                    // An unknown screen ID is skipped, so screens listed after it are still
+                    // updated.
                     if(!ScreenIDScreenInfoMapping.ContainsKey(id))
                     {
-                        return;
+                        continue;
                     }
                     ScreenInfo info = ScreenIDScreenInfoMapping[id];
                     #region 屏属性
