@@ -247,7 +247,7 @@ namespace EvdeVex.Core.Services
                         SendParamInfo info = args.arg as SendParamInfo;
                         if (info != null)
                         {
-                            OnSetInputCardCascadeCompleteEvent(true, info.SlotID, "Error");
+                            OnSetInputCardCascadeCompleteEvent(false, info.SlotID, "Error");
                         }
                     }
                 }
@@ -307,7 +307,7 @@ namespace EvdeVex.Core.Services
                         SendParamInfo info = args.arg as SendParamInfo;
                         if (info != null)
                         {
-                            OnQueryInputCardSignalListCompleteEvent(true, info.SlotID, "Error", null);
+                            OnQueryInputCardSignalListCompleteEvent(false, info.SlotID, "Error", null);
                         }
                     }
                 }
@@ -990,7 +990,7 @@ namespace EvdeVex.Core.Services
                         if (info != null)
                         {
                             int slotId = info.SlotID;
-                            OnUpgradeIOBoardCompleteEvent(true, slotId, string.Format("Set failed！\r\n{0}{1}", Application.Current.FindResource(@"DataLayer_ErrorCode").ToString(), args.bit.StateCode));
+                            OnUpgradeIOBoardCompleteEvent(false, slotId, string.Format("Set failed！\r\n{0}{1}", Application.Current.FindResource(@"DataLayer_ErrorCode").ToString(), args.bit.StateCode));
                         }
                     }
                 }
