@@ -228,9 +228,9 @@ namespace EvdeVex.Core.Services
                         {
                             int cardid = sp.SlotID;
                             // On a non-200 reply, the event passes "not muted" and volume 0
-                            // together with an error text. Listeners should check the text rather
-                            // than relying on the flag alone.
-                            OnOnGetAudioVolumeCompleteEvent(true, cardid, "Get audio volume failed!",
+                            // together with an error text. The flag is false, so listeners should
+                            // not use the values.
+                            OnOnGetAudioVolumeCompleteEvent(false, cardid, "Get audio volume failed!",
                                 false, 0);
                         }
                     }
