@@ -312,9 +312,8 @@ namespace EvdeVex.Core.Services
                     else
                     {
                         #region query failed
-                        // On failure only ScreenWithBasemap and BasemapScreen are reported. A
-                        // failed ScreenDisplayInfo query raises no event, so its caller gets no
-                        // answer.
+                        // On failure Screen_ScreenPage, Screen_Basemap and Screen_AddScreen are
+                        // reported.
                         var param = args.arg as SendParamInfo;
 
                         if (param != null)
@@ -333,6 +332,10 @@ namespace EvdeVex.Core.Services
                                     break;
                                 case QueryDeviceType.Screen_Basemap:
                                     OnQueryBasemapScreenInfoCompleteEvent(false, param.ScreenID, string.Format("Operation failed.\r\n{0}{1}", Application.Current.FindResource("DataLayer_ErrorCode").ToString(), args.bit.StateCode));
+
+                                    break;
+                                case QueryDeviceType.Screen_AddScreen:
+                                    OnQueryScreenDisplayInfoCompleteEvent(false, param.ScreenID, string.Format("Operation failed.\r\n{0}{1}", Application.Current.FindResource("DataLayer_ErrorCode").ToString(), args.bit.StateCode));
 
                                     break;
                             }
