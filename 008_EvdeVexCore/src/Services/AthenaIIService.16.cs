@@ -307,10 +307,9 @@ namespace EvdeVex.Core.Services
                                 }
                                 else
                                 {
-                                    // The first argument is still true when parsing failed, so
-                                    // listeners must check whether the message is empty rather
-                                    // than trust the flag alone, and must expect an id of -1.
-                                    OnUploadTextImageCompleteEvent(true, paramInfo.ScreenID, osdImageId, exceptionMessage);
+                                    // The first argument is false when parsing failed, the
+                                    // message carries the exception text, and the id is -1.
+                                    OnUploadTextImageCompleteEvent(false, paramInfo.ScreenID, osdImageId, exceptionMessage);
                                 }
                             }
                             else
