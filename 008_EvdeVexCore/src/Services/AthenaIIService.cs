@@ -51,7 +51,9 @@ namespace EvdeVex.Core.Services
             {
                 foreach (var ipAddress in ipList)
                 {
+                    Is320Preview = true;
                     Stop320Preivew(ipAddress, 0);
+                    Is320Preview = true;
                     Stop320Preivew(ipAddress, 1);
                 }
             }
