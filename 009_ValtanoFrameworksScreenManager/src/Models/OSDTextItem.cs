@@ -151,17 +151,17 @@ namespace Valtano.Frameworks.ScreenManager.Models
             {
                 direction = value;
                 OnPropertyChanged("Direction");
-                // Direction 0 or 1 shows only the row field and is checked before DirectionType,
-                // so here it wins even when DirectionType is 0.
-                if (direction == 0 || direction == 1)
-                {
-                    StartRowVisible = Visibility.Visible;
-                    StartColVisible = Visibility.Collapsed;
-                }
-                else if (directionType == 0)
+                // Type 0 moves both ways, so both start fields are shown whatever Direction is;
+                // otherwise Direction 0 or 1 shows only the row field.
+                if (directionType == 0)
                 {
                     StartRowVisible = Visibility.Visible;
                     StartColVisible = Visibility.Visible;
+                }
+                else if (direction == 0 || direction == 1)
+                {
+                    StartRowVisible = Visibility.Visible;
+                    StartColVisible = Visibility.Collapsed;
                 }
                 else
                 {
