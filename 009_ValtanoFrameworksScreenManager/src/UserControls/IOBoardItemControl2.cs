@@ -632,7 +632,8 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         private void BoardOneValidOneChanged()
         {
             // The flags are routed by BoardType first, then by the position-one sub type. A CTL
-            // board sends them to the central card at indices 0 and 1.
+            // board sends these to the central card at indices 0 and 1. The central card has
+            // only these two indicators, so the second position's flags are not sent to it.
             if (this.BoardType == AthenaII_MotherType.CTL)
             {
                 this.centralBoard.SetValid(0, this.SubBoardOneValidOne);
@@ -679,7 +680,6 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         {
             if (this.BoardType == AthenaII_MotherType.CTL)
             {
-                this.centralBoard.SetValid(0, this.SubBoardTwoValidOne);
             }
             else if (this.BoardType == AthenaII_MotherType.ECHO_OUT)
             {
@@ -701,7 +701,6 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         {
             if (this.BoardType == AthenaII_MotherType.CTL)
             {
-                this.centralBoard.SetValid(1, this.SubBoardTwoValidTwo);
             }
             else if (this.BoardType == AthenaII_MotherType.ECHO_OUT)
             {
@@ -723,13 +722,14 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         private void TypeChanged()
         {
             // Only cards that can be visible for this board type receive the mother type. For
-            // ECHO_OUT, only echoBoardTwo receives it.
+            // ECHO_OUT, both echo cards receive it.
             if (this.BoardType == AthenaII_MotherType.CTL)
             {
                 this.centralBoard.SetMotherType(this.BoardType);
             }
             else if (this.BoardType == AthenaII_MotherType.ECHO_OUT)
             {
+                this.echoBoardOne.SetMotherType(this.BoardType);
                 this.echoBoardTwo.SetMotherType(this.BoardType);
             }
             else
