@@ -277,12 +277,13 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
         /// <summary>
         /// Ticks about every 17 ms, roughly 60 per second, on a thread-pool timer; a timer that is
-        /// still running is replaced without being disposed.
+        /// still running is disposed before being replaced.
         /// </summary>
         public void StartPreviewOSD(int direction, int speed)
         {            
             this.PreviewDirection = direction;
             this.PreviewSpeed = speed;
+            if (this.previewTimer != null) this.previewTimer.Dispose();
             this.previewTimer = new Timer(RunPreview, null, 0, 17);
         }
 
