@@ -270,7 +270,8 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     for (int j = 0; j < HorizontalNumber; j++)
                     {
                         //大屏背景块,分组显示
-                        ScreenBackSignalItem wallItem = new ScreenBackSignalItem(this, i, j, 0, this.SlotID);
+                        ScreenBackSignalItem wallItem = new ScreenBackSignalItem(this, i, j, SlotID * 4, this.SlotID);
+                        wallItem.UpdateSplitCount(SplitCount);
                         Root.Children.Add(wallItem);
                         wallItem.SetValue(Grid.RowProperty, i);
                         wallItem.SetValue(Grid.ColumnProperty, j);
@@ -800,6 +801,10 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                 this.Root.ReleaseMouseCapture();
                 //画出的矩形大小
                 MouseDragOpenWindow();
+            }
+            else
+            {
+                this.Root.ReleaseMouseCapture();
             }
         }
         /// <summary>
