@@ -178,8 +178,8 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     BitmapPalette myPalette = frame.Palette;
                     int x = 0;
                     int y = 0;
-                    int width = (int)frame.Width;
-                    int height = (int)frame.Height;
+                    int width = frame.PixelWidth;
+                    int height = frame.PixelHeight;
                     // This is the row stride in bytes for the full frame width, computed before
                     // any crop. For example, 32 bpp at 1920 wide gives 7680.
                     int pixel = pixelFormat.BitsPerPixel * width / 8;
