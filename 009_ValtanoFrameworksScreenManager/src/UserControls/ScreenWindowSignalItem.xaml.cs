@@ -69,6 +69,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             // restore.
             this.validateViewModel.IsLowLayer = this.viewModel.IsLowLayer = isLowLayer;
             this.validateViewModel.SlotID = this.viewModel.SlotID = winInfo.SlotID;
+            this.validateViewModel.AthenaID = this.viewModel.AthenaID = winInfo.AthenaID;
             this.validateViewModel.ID = this.viewModel.ID = winInfo.ID;
             this.validateViewModel.X0 = this.viewModel.X0 = winInfo.X0;
             this.validateViewModel.X1 = this.viewModel.X1 = winInfo.X1;
