@@ -562,11 +562,13 @@ namespace Valtano.Frameworks.ApolloScreenManager.Views.Dialogs
             {
                 PixelMode = PixelModeType.HighPixel;
                 ViewDialog.pixelMode.SelectedIndex = 1;
+                Rate = Rate;
             }
             else
             {
                 PixelMode = PixelModeType.NormalPixel;
                 ViewDialog.pixelMode.SelectedIndex = 0;
+                Rate = Rate;
             }
 
             if (ViewDialog != null && ViewDialog.pixel != null && this.ScreenPixelInfoList != null)
