@@ -163,9 +163,13 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         {
             if (args.IsSuccess)
             {
-                // Moves the BS-mode chain to its next step. A failure at any step leaves the
-                // overlay visible.
+                // Moves the BS-mode chain to its next step. A failure at any step hides the
+                // overlay.
                 AthenaIIService.QueryEcho(-1);
+            }
+            else
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { LoadingVisibled = Visibility.Collapsed; }));
             }
         }
         private void AthenaIIService_OnQueryEchoComplete(Boolean isSuccess, int screenID, string errMsg)
@@ -173,6 +177,10 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             if (isSuccess)
             {
                 AthenaIIService.QueryInputCardInfo(-1, -1);
+            }
+            else
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { LoadingVisibled = Visibility.Collapsed; }));
             }
         }
         private void AthenaIIService_OnQueryInputCardInfoComplete(bool isSuccess, int slotID, int screenID, String errMsg)
@@ -185,6 +193,10 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                     {
                         this.InitViewModel();
                     }));
+                }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => { LoadingVisibled = Visibility.Collapsed; }));
                 }
             }
         }
