@@ -836,11 +836,18 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
 
                 //新增屏幕
                 ScreenInfo info = null;
-                // An existing entry for a new screen is reset to the default layout: 2 x 2 tiles,
-                // 800 x 600, no gaps, with fixed colour words.
+                // A copy of an existing entry for a new screen is reset to the default layout: 2 x 2
+                // tiles, 800 x 600, no gaps, with fixed colour words.
                 if (AthenaIIData.ScreenIDScreenInfoMapping.ContainsKey(screenID))
                 {
-                    info = AthenaIIData.ScreenIDScreenInfoMapping[screenID];
+                    ScreenInfo cached = AthenaIIData.ScreenIDScreenInfoMapping[screenID];
+                    info = new ScreenInfo();
+                    CopyScreenInfo(cached, info);
+                    info.ID = cached.ID;
+                    info.URI = cached.URI;
+                    info.IsHPixMode = cached.IsHPixMode;
+                    info.F0_BSize = cached.F0_BSize;
+                    info.F1_TSize = cached.F1_TSize;
                     info.HorizontalNumber=2;
                     info.VerticalNumber=2;
                     info.HorizontalGap =0;
@@ -950,6 +957,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                 {
                     Rate = (int)(r + 0.5);
                 }
+                Freq = info.Freq;
 
                 item.HPol = HPol = info.HPol;
                 item.VPol = VPol = info.VPol;
