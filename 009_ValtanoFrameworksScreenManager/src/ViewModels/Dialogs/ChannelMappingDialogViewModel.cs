@@ -452,10 +452,13 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
         /// <param name="args"></param>
         private void AthenaIIService_OnQueryScreenLogicalMappingComplete(object sender, SetScreenInfoEventArgs args)
         {
-            // No screen ID check is made here, so a mapping reply for any screen reloads this
-            // dialog.
+            // A successful mapping reply reloads this dialog only when it is for this screen.
             if (args.IsSuccess)
             {
+                if (args.ScreenInfomation == null || args.ScreenInfomation.ID != ID)
+                {
+                    return;
+                }
 
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -481,9 +484,9 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
         /// <param name="args"></param>
         private void AthenaIIService_OnSetScreenLogicalMappingComplete(object sernder, SetScreenLogicalPhysicalEventArgs args)
         {
-            // Matched against ScreenInfomation, which is set only after loading, so this assumes a
-            // save happens after InitViewModelInfo has run.
-            if (args.ScreenID == this.ScreenInfomation.ID)
+            // Matched against the screen ID set in Init, which is also the ID the save is sent
+            // with.
+            if (args.ScreenID == this.ID)
             {
                 if (args.IsSuccess)
                 {
