@@ -463,6 +463,10 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                         image.StreamSource = new MemoryStream(info.ImageSource);
                         image.EndInit();
                         this.PreImage = image;
+                        if (this.SelectedBasemapItem.ID == this.ServerBasemapID)
+                        {
+                            this.ImageData = image;
+                        }
                     }
                     else
                     {
@@ -481,6 +485,23 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
             if (isQuery)
             {
                 AthenaIIService.QueryBasemapSourceInfo(this.SelectedBasemapItem.ID);
+            }
+        }
+
+        /// <summary>
+        /// Returns true when the image is listed but its bytes are not yet cached.
+        /// </summary>
+        private bool IsBasemapSourcePending(int basemapID)
+        {
+            bool isLock = false;
+            try
+            {
+                Monitor.Enter(AthenaIIData.BasemapInfoListLocker, ref isLock);
+                return AthenaIIData.BasemapInfoList.ContainsKey(basemapID) && AthenaIIData.BasemapInfoList[basemapID].ImageSource == null;
+            }
+            finally
+            {
+                if (isLock) { Monitor.Exit(AthenaIIData.BasemapInfoListLocker); }
             }
         }
 
@@ -639,22 +660,22 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                             this.Height = info.Height;
                             // If this screen's image is found in the list, selecting it triggers a
                             // preview load, and that load hides the busy indicator. If it is not
-                            // found, the indicator is hidden here.
+                            // found, or no source query is needed, the indicator is hidden here.
                             bool isHaveBasemap = false;
                             foreach (BasemapItem item in this.BasemapList)
                             {
                                 if (item.ID == info.ID)
                                 {
                                     isHaveBasemap = true;
-                                    this.SelectedBasemapItem = item;
                                     // ServerBasemapID records which image is stored on the server
                                     // for this screen. A preview whose ID matches it also becomes
                                     // ImageData.
                                     this.ServerBasemapID = item.ID;
+                                    this.SelectedBasemapItem = item;
                                     break;
                                 }
                             }
-                            if (!isHaveBasemap)
+                            if (!isHaveBasemap || !IsBasemapSourcePending(this.ServerBasemapID))
                             {
                                 LoadingVisibled = Visibility.Collapsed;
                             }
