@@ -471,9 +471,9 @@ using EvdeVex.Common.Models;
         #endregion
 
         /// <summary>
-        /// This runs on the first successful query only; later queries refresh just the template
-        /// list. It reads the cached device data for this screen, so osdInfo keeps its previous
-        /// value when the cache has no entry.
+        /// This runs on successful queries until osdInfo is found; later queries refresh just the
+        /// template list. It reads the cached device data for this screen, so osdInfo keeps its
+        /// previous value when the cache has no entry.
         /// </summary>
         private void InitViewModelInfo()
         {
@@ -495,14 +495,18 @@ using EvdeVex.Common.Models;
                     this.VerticalPixel = osdInfo.Height;
                 }
             }
-            UpdateTextInfoList(osdInfo.SelectedTextID);
+            if (osdInfo != null)
+            {
+                UpdateTextInfoList(osdInfo.SelectedTextID);
+            }
             if (ViewDialog != null)
             {
                 ViewDialog.UpdateWall();
             }
             // Once IsInit is set, later query completions go through UpdateTextInfoList instead of
-            // a full reload.
-            IsInit = true;
+            // a full reload. It is set only when osdInfo was found, so a reply that left it null
+            // is followed by a full reload on the next reply.
+            IsInit = osdInfo != null;
             LoadingVisibled = Visibility.Collapsed;
         }
 
