@@ -67,8 +67,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
             AthenaIIService.OnRenameSceneInfoComplate -= AthenaIIService_OnRenameSceneInfoComplate;
         }
         /// <summary>
-        /// A null scene leaves the fields at defaults and sends no query, but the completion
-        /// handlers then dereference sceneInfo and throw.
+        /// A null scene leaves the fields at defaults and sends no query; the completion handlers
+        /// then ignore every reply.
         /// </summary>
         public void Init(ScreenPage_PropertySceneDialog view, SceneInfo scene)
         {
@@ -120,7 +120,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
         /// </summary>
         private void AthenaIIService_OnQuerySceneDetailInfoComplate(bool isSuccess, int sceneID, string errMsg)
         {
-            if (sceneID == sceneInfo.ID)
+            if (sceneInfo != null && sceneID == sceneInfo.ID)
             {
                 if (isSuccess)
                 {
@@ -143,7 +143,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
             SceneInfo scene = obj as SceneInfo;
             if (scene != null)
             {
-                if (sceneInfo.ID == scene.ID)
+                if (sceneInfo != null && sceneInfo.ID == scene.ID)
                 {
                     if (isSuccess)
                     {
