@@ -251,6 +251,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                             CruiseInfo cruiseInfo = AthenaIIData.CruiseIDCruiseInfoMapping[cruiseID];
                             Name = cruiseInfo.Name;
                             IsCycle = cruiseInfo.IsCycle;
+                            IsRunning = cruiseInfo.IsRunning;
                             foreach (var item in cruiseInfo.CruiseSceneList)
                             {
                                 CruiseSceneItem temp = new CruiseSceneItem();
