@@ -528,8 +528,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
             }
             else
             {
-                // The loading overlay is not hidden on failure, so the operator can only dismiss
-                // the message.
+                // On failure the loading overlay is hidden and the error message is shown.
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(
                    new Action(
                        () =>
@@ -537,6 +536,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                            if (DialogView != null)
                            {
                                this.DialogView.ShowMessageDialog(errorMsg);
+                               LoadingVisibled = System.Windows.Visibility.Collapsed;
                            }
                        }));
 
