@@ -653,6 +653,10 @@ namespace Valtano.Frameworks.ScreenManager.Views
 
                     signal.ParentID = -1;
                     signal.GroupName = string.Empty;
+                    foreach (SignalListItem sub in signal.Children)
+                    {
+                        sub.GroupName = string.Empty;
+                    }
 
                     // Group nodes are counted but never compared, so the signal lands before the
                     // first plain signal with a larger ID. For example, top-level [group, 2, 6]
@@ -698,11 +702,22 @@ namespace Valtano.Frameworks.ScreenManager.Views
                         {
                             // The name is set before the loop so every member's SignalInfo
                             // receives the new group name.
+                            string oldName = signalItem.Name;
                             signalItem.Name = dlg.GroupName;
+                            if (this.viewModel.GroupNameItemMapping.ContainsKey(oldName))
+                            {
+                                this.viewModel.GroupNameItemMapping.Remove(oldName);
+                                this.viewModel.GroupNameItemMapping[signalItem.Name] = signalItem;
+                            }
                             List<SignalInfo> list = new List<SignalInfo>();
                             SignalInfo signalInfo;
                             foreach (SignalListItem item in signalItem.Children)
                             {
+                                item.GroupName = signalItem.Name;
+                                foreach (SignalListItem sub in item.Children)
+                                {
+                                    sub.GroupName = signalItem.Name;
+                                }
                                 if (AthenaIIData.SignalInfoList.ContainsKey(item.ID))
                                 {
                                     signalInfo = AthenaIIData.SignalInfoList[item.ID];
@@ -737,6 +752,10 @@ namespace Valtano.Frameworks.ScreenManager.Views
                     {
                         item.ParentID = -1;
                         item.GroupName = string.Empty;
+                        foreach (SignalListItem sub in item.Children)
+                        {
+                            sub.GroupName = string.Empty;
+                        }
                         list.Add(item);
                         if (AthenaIIData.SignalInfoList.ContainsKey(item.ID))
                         {
