@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using EvdeVex.Common.MVVM;
 using EvdeVex.Core.Services;
+using Valtano.Frameworks.Theme.Controls;
 
 namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
 {
@@ -64,8 +65,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
         /// </summary>
         public void Init()
         {
-            // The overlay is hidden only by a successful query reply; a failed reply leaves it
-            // shown.
+            // The overlay is hidden when the query reply arrives.
             LoadingVisibled = Visibility.Visible;
             AthenaIIService.QueryDeviceControlIPInfo();
         }
@@ -107,13 +107,26 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
         /// <param name="mac">MAC</param>
         private void AthenaIIService_OnQueryDeviceIPComplete(bool isSuccess, string errMsg, string ip, string mask, string gate, string mac)
         {
-            // A failed query does nothing here, so errMsg is not shown and the fields keep their
-            // empty values.
+            // A failed query hides the overlay and shows errMsg; the fields keep their values.
             if (isSuccess)
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     InitViewModel(ip, mask, gate, mac);
+                }));
+            }
+            else
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    LoadingVisibled = Visibility.Collapsed;
+                    BaseMessageBox.Show(new BaseMessageConfig
+                    {
+                        TitleText = Application.Current.FindResource("ScreenManager_Error").ToString(),
+                        ContentText = errMsg,
+                        MessageIconType = MessageIconType.Error,
+                        MessageType = MessageType.OK,
+                    });
                 }));
             }
         }
