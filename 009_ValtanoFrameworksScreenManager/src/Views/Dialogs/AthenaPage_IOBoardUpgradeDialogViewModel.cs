@@ -118,7 +118,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             {
                 // FileMode.Open throws if the file does not exist; the catch below then reports it
                 // as a file error.
-                fileStream = new FileStream(filePath, FileMode.Open);
+                fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
                 byte[] temp = new byte[164]; ;
                 // A file shorter than 164 bytes leaves the tail of temp at zero, so the marker
                 // check at 160 to 163 fails and the file is rejected.
