@@ -46,7 +46,16 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 // Save runs before SignalItem is copied out. A caller reading SignalItem after
                 // ShowDialog returns then sees the item after the save, and for a new sub-channel
                 // that is the parent with the new child appended.
-                viewModel.SaveSubChannelInfo();
+                try
+                {
+                    viewModel.SaveSubChannelInfo();
+                }
+                catch (Exception ex)
+                {
+                    logger.Error(ex.Message, ex);
+                    ShowMessageDialog(Application.Current.FindResource("ScreenManager_OperateFailed").ToString());
+                    return;
+                }
                 SignalItem = viewModel.SignalItem;
                 // DialogResult is set before Close so that ShowDialog returns true here and false
                 // on both cancel paths.

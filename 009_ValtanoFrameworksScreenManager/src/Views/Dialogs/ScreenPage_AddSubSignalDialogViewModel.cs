@@ -292,7 +292,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
