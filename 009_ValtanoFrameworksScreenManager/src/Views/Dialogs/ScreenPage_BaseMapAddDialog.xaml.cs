@@ -128,7 +128,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 {
                     try
                     {
-                        System.IO.FileStream fileStream = new System.IO.FileStream(this.viewModel.FilePath, System.IO.FileMode.Open);
+                        System.IO.FileStream fileStream = new System.IO.FileStream(this.viewModel.FilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
                         using (fileStream)
                         {
                             // The buffer is sized to the file length before reading. A null or
