@@ -220,10 +220,10 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                 IEnumerable<XElement> paraChildren = from paras in xe.Elements("Paragraph") select paras;
                 foreach (var ele in paraChildren)
                 {
-                    // A paragraph with no child elements gets an empty text value.
+                    // A paragraph with no child elements keeps its plain text value.
                     if (!ele.HasElements)
                     {
-                        vleStr = string.Empty;
+                        vleStr = ele.Value;
                     }
                     else
                     {
@@ -384,16 +384,16 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                         lastWeight = (FontStyle)this.richTextBox.Selection.GetPropertyValue(TextBlock.FontStyleProperty);
                     }
                     FontWeight lastStyle = FontWeights.Normal;
-                    object lastWeightobj = this.richTextBox.Selection.GetPropertyValue(FontStyleProperty);
-                    if (lastWeightobj != null)
+                    object lastWeightobj = this.richTextBox.Selection.GetPropertyValue(TextBlock.FontWeightProperty);
+                    if (lastWeightobj is FontWeight)
                     {
-                        lastStyle = (FontWeight)this.richTextBox.Selection.GetPropertyValue(TextBlock.FontWeightProperty);
+                        lastStyle = (FontWeight)lastWeightobj;
                     }
                     FontFamily lastFamily = null;
-                    object lastFamilyobj = this.richTextBox.Selection.GetPropertyValue(TextBlock.FontStyleProperty);
-                    if (lastFamilyobj != null)
+                    object lastFamilyobj = this.richTextBox.Selection.GetPropertyValue(TextBlock.FontFamilyProperty);
+                    if (lastFamilyobj is FontFamily)
                     {
-                        lastFamily = (FontFamily)this.richTextBox.Selection.GetPropertyValue(TextBlock.FontFamilyProperty);
+                        lastFamily = (FontFamily)lastFamilyobj;
                     }
                     // On a selection mixing sizes, GetPropertyValue returns
                     // DependencyProperty.UnsetValue and the cast throws. The catch then leaves
