@@ -240,6 +240,8 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
             //设置成员变量的值
             TestType = type;
             ChannelID = id;
+            //绘制视图模块
+            InitViewModel();
         }
 
         /// <summary>
