@@ -36,7 +36,7 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
         private Dictionary<int, ApolloSignalMappingInfo> LogicalIDLPMapping = new Dictionary<int, ApolloSignalMappingInfo>();
         /// <summary>
         /// Holds the ID and PortID of each signal as they were at open. OnClosed writes these port
-        /// IDs back.
+        /// IDs back unless OK was pressed.
         /// </summary>
         private List<SignalListItem> SignalListBk = new List<SignalListItem>();
         private bool IsModified = false;
@@ -283,8 +283,12 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
 
         protected override void OnClosed(EventArgs e)
         {
-            // This runs on every close path and writes the snapshot port IDs back into the list.
-            UpdateCurrentSignalList();
+            ApolloScreenPageViewModel.OnNotifySignalChangedEvent -= new ApolloScreenPageViewModel.NotifySignalChangedHandler(ViewModels_OnNotifySignalChangedEvent);
+            // Unless OK was pressed, this writes the snapshot port IDs back into the list.
+            if (!IsModified)
+            {
+                UpdateCurrentSignalList();
+            }
             base.OnClosed(e);
         }
 
