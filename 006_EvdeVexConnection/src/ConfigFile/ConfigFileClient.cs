@@ -148,7 +148,7 @@ namespace EvdeVex.Connection.ConfigFile
             List<ScreenPixelInfo> pixelInfos = new List<ScreenPixelInfo>();
             try
             {
-                fileStream = new FileStream(sourcePath, FileMode.Open);
+                fileStream = new FileStream(sourcePath, FileMode.Open, FileAccess.Read);
                 streamReader = new StreamReader(fileStream);
                 string pixelAllStr = streamReader.ReadToEnd();
                 pixelAllStr = pixelAllStr.Replace("[PIXELREATE_SETTING]", "");
@@ -267,7 +267,7 @@ namespace EvdeVex.Connection.ConfigFile
             CentralInfraredFile curFile = new CentralInfraredFile();
             try
             {
-                fileStream = new FileStream(sourcePath, FileMode.Open);
+                fileStream = new FileStream(sourcePath, FileMode.Open, FileAccess.Read);
                 fileStream.Read(ingGamBytes, 0, 64);
                 if (ingGamBytes[0] == 0x44 && ingGamBytes[1] == 0x33 && ingGamBytes[2] == 0x22 && ingGamBytes[3] == 0x11)
                 {
