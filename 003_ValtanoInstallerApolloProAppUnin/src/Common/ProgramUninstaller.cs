@@ -55,8 +55,8 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
             {
                 if (sc.ServiceName.Equals(strServiceNameEnglish))
                 {
-                    // Loops until the service reports anything other than Running, or Stopped
-                    // after a Stop call; a service stuck in another state ends the loop through
+                    // Loops until the service reports anything other than Running or StopPending,
+                    // or Stopped after a Stop call; a service stuck in another state ends the loop through
                     // the final break.
                     while (true)
                     {
@@ -76,6 +76,11 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
                                     System.Threading.Thread.Sleep(10);
                                     continue;
                                 }
+                            }
+                            else if (new ServiceController(strServiceNameEnglish).Status.Equals(ServiceControllerStatus.StopPending))
+                            {
+                                System.Threading.Thread.Sleep(10);
+                                continue;
                             }
                             else
                             {
