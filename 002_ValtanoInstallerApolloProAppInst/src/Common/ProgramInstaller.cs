@@ -99,8 +99,14 @@ namespace Valtano.Installer.ApolloProAppInstall.Common
                             }
                             else break;
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            System.ComponentModel.Win32Exception win32Error = ex.InnerException as System.ComponentModel.Win32Exception;
+                            if (win32Error != null && win32Error.NativeErrorCode == 5)
+                            {
+                                OnInstallMessageEvent(false, "Lacking authority, Please install with administration account.");
+                                return;
+                            }
                             if (!new ServiceController(strServiceNameEnglish).Status.Equals(ServiceControllerStatus.Stopped))
                             {
                                 Thread.Sleep(10);
