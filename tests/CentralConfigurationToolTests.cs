@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Xml.Linq;
 using Valtano.Frameworks.CentralConfigurationManager.DefineKeys;
 using Valtano.Frameworks.CentralConfigurationManager.Models;
 using Valtano.Applications.CentralConfigTool;
@@ -37,6 +38,9 @@ namespace Tests
                 });
 
                 CentralConfigService.SaveToFile(new List<PanelListInfo> { panel }, folder);
+                // The saved declaration must name the encoding the bytes are in, so a plain XML
+                // reader loads the file too.
+                Assert.Equal("Message", XDocument.Load(string.Format("{0}\\client_central.xml", folder)).Root.Name.LocalName);
                 List<PanelListInfo> loaded = CentralConfigService.GetUIPageItemListConfigFile(folder);
 
                 PanelListInfo back = Assert.Single(loaded);
