@@ -1395,9 +1395,11 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
 
         public void Stop320Preview()
         {
+            bool is320Preview = AthenaIIService.Is320Preview;
             if (AthenaIIData.PortIDIPInfoMapping.Count == 0)
             {
                 AthenaIIService.Stop320Preivew("192.168.1.6", 0);
+                AthenaIIService.Is320Preview = is320Preview;
                 AthenaIIService.Stop320Preivew("192.168.1.6", 1);
             }
             else
@@ -1406,7 +1408,9 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                 {
                     if (AthenaIIData.Preview320SignalInfoList.ContainsKey(portInfo.PortID))
                     {
+                        AthenaIIService.Is320Preview = is320Preview;
                         AthenaIIService.Stop320Preivew(portInfo.IP, 0);
+                        AthenaIIService.Is320Preview = is320Preview;
                         AthenaIIService.Stop320Preivew(portInfo.IP, 1);
                     }
                 }
