@@ -1080,6 +1080,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         /// </summary>
         public void Stop320Preview()
         {
+            bool is320Preview = AthenaIIService.Is320Preview;
             // With no port mapping, stop is sent only to the default address on both sub-channels.
             if (AthenaIIData.PortIDIPInfoMapping.Count != 0)
             {
@@ -1087,7 +1088,9 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                 {
                     if (AthenaIIData.Preview320SignalInfoList.ContainsKey(item.PortID))
                     {
+                        AthenaIIService.Is320Preview = is320Preview;
                         AthenaIIService.Stop320Preivew(item.IP, 0);
+                        AthenaIIService.Is320Preview = is320Preview;
                         AthenaIIService.Stop320Preivew(item.IP, 1);
                     }
                 }
@@ -1095,6 +1098,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             else
             {
                 AthenaIIService.Stop320Preivew("192.168.1.6", 0);
+                AthenaIIService.Is320Preview = is320Preview;
                 AthenaIIService.Stop320Preivew("192.168.1.6", 1);
             }
             // The loop ends by itself on its next check of the cleared flag.
