@@ -6,8 +6,10 @@ using EvdeVex.Common.DefineKeys;
 using EvdeVex.Common.Models;
 using EvdeVex.Connection;
 using EvdeVex.Connection.SQLite;
+using EvdeVex.Connection.Utilitys;
 using EvdeVex.Core.Datas;
 using EvdeVex.Core.Services;
+using EvdeVex.Core.Utilitys;
 using Xunit;
 
 namespace Tests
@@ -82,6 +84,24 @@ namespace Tests
             Assert.Equal("Left", AthenaIIData.ScreenIDScreenInfoMapping[1].ScreenItemIDNameMapping[2]);
             Assert.Equal("Right", AthenaIIData.ScreenIDScreenInfoMapping[1].ScreenItemIDNameMapping[3]);
             Assert.False(AthenaIIData.ScreenIDScreenInfoMapping.ContainsKey(9));
+        }
+
+        [Fact]
+        public void RefusedAudioVolumeQueryIsReportedAsFailed()
+        {
+            List<bool> results = new List<bool>();
+            GetAudioVolumeComplete handler = (isSuccess, errMsg, port, isEnable, value) => results.Add(isSuccess);
+            AthenaIIService.OnGetAudioVolumeComplete += handler;
+            try
+            {
+                AthenaIIService.AthenaIIService_GetAudioVolumeResponse(new RequestArgs(new BIT() { StateCode = 500 }, new SendParamInfo() { SlotID = 3 }));
+            }
+            finally
+            {
+                AthenaIIService.OnGetAudioVolumeComplete -= handler;
+            }
+
+            Assert.Equal(new[] { false }, results);
         }
 
         [Fact]
