@@ -462,8 +462,8 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         /// </summary>
         private void BoardOneValidOneChanged()
         {
-            // On a CTL board, both sub-board pairs write central indices 0 and 1, so whichever
-            // flag changed last decides what is shown.
+            // On a CTL board, sub-board one's pair writes central indices 0 and 1, the central
+            // card's only indicators; sub-board two's flags are not sent to it.
             if (BoardType == AthenaII_MotherType.CTL)
                 this.centralBoard.SetValid(0, SubBoardOneValidOne);
             else if (BoardType == AthenaII_MotherType.Echo)
@@ -505,7 +505,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         private void BoardTwoValidOneChanged()
         {
             if (BoardType == AthenaII_MotherType.CTL)
-                this.centralBoard.SetValid(0, SubBoardTwoValidOne);
+                return;
             else if (BoardType == AthenaII_MotherType.Echo)
                 this.echoBoardTwo.SetValid(0, SubBoardTwoValidOne);
             else
@@ -525,7 +525,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
         private void BoardTwoValidTwoChanged()
         {
             if (BoardType == AthenaII_MotherType.CTL)
-                this.centralBoard.SetValid(1, SubBoardTwoValidTwo);
+                return;
             else if (BoardType == AthenaII_MotherType.Echo)
                 this.echoBoardTwo.SetValid(1, SubBoardTwoValidTwo);
             else
@@ -546,7 +546,10 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
             if (BoardType == AthenaII_MotherType.CTL)
                 this.centralBoard.SetMotherType(BoardType);
             else if (BoardType == AthenaII_MotherType.Echo)
+            {
+                this.echoBoardOne.SetMotherType(BoardType);
                 this.echoBoardTwo.SetMotherType(BoardType);
+            }
             else
             {
                 // Input and output boards pass the mother type to both IO sub-boards so each can
