@@ -1334,8 +1334,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                     double dpiy = frame.DpiY;
                                     PixelFormat format = frame.Format;
                                     BitmapPalette palette = frame.Palette;
-                                    int width = (int)frame.Width;
-                                    int height = (int)frame.Height;
+                                    int width = frame.PixelWidth;
+                                    int height = frame.PixelHeight;
                                     // Stride comes from the full decoded width and is kept after
                                     // cropping, so each copied row is as wide as a full source
                                     // row. Example: a 320-pixel Bgr32 frame gives 32*320/8 = 1280
