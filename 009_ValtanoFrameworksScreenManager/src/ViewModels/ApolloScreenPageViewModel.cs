@@ -1727,8 +1727,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                     double dpiy = bitmapFrame.DpiY;
                                     PixelFormat format = bitmapFrame.Format;
                                     BitmapPalette palette = bitmapFrame.Palette;
-                                    int width = (int)bitmapFrame.Width;
-                                    int height = (int)bitmapFrame.Height;
+                                    int width = bitmapFrame.PixelWidth;
+                                    int height = bitmapFrame.PixelHeight;
 
                                     // The stride comes from the full decoded width, not the
                                     // cropped one. It stays at least as large as a cropped row
@@ -1858,8 +1858,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                     double dpiy = bitmapFrame.DpiY;
                                     PixelFormat format = bitmapFrame.Format;
                                     BitmapPalette palette = bitmapFrame.Palette;
-                                    int width = (int)bitmapFrame.Width;
-                                    int height = (int)bitmapFrame.Height;
+                                    int width = bitmapFrame.PixelWidth;
+                                    int height = bitmapFrame.PixelHeight;
                                     int stride = (format.BitsPerPixel * width) / 8;
 
                                     int hStart = 0;
