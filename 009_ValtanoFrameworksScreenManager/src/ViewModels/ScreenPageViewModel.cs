@@ -2004,8 +2004,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                     {
                                         subPosX = 0;
                                         subPosY = 0;
-                                        width = (int)f.Width;
-                                        height = (int)f.Height;
+                                        width = f.PixelWidth;
+                                        height = f.PixelHeight;
 
                                     }
 
