@@ -76,6 +76,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
             //保存原始数据
             validateViewModel.ScreenID = viewModel.ScreenID = winInfo.ScreenID;
+            validateViewModel.AthenaID = viewModel.AthenaID = winInfo.AthenaID;
             validateViewModel.ID = viewModel.ID = winInfo.ID;
             validateViewModel.X0 = viewModel.X0 = winInfo.X0;
             validateViewModel.X1 = viewModel.X1 = winInfo.X1;
