@@ -1370,8 +1370,9 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
 
         private void AthenaIIService_OnSetScreenLogicalMappingComplete(object sender, SetScreenLogicalPhysicalEventArgs args)
         {
-            // Compares against ScreenInfomation, which is null until InitViewModelInfo has run.
-            if (args.ScreenID == ScreenInfomation.ID)
+            // Matched against the screen ID set in Init, which is also the ID the mapping is sent
+            // with.
+            if (args.ScreenID == ID)
             {
                 if (args.IsSuccess)
                 {
