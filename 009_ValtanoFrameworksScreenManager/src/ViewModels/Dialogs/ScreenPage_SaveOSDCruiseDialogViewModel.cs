@@ -351,6 +351,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                 {
                     this.Name = cruiseInfo.Name;
                     this.IsCycle = cruiseInfo.IsCycle;
+                    this.IsRunning = cruiseInfo.IsRunning;
 
                     // The list is cleared only when a matching cruise is found; otherwise the
                     // previous contents stay.
