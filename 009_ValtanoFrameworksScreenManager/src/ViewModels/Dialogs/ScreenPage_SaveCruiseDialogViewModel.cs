@@ -190,7 +190,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
         }
         /// <summary>
         /// Results are matched by screen ID only, so another dialog's save on the same screen would
-        /// also close this one; failures leave the loading indicator visible.
+        /// also close this one; a failure hides the loading indicator and leaves the dialog open.
         /// </summary>
         private void AthenaIIService_OnSaveCruiseInfoComplete(bool isSuccess, object param, string errMsg)
         {
@@ -210,6 +210,10 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                                 DialogView.SaveSuccess();
                             }
                         }));
+                    }
+                    else
+                    {
+                        Application.Current.Dispatcher.BeginInvoke((Action)(() => { LoadingVisibled = Visibility.Collapsed; }));
                     }
                 }
             }
@@ -232,6 +236,10 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                                 DialogView.SaveSuccess();
                             }
                         }));
+                    }
+                    else
+                    {
+                        Application.Current.Dispatcher.BeginInvoke((Action)(() => { LoadingVisibled = Visibility.Collapsed; }));
                     }
                 }
             }
