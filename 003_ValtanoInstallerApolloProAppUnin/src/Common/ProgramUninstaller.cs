@@ -55,8 +55,8 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
             {
                 if (sc.ServiceName.Equals(strServiceNameEnglish))
                 {
-                    // Loops until the service reports anything other than Running, or Stopped
-                    // after a Stop call; a service stuck in another state ends the loop through
+                    // Loops until the service reports anything other than Running or StopPending,
+                    // or Stopped after a Stop call; a service stuck in another state ends the loop through
                     // the final break.
                     while (true)
                     {
@@ -77,15 +77,27 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
                                     continue;
                                 }
                             }
+                            else if (new ServiceController(strServiceNameEnglish).Status.Equals(ServiceControllerStatus.StopPending))
+                            {
+                                System.Threading.Thread.Sleep(10);
+                                continue;
+                            }
                             else
                             {
                                 break;
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
-                            // If Stop throws while the service is not yet Stopped, waits 10 ms and
-                            // retries.
+                            // If Stop is refused for lack of rights, reports it and ends the
+                            // uninstall; otherwise, while the service is not yet Stopped, waits
+                            // 10 ms and retries.
+                            Win32Exception win32Error = ex.InnerException as Win32Exception;
+                            if (win32Error != null && win32Error.NativeErrorCode == 5)
+                            {
+                                OnInstallMessageEvent(false, "Lacking authority, please uninstall application with administration account.");
+                                return;
+                            }
                             if (!(new ServiceController(strServiceNameEnglish).Status.Equals(ServiceControllerStatus.Stopped)))
                             {
                                 System.Threading.Thread.Sleep(10);

@@ -76,6 +76,7 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
 
             //保存原始数据
             validateViewModel.ScreenID = viewModel.ScreenID = winInfo.ScreenID;
+            validateViewModel.AthenaID = viewModel.AthenaID = winInfo.AthenaID;
             validateViewModel.ID = viewModel.ID = winInfo.ID;
             validateViewModel.X0 = viewModel.X0 = winInfo.X0;
             validateViewModel.X1 = viewModel.X1 = winInfo.X1;
@@ -178,8 +179,8 @@ namespace Valtano.Frameworks.ScreenManager.UserControls
                     BitmapPalette myPalette = frame.Palette;
                     int x = 0;
                     int y = 0;
-                    int width = (int)frame.Width;
-                    int height = (int)frame.Height;
+                    int width = frame.PixelWidth;
+                    int height = frame.PixelHeight;
                     // This is the row stride in bytes for the full frame width, computed before
                     // any crop. For example, 32 bpp at 1920 wide gives 7680.
                     int pixel = pixelFormat.BitsPerPixel * width / 8;

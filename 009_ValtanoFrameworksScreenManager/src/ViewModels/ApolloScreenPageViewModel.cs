@@ -1395,9 +1395,11 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
 
         public void Stop320Preview()
         {
+            bool is320Preview = AthenaIIService.Is320Preview;
             if (AthenaIIData.PortIDIPInfoMapping.Count == 0)
             {
                 AthenaIIService.Stop320Preivew("192.168.1.6", 0);
+                AthenaIIService.Is320Preview = is320Preview;
                 AthenaIIService.Stop320Preivew("192.168.1.6", 1);
             }
             else
@@ -1406,7 +1408,9 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                 {
                     if (AthenaIIData.Preview320SignalInfoList.ContainsKey(portInfo.PortID))
                     {
+                        AthenaIIService.Is320Preview = is320Preview;
                         AthenaIIService.Stop320Preivew(portInfo.IP, 0);
+                        AthenaIIService.Is320Preview = is320Preview;
                         AthenaIIService.Stop320Preivew(portInfo.IP, 1);
                     }
                 }
@@ -1723,8 +1727,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                     double dpiy = bitmapFrame.DpiY;
                                     PixelFormat format = bitmapFrame.Format;
                                     BitmapPalette palette = bitmapFrame.Palette;
-                                    int width = (int)bitmapFrame.Width;
-                                    int height = (int)bitmapFrame.Height;
+                                    int width = bitmapFrame.PixelWidth;
+                                    int height = bitmapFrame.PixelHeight;
 
                                     // The stride comes from the full decoded width, not the
                                     // cropped one. It stays at least as large as a cropped row
@@ -1854,8 +1858,8 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                                     double dpiy = bitmapFrame.DpiY;
                                     PixelFormat format = bitmapFrame.Format;
                                     BitmapPalette palette = bitmapFrame.Palette;
-                                    int width = (int)bitmapFrame.Width;
-                                    int height = (int)bitmapFrame.Height;
+                                    int width = bitmapFrame.PixelWidth;
+                                    int height = bitmapFrame.PixelHeight;
                                     int stride = (format.BitsPerPixel * width) / 8;
 
                                     int hStart = 0;

@@ -351,6 +351,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                 {
                     this.Name = cruiseInfo.Name;
                     this.IsCycle = cruiseInfo.IsCycle;
+                    this.IsRunning = cruiseInfo.IsRunning;
 
                     // The list is cleared only when a matching cruise is found; otherwise the
                     // previous contents stay.
@@ -528,8 +529,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
             }
             else
             {
-                // The loading overlay is not hidden on failure, so the operator can only dismiss
-                // the message.
+                // On failure the loading overlay is hidden and the error message is shown.
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(
                    new Action(
                        () =>
@@ -537,6 +537,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                            if (DialogView != null)
                            {
                                this.DialogView.ShowMessageDialog(errorMsg);
+                               LoadingVisibled = System.Windows.Visibility.Collapsed;
                            }
                        }));
 
