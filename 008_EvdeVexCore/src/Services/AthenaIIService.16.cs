@@ -14,51 +14,51 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
-        private static QueryComplete hf;
-        private static QueryComplete hg;
-        private static QueryComplete hh;
-        private static SetComplete hi;
-        private static QueryComplete hj;
+        private static QueryComplete onQueryScreenDetailInfoComplete;
+        private static QueryComplete onQueryScreenWindowsComplete;
+        private static QueryComplete onQueryScreenNamesComplete;
+        private static SetComplete onSetScreenNamesComplete;
+        private static QueryComplete onQueryScreenPreOperateComplete;
         #region 自定义事件
         /// <summary>
         /// 查询屏幕信息附加信息(包括屏幕分辨率、时标等)
         /// </summary>
         public static event QueryComplete OnQueryScreenDetailInfoComplete
         {
-            add { hf += value; }
-            remove { hf -= value; }
+            add { onQueryScreenDetailInfoComplete += value; }
+            remove { onQueryScreenDetailInfoComplete -= value; }
         }
         /// <summary>
         /// 查询屏幕窗口信息
         /// </summary>
         public static event QueryComplete OnQueryScreenWindowsComplete
         {
-            add { hg += value; }
-            remove { hg -= value; }
+            add { onQueryScreenWindowsComplete += value; }
+            remove { onQueryScreenWindowsComplete -= value; }
         }
         /// <summary>
         /// 查询屏幕名称信息
         /// </summary>
         public static event QueryComplete OnQueryScreenNamesComplete
         {
-            add { hh += value; }
-            remove { hh -= value; }
+            add { onQueryScreenNamesComplete += value; }
+            remove { onQueryScreenNamesComplete -= value; }
         }
         /// <summary>
         /// 更新屏幕名称信息
         /// </summary>
         public static event SetComplete OnSetScreenNamesComplete
         {
-            add { hi += value; }
-            remove { hi -= value; }
+            add { onSetScreenNamesComplete += value; }
+            remove { onSetScreenNamesComplete -= value; }
         }
         /// <summary>
         /// 查询屏幕预操作完成事件
         /// </summary>
         public static event QueryComplete OnQueryScreenPreOperateComplete
         {
-            add { hj += value; }
-            remove { hj -= value; }
+            add { onQueryScreenPreOperateComplete += value; }
+            remove { onQueryScreenPreOperateComplete -= value; }
         }
         #endregion //自定义事件
 

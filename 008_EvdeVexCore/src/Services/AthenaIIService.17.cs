@@ -15,17 +15,17 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
-        private static QueryComplete hk;
-        private static QueryComplateWithIntParam hl;
-        private static QueryComplateWithIntParam hm;
+        private static QueryComplete onSetScreenPreOperateComplete;
+        private static QueryComplateWithIntParam onUpdateOSDCruiseComplete;
+        private static QueryComplateWithIntParam onQueryOSDCruiseComplete;
         #region 单元内部公共事件
         /// <summary>
         /// 设置屏幕预案事件
         /// </summary>
         public static event QueryComplete OnSetScreenPreOperateComplete
         {
-            add { hk += value; }
-            remove { hk -= value; }
+            add { onSetScreenPreOperateComplete += value; }
+            remove { onSetScreenPreOperateComplete -= value; }
         }
 
         /// <summary>
@@ -33,8 +33,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event QueryComplateWithIntParam OnUpdateOSDCruiseComplete
         {
-            add { hl += value; }
-            remove { hl -= value; }
+            add { onUpdateOSDCruiseComplete += value; }
+            remove { onUpdateOSDCruiseComplete -= value; }
         }
 
         /// <summary>
@@ -42,8 +42,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event QueryComplateWithIntParam OnQueryOSDCruiseComplete
         {
-            add { hm += value; }
-            remove { hm -= value; }
+            add { onQueryOSDCruiseComplete += value; }
+            remove { onQueryOSDCruiseComplete -= value; }
         }
         #endregion
 
@@ -53,9 +53,9 @@ namespace EvdeVex.Core.Services
         /// </summary>
         private static void OnQueryScreenDetailInfoCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (hf != null)
+            if (onQueryScreenDetailInfoComplete != null)
             {
-                hf(isSuccess, screenID, errMsg);
+                onQueryScreenDetailInfoComplete(isSuccess, screenID, errMsg);
             }
         }
 
@@ -64,9 +64,9 @@ namespace EvdeVex.Core.Services
         /// </summary>
         private static void OnQueryScreenWindowsCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (hg != null)
+            if (onQueryScreenWindowsComplete != null)
             {
-                hg(isSuccess, screenID, errMsg);
+                onQueryScreenWindowsComplete(isSuccess, screenID, errMsg);
             }
         }
 
@@ -75,9 +75,9 @@ namespace EvdeVex.Core.Services
         /// </summary>
         private static void OnQueryScreenNamesCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (hh != null)
+            if (onQueryScreenNamesComplete != null)
             {
-                hh(isSuccess, screenID, errMsg);
+                onQueryScreenNamesComplete(isSuccess, screenID, errMsg);
             }
         }
 
@@ -86,9 +86,9 @@ namespace EvdeVex.Core.Services
         /// </summary>
         private static void OnSetScreenNamesCompleteEvent(bool isSuccess, int screenID, int logicalID, string errMsg)
         {
-            if (hi != null)
+            if (onSetScreenNamesComplete != null)
             {
-                hi(isSuccess, screenID, logicalID, errMsg);
+                onSetScreenNamesComplete(isSuccess, screenID, logicalID, errMsg);
             }
         }
 
@@ -97,9 +97,9 @@ namespace EvdeVex.Core.Services
         /// </summary>
         private static void OnSetScreenPreOperateCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (hk != null)
+            if (onSetScreenPreOperateComplete != null)
             {
-                hk(isSuccess, screenID, errMsg);
+                onSetScreenPreOperateComplete(isSuccess, screenID, errMsg);
             }
         }
 
@@ -108,9 +108,9 @@ namespace EvdeVex.Core.Services
         /// </summary>
         private static void OnQueryScreenPreOperateCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (hj != null)
+            if (onQueryScreenPreOperateComplete != null)
             {
-                hj(isSuccess, screenID, errMsg);
+                onQueryScreenPreOperateComplete(isSuccess, screenID, errMsg);
             }
         }
 
@@ -119,9 +119,9 @@ namespace EvdeVex.Core.Services
         /// </summary>
         private static void OnQueryOSDCruiseCompleteEvent(bool isSuccess, int screenID, int num, string errMsg)
         {
-            if (hm != null)
+            if (onQueryOSDCruiseComplete != null)
             {
-                hm(isSuccess, screenID, num, errMsg);
+                onQueryOSDCruiseComplete(isSuccess, screenID, num, errMsg);
             }
         }
 
@@ -130,9 +130,9 @@ namespace EvdeVex.Core.Services
         /// </summary>
         private static void OnUpdateOSDCruiseCompleteEvent(bool isSuccess, int screenID, int num, string errMsg)
         {
-            if (hl != null)
+            if (onUpdateOSDCruiseComplete != null)
             {
-                hl(isSuccess, screenID, num, errMsg);
+                onUpdateOSDCruiseComplete(isSuccess, screenID, num, errMsg);
             }
         }
 
@@ -669,7 +669,7 @@ namespace EvdeVex.Core.Services
                         // failure is only logged.
                         if (!AthenaIIData.IsLogined && CurrentLoginID == currID)
                         {
-                            ef(null, new LoginEventArgs(false, false, ex.Message));
+                            onLoginComplete(null, new LoginEventArgs(false, false, ex.Message));
                         }
                     }
                 });

@@ -15,18 +15,18 @@ namespace EvdeVex.Core.Services
 {
     public static partial class AthenaIIService
     {
-        private static MessageEvent hn;
-        private static ChangeLanguageEventHandler ho;
-        private static OperateScreenComplete hp;
-        private static SetScreenInfoComplete hq;
-        private static QueryScreenLogicalMappingComplete hr;
-        private static SetScreenLogicalMappingComplete hs;
-        private static QueryScreenDisplayInfoComplete ht;
-        private static SetUserPassComplete hu;
-        private static SetUserPassComplete hv;
-        private static QueryComplete hw;
-        private static QueryOSDParamComplete hx;
-        private static DeleteOSDTextComplete hy;
+        private static MessageEvent onMessageEvent;
+        private static ChangeLanguageEventHandler changeLanguageEvent;
+        private static OperateScreenComplete onOperateScreenComplete;
+        private static SetScreenInfoComplete onSetScreenInfoComplete;
+        private static QueryScreenLogicalMappingComplete onQueryScreenLogicalMappingComplete;
+        private static SetScreenLogicalMappingComplete onSetScreenLogicalMappingComplete;
+        private static QueryScreenDisplayInfoComplete onQueryScreenDisplayInfoComplete;
+        private static SetUserPassComplete onSetUserPassComplete;
+        private static SetUserPassComplete onSetAddUserComplete;
+        private static QueryComplete onGetUserListComplate;
+        private static QueryOSDParamComplete onQueryOSDParamComplete;
+        private static DeleteOSDTextComplete onDeleteOSDTextComplete;
         /// <summary>
         /// Handles a heartbeat reply. A null argument or null bit is ignored silently, and any
         /// exception, including a missing resource key, is logged as a warning and never rethrown.
@@ -262,8 +262,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event MessageEvent OnMessageEvent
         {
-            add { hn += value; }
-            remove { hn -= value; }
+            add { onMessageEvent += value; }
+            remove { onMessageEvent -= value; }
         }
         /// <summary>
         /// Handlers run on the calling thread, and an exception from a handler propagates to the
@@ -271,93 +271,93 @@ namespace EvdeVex.Core.Services
         /// </summary>
         static void OnSendMessageEvent(MessageInfo info)
         {
-            if (null != hn)
+            if (null != onMessageEvent)
             {
-                hn(info);
+                onMessageEvent(info);
             }
         }
 
         public static event ChangeLanguageEventHandler ChangeLanguageEvent
         {
-            add { ho += value; }
-            remove { ho -= value; }
+            add { changeLanguageEvent += value; }
+            remove { changeLanguageEvent -= value; }
         }
 
         public static event OperateScreenComplete OnOperateScreenComplete
         {
-            add { hp += value; }
-            remove { hp -= value; }
+            add { onOperateScreenComplete += value; }
+            remove { onOperateScreenComplete -= value; }
         }
         private static void OnOperateScreenCompleteEvent(bool isSuccess,  string deviceID, string screenURI, int screenID, string zindexCmd, string errorMsg, ScreenWinInfo winInfo, ScreenOperationType type)
         {
-            if (null != hp)
+            if (null != onOperateScreenComplete)
             {
                 // The sender is always null because the service is static.
-                hp(null, new OperateScreenEventArgs(isSuccess, deviceID, screenURI, screenID, winInfo, zindexCmd, errorMsg, type));
+                onOperateScreenComplete(null, new OperateScreenEventArgs(isSuccess, deviceID, screenURI, screenID, winInfo, zindexCmd, errorMsg, type));
             }
         }
 
         public static event SetScreenInfoComplete OnSetScreenInfoComplete
         {
-            add { hq += value; }
-            remove { hq -= value; }
+            add { onSetScreenInfoComplete += value; }
+            remove { onSetScreenInfoComplete -= value; }
         }
         static void OnSetScreenInfoCompleteEvent(bool isSuccess, int screenID, ScreenInfo info, string errMsg)
         {
-            if (null != hq)
+            if (null != onSetScreenInfoComplete)
             {
                 // The extra argument is always passed as 0 from this method.
-                hq(null, new SetScreenInfoEventArgs(isSuccess, screenID, info, 0, errMsg));
+                onSetScreenInfoComplete(null, new SetScreenInfoEventArgs(isSuccess, screenID, info, 0, errMsg));
             }
         }
 
         public static event QueryScreenLogicalMappingComplete OnQueryScreenLogicalMappingComplete
         {
-            add { hr += value; }
-            remove { hr -= value; }
+            add { onQueryScreenLogicalMappingComplete += value; }
+            remove { onQueryScreenLogicalMappingComplete -= value; }
         }
         static void OnQueryScreenLogicalMappingCompleteEvent(bool isSuccess, int screenID, ScreenInfo info, string errMsg)
         {
-            if (null != hr)
+            if (null != onQueryScreenLogicalMappingComplete)
             {
                 // Raises a screen-info event args object for the logical mapping query, with the
                 // same shape and 0 argument as the set-screen-info event.
-                hr(null, new SetScreenInfoEventArgs(isSuccess, screenID, info, 0, errMsg));
+                onQueryScreenLogicalMappingComplete(null, new SetScreenInfoEventArgs(isSuccess, screenID, info, 0, errMsg));
             }
         }
 
         public static event SetScreenLogicalMappingComplete OnSetScreenLogicalMappingComplete
         {
-            add { hs += value; }
-            remove { hs -= value; }
+            add { onSetScreenLogicalMappingComplete += value; }
+            remove { onSetScreenLogicalMappingComplete -= value; }
         }
         static void OnSetScreenLogicalMappingCompleteEvent(bool isSuccess, int screenID, Dictionary<int, int> logicalPhysicalMap, string errMsg)
         {
-            if (null != hs)
+            if (null != onSetScreenLogicalMappingComplete)
             {
-                hs(null, new SetScreenLogicalPhysicalEventArgs(isSuccess, screenID, logicalPhysicalMap, errMsg));
+                onSetScreenLogicalMappingComplete(null, new SetScreenLogicalPhysicalEventArgs(isSuccess, screenID, logicalPhysicalMap, errMsg));
             }
         }
 
         public static event QueryScreenDisplayInfoComplete OnQueryScreenDisplayInfoComplete
         {
-            add { ht += value; }
-            remove { ht -= value; }
+            add { onQueryScreenDisplayInfoComplete += value; }
+            remove { onQueryScreenDisplayInfoComplete -= value; }
         }
 
         private static void OnQueryScreenDisplayInfoCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (null != ht)
+            if (null != onQueryScreenDisplayInfoComplete)
             {
-                ht(isSuccess, screenID, errMsg);
+                onQueryScreenDisplayInfoComplete(isSuccess, screenID, errMsg);
             }
         }
 
         static void OnUploadTextImageCompleteEvent(bool isSuccess, int screenID, int textImageID, string errMsg)
         {
-            if (null != ie)
+            if (null != onUploadTextImageComplete)
             {
-                ie(isSuccess, screenID, textImageID, errMsg);
+                onUploadTextImageComplete(isSuccess, screenID, textImageID, errMsg);
             }
         }
 
@@ -371,15 +371,15 @@ namespace EvdeVex.Core.Services
 
         public static event SetUserPassComplete OnSetUserPassComplete
         {
-            add { hu += value; }
-            remove { hu -= value; }
+            add { onSetUserPassComplete += value; }
+            remove { onSetUserPassComplete -= value; }
         }
 
         static void OnSetUserPassCompleteEvent(bool isSuccess, string errorMsg)
         {
-            if (null != hu)
+            if (null != onSetUserPassComplete)
             {
-                hu(isSuccess, errorMsg);
+                onSetUserPassComplete(isSuccess, errorMsg);
             }
         }
 
@@ -390,104 +390,104 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event SetUserPassComplete OnSetAddUserComplete
         {
-            add { hv += value; }
-            remove { hv -= value; }
+            add { onSetAddUserComplete += value; }
+            remove { onSetAddUserComplete -= value; }
         }
 
         static void OnSetAddUserCompleteEvent(bool isSuccess, string errorMsg)
         {
-            if (null != hv)
+            if (null != onSetAddUserComplete)
             {
-                hv(isSuccess, errorMsg);
+                onSetAddUserComplete(isSuccess, errorMsg);
             }
         }
 
         public static event QueryComplete OnGetUserListComplate
         {
-            add { hw += value; }
-            remove { hw -= value; }
+            add { onGetUserListComplate += value; }
+            remove { onGetUserListComplate -= value; }
         }
         static void OnGetUserListComplateEvent(bool isSuccess, int senderID, string errMsg)
         {
-            if (null != hw)
+            if (null != onGetUserListComplate)
             {
-                hw(isSuccess, senderID, errMsg);
+                onGetUserListComplate(isSuccess, senderID, errMsg);
             }
         }
 
         public static event QueryOSDParamComplete OnQueryOSDParamComplete
         {
-            add { hx += value; }
-            remove { hx -= value; }
+            add { onQueryOSDParamComplete += value; }
+            remove { onQueryOSDParamComplete -= value; }
         }
 
         static void OnQueryOSDParamCompleteEvent(bool isSuccess, int screenID, int selectedID, string errMsg)
         {
-            if (null != hx)
+            if (null != onQueryOSDParamComplete)
             {
-                hx(isSuccess, screenID, selectedID, errMsg);
+                onQueryOSDParamComplete(isSuccess, screenID, selectedID, errMsg);
             }
         }
 
         static void OnEditOSDTextCompleteEvent(bool isSuccess, int screenID, int osdID, string errMsg)
         {
-            if (null != hz)
+            if (null != onEditOSDTextComplete)
             {
-                hz(isSuccess, screenID, osdID, errMsg);
+                onEditOSDTextComplete(isSuccess, screenID, osdID, errMsg);
             }
         }
 
         public static event DeleteOSDTextComplete OnDeleteOSDTextComplete
         {
-            add { hy += value; }
-            remove { hy -= value; }
+            add { onDeleteOSDTextComplete += value; }
+            remove { onDeleteOSDTextComplete -= value; }
         }
 
         static void OnDeleteOSDTextCompleteEvent(bool isSuccess, int screenID, int osdTextID, string errMsg)
         {
-            if (null != hy)
+            if (null != onDeleteOSDTextComplete)
             {
-                hy(isSuccess, screenID, osdTextID, errMsg);
+                onDeleteOSDTextComplete(isSuccess, screenID, osdTextID, errMsg);
             }
         }
 
         static void OnQueryOSDColorCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (null != ia)
+            if (null != onQueryOSDColorComplete)
             {
-                ia(isSuccess, screenID, errMsg);
+                onQueryOSDColorComplete(isSuccess, screenID, errMsg);
             }
         }
 
         static void OnSetOSDColorCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (null != ib)
+            if (null != onSetOSDColorComplete)
             {
-                ib(isSuccess, screenID, errMsg);
+                onSetOSDColorComplete(isSuccess, screenID, errMsg);
             }
         }
 
         static void OnSetOSDParamCompleteEvent(bool isSuccess, OSDInfo info, string errMsg)
         {
-            if (null != ic)
+            if (null != onSetOSDParamComplete)
             {
-                ic(isSuccess, info, errMsg);
+                onSetOSDParamComplete(isSuccess, info, errMsg);
             }
         }
 
         static void OnQueryDeviceIPCompleteEvent(bool isSuccess, string errMsg, string ip, string mask, string gate, string mac)
         {
-            if (null != ig)
+            if (null != onQueryDeviceIPComplete)
             {
-                ig(isSuccess, errMsg, ip, mask, gate, mac);
+                onQueryDeviceIPComplete(isSuccess, errMsg, ip, mask, gate, mac);
             }
         }
 
         static void OnSetDeviceIPCompleteEvent(bool isSuccess, string errMsg)
         {
-            if (null != ih)
+            if (null != onSetDeviceIPComplete)
             {
-                ih(isSuccess, errMsg);
+                onSetDeviceIPComplete(isSuccess, errMsg);
             }
         }
     }

@@ -12,13 +12,13 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
-        private static EditOSDTextComplete hz;
-        private static QueryOSDColorComplete ia;
-        private static SetOSDColorComplete ib;
-        private static SetOSDParamComplete ic;
-        private static UploadTextImageComplete ie;
-        private static QueryDeviceIPComplete ig;
-        private static SetDeviceIPComplete ih;
+        private static EditOSDTextComplete onEditOSDTextComplete;
+        private static QueryOSDColorComplete onQueryOSDColorComplete;
+        private static SetOSDColorComplete onSetOSDColorComplete;
+        private static SetOSDParamComplete onSetOSDParamComplete;
+        private static UploadTextImageComplete onUploadTextImageComplete;
+        private static QueryDeviceIPComplete onQueryDeviceIPComplete;
+        private static SetDeviceIPComplete onSetDeviceIPComplete;
         private static ValtanoLogger logger = new ValtanoLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         /// <summary>
@@ -27,44 +27,44 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event EditOSDTextComplete OnEditOSDTextComplete
         {
-            add { hz += value; }
-            remove { hz -= value; }
+            add { onEditOSDTextComplete += value; }
+            remove { onEditOSDTextComplete -= value; }
         }
 
         public static event QueryOSDColorComplete OnQueryOSDColorComplete
         {
-            add { ia += value; }
-            remove { ia -= value; }
+            add { onQueryOSDColorComplete += value; }
+            remove { onQueryOSDColorComplete -= value; }
         }
 
         public static event SetOSDColorComplete OnSetOSDColorComplete
         {
-            add { ib += value; }
-            remove { ib -= value; }
+            add { onSetOSDColorComplete += value; }
+            remove { onSetOSDColorComplete -= value; }
         }
 
         public static event SetOSDParamComplete OnSetOSDParamComplete
         {
-            add { ic += value; }
-            remove { ic -= value; }
+            add { onSetOSDParamComplete += value; }
+            remove { onSetOSDParamComplete -= value; }
         }
 
         public static event UploadTextImageComplete OnUploadTextImageComplete
         {
-            add { ie += value; }
-            remove { ie -= value; }
+            add { onUploadTextImageComplete += value; }
+            remove { onUploadTextImageComplete -= value; }
         }
 
         public static event QueryDeviceIPComplete OnQueryDeviceIPComplete
         {
-            add { ig += value; }
-            remove { ig -= value; }
+            add { onQueryDeviceIPComplete += value; }
+            remove { onQueryDeviceIPComplete -= value; }
         }
 
         public static event SetDeviceIPComplete OnSetDeviceIPComplete
         {
-            add { ih += value; }
-            remove { ih -= value; }
+            add { onSetDeviceIPComplete += value; }
+            remove { onSetDeviceIPComplete -= value; }
         }
 
         /// <summary>
@@ -211,15 +211,15 @@ namespace EvdeVex.Core.Services
             Preview320Clear();
             // Dropping these handlers means ManualChangeLaguage does nothing until they are set
             // again.
-            ho = null;
+            changeLanguageEvent = null;
         }
 
         public static void ManualChangeLaguage()
         {
-            if (ho != null)
+            if (changeLanguageEvent != null)
             {
-                // Invokes every handler currently attached to ho; it is a no-op after Clear.
-                ho();
+                // Invokes every handler currently attached to changeLanguageEvent; it is a no-op after Clear.
+                changeLanguageEvent();
             }
         }
     }

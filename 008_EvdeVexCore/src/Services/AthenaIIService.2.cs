@@ -17,14 +17,14 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
-        private static QueryComplete dz;
-        private static QueryComplete ea;
-        private static QueryComplete eb;
-        private static QueryComplete ec;
-        private static QueryComplete ed;
-        private static QueryComplete ee;
-        private static LoginComplete ef;
-        private static LogoutEvent eg;
+        private static QueryComplete onQueryCameraListComplete;
+        private static QueryComplete onAddCameraNodeComplete;
+        private static QueryComplete onEditCameraNodeComplete;
+        private static QueryComplete onDeleteCameraNodeComplete;
+        private static QueryComplete onClearCameraNodeComplete;
+        private static QueryComplete onImportCameraListComplete;
+        private static LoginComplete onLoginComplete;
+        private static LogoutEvent onLogoutComplete;
         /// <summary>
         /// 摄像机树查询完成事件
         /// </summary>
@@ -32,8 +32,8 @@ namespace EvdeVex.Core.Services
         {
             // The events are stored in private delegate fields so the response handlers can raise
             // them directly.
-            add { dz += value; }
-            remove { dz -= value; }
+            add { onQueryCameraListComplete += value; }
+            remove { onQueryCameraListComplete -= value; }
         }
 
         /// <summary>
@@ -41,8 +41,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event QueryComplete OnAddCameraNodeComplete
         {
-            add { ea += value; }
-            remove { ea -= value; }
+            add { onAddCameraNodeComplete += value; }
+            remove { onAddCameraNodeComplete -= value; }
         }
 
         /// <summary>
@@ -50,8 +50,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event QueryComplete OnEditCameraNodeComplete
         {
-            add { eb += value; }
-            remove { eb -= value; }
+            add { onEditCameraNodeComplete += value; }
+            remove { onEditCameraNodeComplete -= value; }
         }
 
         /// <summary>
@@ -59,8 +59,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event QueryComplete OnDeleteCameraNodeComplete
         {
-            add { ec += value; }
-            remove { ec -= value; }
+            add { onDeleteCameraNodeComplete += value; }
+            remove { onDeleteCameraNodeComplete -= value; }
         }
 
         /// <summary>
@@ -68,8 +68,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event QueryComplete OnClearCameraNodeComplete
         {
-            add { ed += value; }
-            remove { ed -= value; }
+            add { onClearCameraNodeComplete += value; }
+            remove { onClearCameraNodeComplete -= value; }
         }
 
         /// <summary>
@@ -77,8 +77,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event QueryComplete OnImportCameraListComplete
         {
-            add { ee += value; }
-            remove { ee -= value; }
+            add { onImportCameraListComplete += value; }
+            remove { onImportCameraListComplete -= value; }
         }
 
         /// <summary>
@@ -86,8 +86,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event LoginComplete OnLoginComplete
         {
-            add { ef += value; }
-            remove { ef -= value; }
+            add { onLoginComplete += value; }
+            remove { onLoginComplete -= value; }
         }
 
         /// <summary>
@@ -95,8 +95,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event LogoutEvent OnLogoutComplete
         {
-            add { eg += value; }
-            remove { eg -= value; }
+            add { onLogoutComplete += value; }
+            remove { onLogoutComplete -= value; }
         }
 
         /// <summary>
@@ -109,8 +109,8 @@ namespace EvdeVex.Core.Services
         {
             // Handlers run synchronously on the thread that delivered the reply. A WPF handler
             // that touches controls may need to marshal to the UI thread.
-            if (dz != null)
-                dz(isSuccess, senderID, errMsg);
+            if (onQueryCameraListComplete != null)
+                onQueryCameraListComplete(isSuccess, senderID, errMsg);
         }
 
         /// <summary>
@@ -121,8 +121,8 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误消息</param>
         private static void OnAddCameraNodeCompleteEvent(bool isSuccess, int senderID, string errMsg)
         {
-            if (ea != null)
-                ea(isSuccess, senderID, errMsg);
+            if (onAddCameraNodeComplete != null)
+                onAddCameraNodeComplete(isSuccess, senderID, errMsg);
         }
 
         /// <summary>
@@ -133,8 +133,8 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误消息</param>
         private static void OnEditCameraNodeCompleteEvent(bool isSuccess, int senderID, string errMsg)
         {
-            if (eb != null)
-                eb(isSuccess, senderID, errMsg);
+            if (onEditCameraNodeComplete != null)
+                onEditCameraNodeComplete(isSuccess, senderID, errMsg);
         }
 
         /// <summary>
@@ -145,8 +145,8 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误消息</param>
         private static void OnDeleteCameraNodeCompleteEvent(bool isSuccess, int senderID, string errMsg)
         {
-            if (ec != null)
-               ec(isSuccess, senderID, errMsg);
+            if (onDeleteCameraNodeComplete != null)
+               onDeleteCameraNodeComplete(isSuccess, senderID, errMsg);
         }
 
         /// <summary>
@@ -157,8 +157,8 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误消息</param>
         private static void OnClearCameraNodeCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (ed != null)
-               ed(isSuccess, screenID, errMsg);
+            if (onClearCameraNodeComplete != null)
+               onClearCameraNodeComplete(isSuccess, screenID, errMsg);
         }
 
         /// <summary>
@@ -169,8 +169,8 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误消息</param>
         private static void OnImportCameraListCompleteEvent(bool isSuccess, int senderID, string errMsg)
         {
-            if (ee != null)
-               ee(isSuccess, senderID, errMsg);
+            if (onImportCameraListComplete != null)
+               onImportCameraListComplete(isSuccess, senderID, errMsg);
         }
 
         #region 摄像机

@@ -18,16 +18,16 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
-        private static LostConnectionEvent eh;
+        private static LostConnectionEvent onLostConnectionComplete;
         private static LostConnectionEvent ei;
-        private static QueryComplete ej;
-        private static QueryComplete ek;
+        private static QueryComplete onGetDeviceIDComplate;
+        private static QueryComplete onGetWorkTimeComplate;
         private static QueryComplete el;
         private static QueryComplete em;
-        private static QueryComplete en;
-        private static SetComplete eo;
-        private static NotifyMessageComplate ep;
-        private static NotifyScreenWindowsComplate eq;
+        private static QueryComplete onQueryEchoComplete;
+        private static SetComplete onSetEchoComplete;
+        private static NotifyMessageComplate onNotifyMessageComplate;
+        private static NotifyScreenWindowsComplate onNotifyLogicalNameMappingComplete;
         #region Events
 
         /// <summary>
@@ -45,10 +45,10 @@ namespace EvdeVex.Core.Services
                 LostConnectionEvent newHandler;
                 do
                 {
-                    preHandler = eh;
+                    preHandler = onLostConnectionComplete;
                     newHandler = (LostConnectionEvent)Delegate.Combine(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref eh, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onLostConnectionComplete, newHandler, preHandler) != preHandler);
             }
             // Same compare-and-swap loop for unsubscribe. Removing a handler that was never added
             // leaves the list unchanged and the loop ends after one pass.
@@ -58,10 +58,10 @@ namespace EvdeVex.Core.Services
                 LostConnectionEvent newHandler;
                 do
                 {
-                    preHandler = eh;
+                    preHandler = onLostConnectionComplete;
                     newHandler = (LostConnectionEvent)Delegate.Remove(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref eh, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onLostConnectionComplete, newHandler, preHandler) != preHandler);
             }
         }
 
@@ -105,10 +105,10 @@ namespace EvdeVex.Core.Services
                 QueryComplete newHandler;
                 do
                 {
-                    preHandler = ej;
+                    preHandler = onGetDeviceIDComplate;
                     newHandler = (QueryComplete)Delegate.Combine(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref ej, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onGetDeviceIDComplate, newHandler, preHandler) != preHandler);
             }
             remove
             {
@@ -116,10 +116,10 @@ namespace EvdeVex.Core.Services
                 QueryComplete newHandler;
                 do
                 {
-                    preHandler = ej;
+                    preHandler = onGetDeviceIDComplate;
                     newHandler = (QueryComplete)Delegate.Remove(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref ej, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onGetDeviceIDComplate, newHandler, preHandler) != preHandler);
             }
         }
 
@@ -134,10 +134,10 @@ namespace EvdeVex.Core.Services
                 QueryComplete newHandler;
                 do
                 {
-                    preHandler = ek;
+                    preHandler = onGetWorkTimeComplate;
                     newHandler = (QueryComplete)Delegate.Combine(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref ek, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onGetWorkTimeComplate, newHandler, preHandler) != preHandler);
             }
             remove
             {
@@ -145,10 +145,10 @@ namespace EvdeVex.Core.Services
                 QueryComplete newHandler;
                 do
                 {
-                    preHandler = ek;
+                    preHandler = onGetWorkTimeComplate;
                     newHandler = (QueryComplete)Delegate.Remove(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref ek, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onGetWorkTimeComplate, newHandler, preHandler) != preHandler);
             }
         }
 
@@ -226,17 +226,17 @@ namespace EvdeVex.Core.Services
                 // Raisers test the field and then invoke it, so they depend on the field being
                 // read again between the check and the call. A handler removed on another thread
                 // in that window could leave the field null by the time of the call.
-                if (eh != null)
+                if (onLostConnectionComplete != null)
                 {
-                    eh(errMsg);
+                    onLostConnectionComplete(errMsg);
                 }
             }
             else
             {
                 // Before login, the full result goes to the login handlers with a null sender.
-                if (ef != null)
+                if (onLoginComplete != null)
                 {
-                    ef(null, new LoginEventArgs(isSuccess, isCancel, errMsg));
+                    onLoginComplete(null, new LoginEventArgs(isSuccess, isCancel, errMsg));
                 }
             }
         }
@@ -248,9 +248,9 @@ namespace EvdeVex.Core.Services
         /// <param name="info">logout message.</param>
         private static void OnLogoutCompleteEvent(bool manual, string info)
         {
-            if (eg != null)
+            if (onLogoutComplete != null)
             {
-                eg(null, new LogoutEventArgs(manual, info));
+                onLogoutComplete(null, new LogoutEventArgs(manual, info));
             }
         }
 
@@ -260,9 +260,9 @@ namespace EvdeVex.Core.Services
         /// <param name="message">error message.</param>
         private static void OnLostConnectionCompleteEvent(string message)
         {
-            if (eh != null)
+            if (onLostConnectionComplete != null)
             {
-                eh(message);
+                onLostConnectionComplete(message);
             }
         }
 
@@ -274,9 +274,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">error message.</param>
         private static void OnGetDeviceIDComplateEvent(bool isSuccess, int senderID, string errMsg)
         {
-            if (ej != null)
+            if (onGetDeviceIDComplate != null)
             {
-                ej(isSuccess, senderID, errMsg);
+                onGetDeviceIDComplate(isSuccess, senderID, errMsg);
             }
         }
 
@@ -288,9 +288,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">error message.</param>
         private static void OnGetWorkTimeComplateEvent(bool isSuccess, int senderID, string errMsg)
         {
-            if (ek != null)
+            if (onGetWorkTimeComplate != null)
             {
-                ek(isSuccess, senderID, errMsg);
+                onGetWorkTimeComplate(isSuccess, senderID, errMsg);
             }
         }
 
@@ -475,10 +475,10 @@ namespace EvdeVex.Core.Services
                 QueryComplete newHandler;
                 do
                 {
-                    preHandler = en;
+                    preHandler = onQueryEchoComplete;
                     newHandler = (QueryComplete)Delegate.Combine(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref en, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onQueryEchoComplete, newHandler, preHandler) != preHandler);
             }
             remove
             {
@@ -486,9 +486,9 @@ namespace EvdeVex.Core.Services
                 QueryComplete newHandler;
                 do
                 {
-                    preHandler = en;
+                    preHandler = onQueryEchoComplete;
                     newHandler = (QueryComplete)Delegate.Remove(preHandler, value);
-                } while (Interlocked.CompareExchange(ref en, newHandler, preHandler) != preHandler);
+                } while (Interlocked.CompareExchange(ref onQueryEchoComplete, newHandler, preHandler) != preHandler);
             }
         }
 
@@ -501,10 +501,10 @@ namespace EvdeVex.Core.Services
 
                 do
                 {
-                    preHandler = eo;
+                    preHandler = onSetEchoComplete;
                     newHandler = (SetComplete)Delegate.Combine(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref eo, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onSetEchoComplete, newHandler, preHandler) != preHandler);
             }
             remove
             {
@@ -513,10 +513,10 @@ namespace EvdeVex.Core.Services
 
                 do
                 {
-                    preHandler = eo;
+                    preHandler = onSetEchoComplete;
                     newHandler = (SetComplete)Delegate.Remove(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref eo, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onSetEchoComplete, newHandler, preHandler) != preHandler);
             }
         }
 
@@ -528,9 +528,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">error message.</param>
         private static void OnQueryEchoCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (en != null)
+            if (onQueryEchoComplete != null)
             {
-                en(isSuccess, screenID, errMsg);
+                onQueryEchoComplete(isSuccess, screenID, errMsg);
             }
         }
 
@@ -592,9 +592,9 @@ namespace EvdeVex.Core.Services
 
             // Subscribers run after the mapping update and outside its lock, so handlers see the
             // new state and cannot deadlock on the mapping lock.
-            if (eo != null)
+            if (onSetEchoComplete != null)
             {
-                eo(isSuccess, screenID, portID, errMsg);
+                onSetEchoComplete(isSuccess, screenID, portID, errMsg);
             }
         }
 
@@ -744,10 +744,10 @@ namespace EvdeVex.Core.Services
 
                 do
                 {
-                    preHandler = ep;
+                    preHandler = onNotifyMessageComplate;
                     newHandler = (NotifyMessageComplate)Delegate.Combine(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref ep, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onNotifyMessageComplate, newHandler, preHandler) != preHandler);
             }
             remove
             {
@@ -756,10 +756,10 @@ namespace EvdeVex.Core.Services
 
                 do
                 {
-                    preHandler = ep;
+                    preHandler = onNotifyMessageComplate;
                     newHandler = (NotifyMessageComplate)Delegate.Remove(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref ep, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onNotifyMessageComplate, newHandler, preHandler) != preHandler);
             }
         }
 
@@ -775,10 +775,10 @@ namespace EvdeVex.Core.Services
 
                 do
                 {
-                    preHandler = eq;
+                    preHandler = onNotifyLogicalNameMappingComplete;
                     newHandler = (NotifyScreenWindowsComplate)Delegate.Combine(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref eq, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onNotifyLogicalNameMappingComplete, newHandler, preHandler) != preHandler);
             }
             remove
             {
@@ -787,10 +787,10 @@ namespace EvdeVex.Core.Services
 
                 do
                 {
-                    preHandler = eq;
+                    preHandler = onNotifyLogicalNameMappingComplete;
                     newHandler = (NotifyScreenWindowsComplate)Delegate.Remove(preHandler, value);
                 }
-                while (Interlocked.CompareExchange(ref eq, newHandler, preHandler) != preHandler);
+                while (Interlocked.CompareExchange(ref onNotifyLogicalNameMappingComplete, newHandler, preHandler) != preHandler);
             }
         }
 
@@ -800,9 +800,9 @@ namespace EvdeVex.Core.Services
         /// <param name="message">error message.</param>
         private static void OnNotifyMessageComplateEvent(string message)
         {
-            if (ep != null)
+            if (onNotifyMessageComplate != null)
             {
-                ep(message);
+                onNotifyMessageComplate(message);
             }
         }
 
@@ -812,9 +812,9 @@ namespace EvdeVex.Core.Services
         /// <param name="screenID">related screen.</param>
         private static void OnNotifyLogicalNameMappingCompleteEvent(int screenID)
         {
-            if (eq != null)
+            if (onNotifyLogicalNameMappingComplete != null)
             {
-                eq(screenID);
+                onNotifyLogicalNameMappingComplete(screenID);
             }
         }
         #endregion

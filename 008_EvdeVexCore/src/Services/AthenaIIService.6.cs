@@ -59,9 +59,9 @@ namespace EvdeVex.Core.Services
 
         private static void OnSaveApolloSceneInfoCompleteEvent(bool isSuccess, object scene, string errMsg)
         {
-            if (fp != null)
+            if (onSaveSceneInfoComplate != null)
             {
-                fp(isSuccess, scene, errMsg);
+                onSaveSceneInfoComplate(isSuccess, scene, errMsg);
             }
         }
 

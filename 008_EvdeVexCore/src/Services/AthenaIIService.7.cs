@@ -14,13 +14,13 @@ namespace EvdeVex.Core.Services
     /// </summary>
     public static partial class AthenaIIService
     {
-        private static NotifyScreenCruiseStatusComplate fn;
-        private static QueryComplete fo;
-        private static OperateComplate fp;
-        private static OperateComplate fq;
-        private static OperateComplate fr;
-        private static OperateComplate fs;
-        private static QueryComplete ft;
+        private static NotifyScreenCruiseStatusComplate onUpdateCruiseStatusComplate;
+        private static QueryComplete onQuerySceneListInfoComplate;
+        private static OperateComplate onSaveSceneInfoComplate;
+        private static OperateComplate onApplySceneComplate;
+        private static OperateComplate onRenameSceneInfoComplate;
+        private static OperateComplate onDeleteSceneInfoComplate;
+        private static QueryComplete onQuerySceneDetailInfoComplate;
         /// <summary>
         /// 通知巡查状态改变完成事件
         /// </summary>
@@ -28,8 +28,8 @@ namespace EvdeVex.Core.Services
         {
             // The add and remove accessors forward to a private delegate field, so only code
             // inside this class can raise the event.
-            add { fn += value; }
-            remove { fn -= value; }
+            add { onUpdateCruiseStatusComplate += value; }
+            remove { onUpdateCruiseStatusComplate -= value; }
         }
 
         /// <summary>
@@ -154,9 +154,9 @@ namespace EvdeVex.Core.Services
 
             // Subscribers are notified only after the cache is updated, so a handler reading
             // CruiseIDCruiseInfoMapping already sees the other patrols stopped.
-            if (fn != null)
+            if (onUpdateCruiseStatusComplate != null)
             {
-                fn(screenID, cruiseID, isStart);
+                onUpdateCruiseStatusComplate(screenID, cruiseID, isStart);
             }
         }
 
@@ -555,8 +555,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event QueryComplete OnQuerySceneListInfoComplate
         {
-            add { fo += value; }
-            remove { fo -= value; }
+            add { onQuerySceneListInfoComplate += value; }
+            remove { onQuerySceneListInfoComplate -= value; }
         }
 
         /// <summary>
@@ -564,8 +564,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event OperateComplate OnSaveSceneInfoComplate
         {
-            add { fp += value; }
-            remove { fp -= value; }
+            add { onSaveSceneInfoComplate += value; }
+            remove { onSaveSceneInfoComplate -= value; }
         }
 
         /// <summary>
@@ -573,8 +573,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event OperateComplate OnApplySceneComplate
         {
-            add { fq += value; }
-            remove { fq -= value; }
+            add { onApplySceneComplate += value; }
+            remove { onApplySceneComplate -= value; }
         }
 
         /// <summary>
@@ -582,8 +582,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event OperateComplate OnRenameSceneInfoComplate
         {
-            add { fr += value; }
-            remove { fr -= value; }
+            add { onRenameSceneInfoComplate += value; }
+            remove { onRenameSceneInfoComplate -= value; }
         }
 
         /// <summary>
@@ -591,8 +591,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event OperateComplate OnDeleteSceneInfoComplate
         {
-            add { fs += value; }
-            remove { fs -= value; }
+            add { onDeleteSceneInfoComplate += value; }
+            remove { onDeleteSceneInfoComplate -= value; }
         }
 
         /// <summary>
@@ -600,8 +600,8 @@ namespace EvdeVex.Core.Services
         /// </summary>
         public static event QueryComplete OnQuerySceneDetailInfoComplate
         {
-            add { ft += value; }
-            remove { ft -= value; }
+            add { onQuerySceneDetailInfoComplate += value; }
+            remove { onQuerySceneDetailInfoComplate -= value; }
         }
 
         /// <summary>
@@ -612,9 +612,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnQuerySceneListInfoCompleteEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (fo != null)
+            if (onQuerySceneListInfoComplate != null)
             {
-                fo(isSuccess, screenID, errMsg);
+                onQuerySceneListInfoComplate(isSuccess, screenID, errMsg);
             }
         }
 
@@ -626,9 +626,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnSaveSceneInfoCompleteEvent(bool isSuccess, object scene, string errMsg)
         {
-            if (fp != null)
+            if (onSaveSceneInfoComplate != null)
             {
-                fp(isSuccess, scene, errMsg);
+                onSaveSceneInfoComplate(isSuccess, scene, errMsg);
             }
         }
 
@@ -640,9 +640,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnApplySceneComplateEvent(bool isSuccess, int screenID, string errMsg)
         {
-            if (fq != null)
+            if (onApplySceneComplate != null)
             {
-                fq(isSuccess, screenID, errMsg);
+                onApplySceneComplate(isSuccess, screenID, errMsg);
             }
         }
 
@@ -654,9 +654,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnQuerySceneDetailInfoComplateEvent(bool isSuccess, int sceneID, string errMsg)
         {
-            if (ft != null)
+            if (onQuerySceneDetailInfoComplate != null)
             {
-                ft(isSuccess, sceneID, errMsg);
+                onQuerySceneDetailInfoComplate(isSuccess, sceneID, errMsg);
             }
         }
 
@@ -668,9 +668,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnRenameSceneInfoComplateEvent(bool isSuccess, object scene, string errMsg)
         {
-            if (fr != null)
+            if (onRenameSceneInfoComplate != null)
             {
-                fr(isSuccess, scene, errMsg);
+                onRenameSceneInfoComplate(isSuccess, scene, errMsg);
             }
         }
 
@@ -682,9 +682,9 @@ namespace EvdeVex.Core.Services
         /// <param name="errMsg">错误信息</param>
         private static void OnDeleteSceneInfoComplateEvent(bool isSuccess, int sceneID, string errMsg)
         {
-            if (fs != null)
+            if (onDeleteSceneInfoComplate != null)
             {
-                fs(isSuccess, sceneID, errMsg);
+                onDeleteSceneInfoComplate(isSuccess, sceneID, errMsg);
             }
         }
 
