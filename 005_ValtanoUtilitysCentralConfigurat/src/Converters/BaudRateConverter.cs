@@ -20,13 +20,13 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
             switch (preType)
             {
 
-                case CentralBaudRateType.BaudRate2400: converType = (int)0; break;
-                case CentralBaudRateType.BaudRate4800: converType = (int)1; break;
-                case CentralBaudRateType.BaudRate9600: converType = (int)2; break;
-                case CentralBaudRateType.BaudRate19200: converType = (int)3; break;
-                case CentralBaudRateType.BaudRate38400: converType = (int)5; break;
-                case CentralBaudRateType.BaudRate57600: converType = (int)6; break;
-                case CentralBaudRateType.BaudRate115200: converType = (int)8; break;
+                case CentralBaudRateType.BaudRate2400: converType = 0; break;
+                case CentralBaudRateType.BaudRate4800: converType = 1; break;
+                case CentralBaudRateType.BaudRate9600: converType = 2; break;
+                case CentralBaudRateType.BaudRate19200: converType = 3; break;
+                case CentralBaudRateType.BaudRate38400: converType = 5; break;
+                case CentralBaudRateType.BaudRate57600: converType = 6; break;
+                case CentralBaudRateType.BaudRate115200: converType = 8; break;
             }
             // A value not listed in the switch falls back to index 0, which selects 2400.
             return converType;

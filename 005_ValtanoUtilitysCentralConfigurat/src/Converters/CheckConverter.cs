@@ -17,11 +17,11 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
             switch (preType)
             {
 
-                case CentralCheckType.No: converType = (int)0; break;
-                case CentralCheckType.Even: converType = (int)1; break;
-                case CentralCheckType.Odd: converType = (int)2; break;
-                case CentralCheckType.MarkHigh: converType = (int)3; break;
-                case CentralCheckType.SpaceLow: converType = (int)4; break;
+                case CentralCheckType.No: converType = 0; break;
+                case CentralCheckType.Even: converType = 1; break;
+                case CentralCheckType.Odd: converType = 2; break;
+                case CentralCheckType.MarkHigh: converType = 3; break;
+                case CentralCheckType.SpaceLow: converType = 4; break;
             }
 
             // A value not listed returns 0, which selects NoCheck.

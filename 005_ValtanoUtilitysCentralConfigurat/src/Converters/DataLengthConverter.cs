@@ -17,10 +17,10 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
             switch (preDataLength)
             {
 
-                case CentralDataLengthType.DataLength5: converDataLength = (int)0; break;
-                case CentralDataLengthType.DataLength6: converDataLength = (int)1; break;
-                case CentralDataLengthType.DataLength7: converDataLength = (int)2; break;
-                case CentralDataLengthType.DataLength8: converDataLength = (int)3; break;
+                case CentralDataLengthType.DataLength5: converDataLength = 0; break;
+                case CentralDataLengthType.DataLength6: converDataLength = 1; break;
+                case CentralDataLengthType.DataLength7: converDataLength = 2; break;
+                case CentralDataLengthType.DataLength8: converDataLength = 3; break;
             }
             // A value not listed returns 0, which selects Five.
             return converDataLength;

@@ -16,8 +16,8 @@ namespace Valtano.Utilitys.CentralConfigurationTool.Converters
             int converStopDivisionType = 0;
             switch (preStopDivisionType)
             {
-                case CentralStopBitType.StopBit1: converStopDivisionType = (int)0; break;
-                case CentralStopBitType.StopBit2: converStopDivisionType = (int)1; break;
+                case CentralStopBitType.StopBit1: converStopDivisionType = 0; break;
+                case CentralStopBitType.StopBit2: converStopDivisionType = 1; break;
             }
             // A value not listed returns 0, which selects one stop bit.
             return converStopDivisionType;

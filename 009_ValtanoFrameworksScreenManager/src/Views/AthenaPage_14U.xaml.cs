@@ -39,7 +39,7 @@ namespace Valtano.Frameworks.ScreenManager.Views
             if (e.Delta < 0 && y < 300) return;
             if (e.Delta > 0 && y > 1080) return;
             // Half the wheel delta is used, so one notch of 120 widens the view by 60.
-            int i = e.Delta / (int)2;
+            int i = e.Delta / 2;
             y = Math.Min(1080, Math.Max(y + i, 300));
             // Height follows the current aspect ratio, so zooming never distorts the unit.
             x = y * deviceGrid.ActualHeight / deviceGrid.ActualWidth;
