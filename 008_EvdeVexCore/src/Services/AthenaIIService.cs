@@ -118,7 +118,7 @@ namespace EvdeVex.Core.Services
                         // curIP must therefore be set before any preview request is sent.
                         if (!BITNetworkPreviewSystem.IsConnected)
                         {
-                            BITNetworkPreviewSystem.Connect(curIP, "3000", BitContentType.Txt);
+                            BITNetworkPreviewSystem.Connect(curIP, AthenaIIData.PreviewPort, BitContentType.Txt);
                         }
 
                         BITNetworkPreviewSystem.SendMessage(args);
