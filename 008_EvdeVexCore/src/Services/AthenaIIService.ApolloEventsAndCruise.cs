@@ -277,7 +277,7 @@ namespace EvdeVex.Core.Services
                         SendParamInfo state = args.arg as SendParamInfo;
                         if (state != null)
                         {
-                            if (args.bit.StateCode == 200)
+                            if (args.bit.StateCode == BITStateCode.Command_OK)
                             {
                                 // Only a StateCode of 200 lets the reply's contents reach the data
                                 // layer; any other code leaves the local list untouched and
@@ -316,7 +316,7 @@ namespace EvdeVex.Core.Services
                         // empty message, so listeners must rely on the bool alone.
                         if (args.requestState == 2000)
                         {
-                            if (args.bit.StateCode == 200)
+                            if (args.bit.StateCode == BITStateCode.Command_OK)
                             {
                                 // The data layer gets the reply together with the saved object,
                                 // which lets it relate the controller's answer to that CruiseInfo
@@ -351,7 +351,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Apply cruise information response, state:{0}", args.bit.StateCode));
                     if (args.requestState == 2000)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             SendParamInfo state = args.arg as SendParamInfo;
                             if (state != null)
@@ -407,7 +407,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Stop cruise information response, state:{0}", args.bit.StateCode));
                     if (args.requestState == 2000)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             SendParamInfo state = args.arg as SendParamInfo;
                             if (state != null)
@@ -453,7 +453,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Delete cruise information response, state:{0}", args.bit.StateCode));
                     if (args.requestState == 2000)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             SendParamInfo state = args.arg as SendParamInfo;
                             if (state != null)
@@ -508,7 +508,7 @@ namespace EvdeVex.Core.Services
                     // silently, the same as the list query.
                     if (state != null && args.requestState == 2000)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             // The data layer applies the edit to the local data before listeners
                             // are told it succeeded.
@@ -538,7 +538,7 @@ namespace EvdeVex.Core.Services
                     SendParamInfo state = args.arg as SendParamInfo;
                     if (state != null && args.requestState == 2000)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             // Details from the reply are written into the CruiseInfo that was sent
                             // with the request, then the event reports success under

@@ -373,7 +373,7 @@ namespace EvdeVex.Core.Services
                             // A state code of 200 is treated as success. Any other code is shown
                             // to the user, appended after the localized "DataLayer_ErrorCode"
                             // resource text.
-                            if (args.bit.StateCode == 200)
+                            if (args.bit.StateCode == BITStateCode.Command_OK)
                             {
                                 // The data layer is updated before the event is raised, so
                                 // subscribers already see the new scene list when they run.
@@ -415,7 +415,7 @@ namespace EvdeVex.Core.Services
                     {
                         if (args.requestState == (UInt32)RequestState.OK)
                         {
-                            if (args.bit.StateCode == 200)
+                            if (args.bit.StateCode == BITStateCode.Command_OK)
                             {
                                 AthenaIIData.DataLayer_SaveApolloSceneInfoResponse(args.bit, sendParam.ObjectParam, sendParam.BoolParam);
                                 String oper = String.Empty;
@@ -463,7 +463,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(String.Format("Apply scene information response, state:{0}", args.bit.StateCode));
                     if (args.requestState == (UInt32)RequestState.OK)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             SendParamInfo sendParam = args.arg as SendParamInfo;
                             if (sendParam != null)
@@ -522,7 +522,7 @@ namespace EvdeVex.Core.Services
                     // rename.
                     if (sendParam != null && args.requestState == (UInt32)RequestState.OK)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             // The data layer applies the edit before either event fires. For a
                             // rename, ParamString holds the new value sent with the request.
@@ -580,7 +580,7 @@ namespace EvdeVex.Core.Services
                     SendParamInfo sendParam = args.arg as SendParamInfo;
                     if (sendParam != null && args.requestState == (UInt32)RequestState.OK)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             // ObjectParam is the SceneInfo the request was made for, and the
                             // detail reply is written into it by the data layer.
@@ -634,7 +634,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(String.Format("Query screen display information response, state:{0}", args.bit.StateCode));
                     // This handler and the set-output handler check only StateCode and ignore
                     // requestState.
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo sendParam = args.arg as SendParamInfo;
                         if (sendParam != null)
@@ -687,7 +687,7 @@ namespace EvdeVex.Core.Services
                 if (args != null && args.bit != null)
                 {
                     logger.Info(String.Format("Set apollo output pixel response, state:{0}", args.bit.StateCode));
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo sendParam = args.arg as SendParamInfo;
                         if (sendParam != null)
@@ -737,7 +737,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(String.Format("Add logical input signal information response, state:{0}", args.bit.StateCode));
                     if (args.requestState == (UInt32)RequestState.OK)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             var sendParam = args.arg as SendParamInfo;
                             if (sendParam != null)
@@ -813,7 +813,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(String.Format("Edit logical input signal information response, state:{0}", args.bit.StateCode));
                     if (args.requestState == (UInt32)RequestState.OK)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             var sendParam = args.arg as SendParamInfo;
                             if (sendParam != null)
@@ -869,7 +869,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(String.Format("Delete logical input signal information response, state:{0}", args.bit.StateCode));
                     if (args.requestState == (UInt32)RequestState.OK)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             var sendParam = args.arg as SendParamInfo;
                             if (sendParam != null)

@@ -82,7 +82,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(String.Format("Query base map list response, state:{0}", args.bit.StateCode));
                     // Only state code 200 counts as success. Any other code, including other 2xx
                     // values, goes to the failure branch.
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // The data layer is updated before the event fires, so subscribers that
                         // read the basemap list in their handler already see the new data.
@@ -123,7 +123,7 @@ namespace EvdeVex.Core.Services
                     SendParamInfo sendParam = args.arg as SendParamInfo;
                     if (sendParam != null)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             DataLayer.DataLayer_QueryScreenBasemapInfoResponse(args.bit);
                             OnQueryScreenBasemapCompleteEvent(true, sendParam.ScreenID, String.Empty);
@@ -165,7 +165,7 @@ namespace EvdeVex.Core.Services
                     SendParamInfo sendParam = args.arg as SendParamInfo;
                     if (sendParam != null)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             DataLayer.DataLayer_QueryBasemapSourceInfoResponse(args.bit);
                             // For a download, ParamInt carries the basemap ID, and that ID is
@@ -212,7 +212,7 @@ namespace EvdeVex.Core.Services
                         // A successful upload raises no event here. It calls
                         // SaveBasemapSourceNameInfo with the same parameters, and the completion
                         // event comes later from the rename/delete reply handler.
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             // ParamInt is the basemap ID and ParamString is the name. ParamInt2
                             // and ParamInt3 are passed through unchanged to the name-save request.
@@ -257,7 +257,7 @@ namespace EvdeVex.Core.Services
                     SendParamInfo sendParam = args.arg as SendParamInfo;
                     if (sendParam != null)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             // Any QueryType other than Rename or Delete is ignored, and no event
                             // fires for it.
@@ -332,7 +332,7 @@ namespace EvdeVex.Core.Services
                     SendParamInfo sendParam = args.arg as SendParamInfo;
                     if (sendParam != null)
                     {
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             // The local screen-to-basemap mapping is updated from the request
                             // parameters, the screen ID and basemap ID in ParamInt, not from the

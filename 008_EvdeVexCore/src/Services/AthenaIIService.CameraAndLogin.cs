@@ -200,7 +200,7 @@ namespace EvdeVex.Core.Services
                         return;
                     }
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         if (args.arg is SendParamInfo)
                         {
@@ -265,7 +265,7 @@ namespace EvdeVex.Core.Services
                         return;
                     }
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         if (args.arg is SendParamInfo)
                         {
@@ -319,7 +319,7 @@ namespace EvdeVex.Core.Services
                         return;
                     }
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         if (args.arg is SendParamInfo)
                         {
@@ -374,7 +374,7 @@ namespace EvdeVex.Core.Services
                         return;
                     }
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         if (args.arg is SendParamInfo)
                         {
@@ -551,7 +551,7 @@ namespace EvdeVex.Core.Services
                 if (args != null && args.bit != null)
                 {
                     logger.Info(string.Format("Login response, state:{0}", args.bit.StateCode));
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // Login data is stored before the license query is chained, because
                         // GetLicenseTime sends AthenaIIData.TokenID.
@@ -701,7 +701,7 @@ namespace EvdeVex.Core.Services
                 if (args != null && args.bit != null)
                 {
                     logger.Info(string.Format("Get device id response, state:{0}", args.bit.StateCode));
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         AthenaIIData.DataLayer_GetDeviceIDResponse(args.bit);
 
@@ -730,7 +730,7 @@ namespace EvdeVex.Core.Services
                 if (args != null && args.bit != null)
                 {
                     logger.Info(string.Format("Get device license time response, state:{0}", args.bit.StateCode));
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         AthenaIIData.DataLayer_GetWorkTimeResponse(args.bit);
 

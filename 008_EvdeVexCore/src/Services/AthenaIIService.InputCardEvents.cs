@@ -111,7 +111,7 @@ namespace EvdeVex.Core.Services
                 if (args != null && args.bit != null)
                 {
                     logger.Info(String.Format("Set upload central file informations response, state:{0}", args.bit.StateCode));
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {       
                         OnSetUploadCentralFileInfoCompleteEvent(true, 0, string.Empty);
                     }
@@ -145,7 +145,7 @@ namespace EvdeVex.Core.Services
                 if (args != null && args.bit != null)
                 {
                     logger.Info(String.Format("Set upload central file informations response, state:{0}", args.bit.StateCode));
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // The parse happens before the success event, so handlers can rely on the
                         // updated central-file data.
@@ -178,7 +178,7 @@ namespace EvdeVex.Core.Services
                 if (args != null && args.bit != null)
                 {
                     logger.Info(String.Format("Set upload central file informations response, state:{0}", args.bit.StateCode));
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         logger.Info("send central command success");
                     }
@@ -205,7 +205,7 @@ namespace EvdeVex.Core.Services
                 if (args != null && args.bit != null)
                 {
                     logger.Info(String.Format("Set upload central file informations response, state:{0}", args.bit.StateCode));
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo sp = args.arg as SendParamInfo;
                         if (sp != null)
@@ -271,7 +271,7 @@ namespace EvdeVex.Core.Services
                     }
                     // Only 200 counts as success. Any other device state is reported to the UI
                     // with the state number appended to the localized error-code text.
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // The data layer is updated before the event is raised, so listeners that
                         // read the brightness data see this reply's values.
@@ -331,7 +331,7 @@ namespace EvdeVex.Core.Services
                         }
                         return;
                     }
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo sp = args.arg as SendParamInfo;
                         if (sp != null)
@@ -399,7 +399,7 @@ namespace EvdeVex.Core.Services
                         }
                         return;
                     }
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // The data is parsed before the event, so listeners can read the clip
                         // settings this reply returned.
@@ -457,7 +457,7 @@ namespace EvdeVex.Core.Services
                         }
                         return;
                     }
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo sp = args.arg as SendParamInfo;
                         if (sp != null)

@@ -79,7 +79,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Query screen osd param response, state:{0}", args.bit.StateCode));
 
                     //请求成功
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo paramInfo = args.arg as SendParamInfo;
                         if (paramInfo != null)
@@ -142,7 +142,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Edit OSD text image response, state:{0}", args.bit.StateCode));
 
                     //请求成功
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo paramInfo = args.arg as SendParamInfo;
                         if (paramInfo != null)
@@ -194,7 +194,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Set screen osd param response, state:{0}", args.bit.StateCode));
 
                     //请求成功
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo paramInfo = args.arg as SendParamInfo;
                         if (paramInfo != null)
@@ -278,7 +278,7 @@ namespace EvdeVex.Core.Services
                     if (args.requestState == 2000)
                     {
                         //请求成功
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             SendParamInfo paramInfo = args.arg as SendParamInfo;
                             if (paramInfo != null)
@@ -355,7 +355,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Delete screen osd text response, state:{0}", args.bit.StateCode));
 
                     //删除成功
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo paramInfo = args.arg as SendParamInfo;
 
@@ -405,7 +405,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Query screen osd color response, state:{0}", args.bit.StateCode));
 
                     //查询成功
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo paramInfo = args.arg as SendParamInfo;
                         if (paramInfo != null)
@@ -454,7 +454,7 @@ namespace EvdeVex.Core.Services
                     //写入日志
                     logger.Info(string.Format("Set screen osd color response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo paramInfo = args.arg as SendParamInfo;
 
@@ -504,7 +504,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Query device control ip response, state:{0}", args.bit.StateCode));
 
                     //查询成功
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         string value_DUTIP;
                         string value_GATEWAYIP;
@@ -546,7 +546,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Set device control ip response, state:{0}", args.bit.StateCode));
 
                     //设置成功
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // A successful address change is reported as a lost connection rather than
                         // as a set result, since the controller is expected to move to the new
@@ -580,7 +580,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Set screen pre-operate response, state:{0}", args.bit.StateCode));
 
                     //设置成功
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo paramInfo = args.arg as SendParamInfo;
 
@@ -664,7 +664,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Get screen pre-operate response, state:{0}", args.bit.StateCode));
 
                     //请求成功
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo paramInfo = args.arg as SendParamInfo;
 
@@ -717,7 +717,7 @@ namespace EvdeVex.Core.Services
                     //写入日志
                     logger.Info(string.Format("Query OSD cruise response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         //保存到内存中
                         AthenaIIData.DataLayer_QueryOSDCruiseResponse(args.bit);
@@ -757,7 +757,7 @@ namespace EvdeVex.Core.Services
                     //写入日志
                     logger.Info(string.Format("Add OSD cruise response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         //获取新建OSD巡航
                         OSDCruiseInfo osdCruise = paramInfo.ObjectParam as OSDCruiseInfo;
@@ -796,7 +796,7 @@ namespace EvdeVex.Core.Services
                     //写入日志
                     logger.Info(string.Format("Delete OSD cruise response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // The cache entry is removed only after a 200 reply, using the screen and
                         // cruise id that were read from the request before the status was checked.
@@ -835,7 +835,7 @@ namespace EvdeVex.Core.Services
                     //写入日志
                     logger.Info(string.Format("Edit OSD cruise response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // A 200 transport status is not enough here: the data layer returns its
                         // own code from the reply body, and only 200 from it counts as success.
@@ -892,7 +892,7 @@ namespace EvdeVex.Core.Services
                     //写入日志
                     logger.Info(string.Format("Apply OSD cruise response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         AthenaIIData.DataLayer_ApplyOSDCruiseResponse(args.bit, screenId, cruiseId, filePath);
 

@@ -72,7 +72,7 @@ namespace EvdeVex.Core.Services
                     // Only a 200 marks the preview as logged in and starts it. RunPreview must
                     // come after the token data is stored, because preview requests carry
                     // AthenaIIData.PreviewTokenID.
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         AthenaIIData.DataLayer_PreviewLoginResponse(args.bit);
                         IsPreviewLogined = true;
@@ -147,7 +147,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Preview heart beat response, state:{0}", args.bit.StateCode));
                     // A non-200 heartbeat is only logged as a warning. It does not reset the login
                     // or the preview state.
-                    if (args.bit.StateCode != 200)
+                    if (args.bit.StateCode != BITStateCode.Command_OK)
                     {
                         string log = (string.Format("Preview heartbeat!\r\n{0} {1}", args.bit.StateCode, AthenaIIErrorDefineKeys.GetErrorMessage(args.bit.StateCode)));
                         logger.Warn(log);
@@ -170,7 +170,7 @@ namespace EvdeVex.Core.Services
                     logger.Info(string.Format("Preview image information response, state:{0}", args.bit.StateCode));
                     // The image data is parsed only when the payload is longer than 4 bytes. With
                     // 4 bytes or fewer, no parse and no draw event happen.
-                    if (args.bit.StateCode == 200 && args.bit.Length > 4)
+                    if (args.bit.StateCode == BITStateCode.Command_OK && args.bit.Length > 4)
                     {
                         AthenaIIData.DataLayer_QueryAthenaIIChannelPreviewImageInfoResponse(args.bit);
                         OnDrawPreviewImageStartEvent();
@@ -190,7 +190,7 @@ namespace EvdeVex.Core.Services
                 if (args != null && args.bit != null)
                 {
                     logger.Info(string.Format("Preview image information response, state:{0}", args.bit.StateCode));
-                    if (args.bit.StateCode == 200 && args.bit.Length > 4)
+                    if (args.bit.StateCode == BITStateCode.Command_OK && args.bit.Length > 4)
                     {
                         AthenaIIData.DataLayer_QueryAthenaIIAllPreviewImageInfoResponse(args.bit);
                         OnDrawPreviewImageStartEvent();
@@ -213,7 +213,7 @@ namespace EvdeVex.Core.Services
                 if (args != null && args.bit != null)
                 {
                     logger.Info(string.Format("Set preview image information response, state:{0}", args.bit.StateCode));
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // The command comes from the SendParamInfo attached when the request was
                         // sent. If the arg is missing or has another type, the state is left
@@ -253,7 +253,7 @@ namespace EvdeVex.Core.Services
                 if (args != null && args.bit != null)
                 {
                     logger.Info(string.Format("Set preview image information response, state:{0}", args.bit.StateCode));
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo send = args.arg as SendParamInfo;
                         if (send != null)

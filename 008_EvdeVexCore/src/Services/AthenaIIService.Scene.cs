@@ -307,7 +307,7 @@ namespace EvdeVex.Core.Services
                             // State code 200 means success; only then is the reply handed to the
                             // data layer before the event is raised, so subscribers see the
                             // updated list.
-                            if (args.bit.StateCode == 200)
+                            if (args.bit.StateCode == BITStateCode.Command_OK)
                             {
                                 AthenaIIData.DataLayer_QuerySceneListInfoResponse(args.bit);
                                 OnQuerySceneListInfoCompleteEvent(true, param.ScreenID, string.Empty);
@@ -345,7 +345,7 @@ namespace EvdeVex.Core.Services
                     {
                         if (args.requestState == (uint)BITStateType.标准响应)
                         {
-                            if (args.bit.StateCode == 200)
+                            if (args.bit.StateCode == BITStateCode.Command_OK)
                             {
                                 AthenaIIData.DataLayer_SaveSceneInfoResponse(args.bit, param.ObjectParam);
                                 OnSaveSceneInfoCompleteEvent(true, param.ObjectParam, string.Empty);
@@ -388,7 +388,7 @@ namespace EvdeVex.Core.Services
                     {
                         // The parameter and the scene are checked only on success; if either is
                         // missing, no event is raised, even though the controller replied 200.
-                        if (args.bit.StateCode == 200)
+                        if (args.bit.StateCode == BITStateCode.Command_OK)
                         {
                             SendParamInfo param = args.arg as SendParamInfo;
                             if (param != null)
@@ -469,7 +469,7 @@ namespace EvdeVex.Core.Services
                     {
                         if (args.requestState == (uint)BITStateType.标准响应)
                         {
-                            if (args.bit.StateCode == 200)
+                            if (args.bit.StateCode == BITStateCode.Command_OK)
                             {
                                 // The data layer is updated before the rename or delete event is
                                 // raised, so handlers already see the new state.
@@ -525,7 +525,7 @@ namespace EvdeVex.Core.Services
                     {
                         if (args.requestState == (uint)BITStateType.标准响应)
                         {
-                            if (args.bit.StateCode == 200)
+                            if (args.bit.StateCode == BITStateCode.Command_OK)
                             {
                                 // The reply is applied to the scene object that was sent, so the
                                 // cached scene holds the details when the event fires.

@@ -61,7 +61,7 @@ namespace EvdeVex.Core.Services
 
                     // Only state code 200 counts as success. Any other code ends login with a
                     // generic failure message and does not include the code.
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region analysis response data
                         // The device data must be parsed before anything else in this branch,
@@ -160,7 +160,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Get device signal list response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region analysis response data
                         AthenaIIData.DataLayer_QuerySignalListResponse(args.bit);
@@ -199,7 +199,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Query screens's infomation response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region analysis response data
                         AthenaIIData.DataLayer_QueryScreenInfoResponse(args.bit);
@@ -237,7 +237,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Query screen is enabled response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region analysis result data
                         AthenaIIData.DataLayer_QueryScreenEnabledResponse(args.bit);
@@ -278,7 +278,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Query screen detail infomation response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region analysis reaponse data
                         // The data is parsed before the argument is checked, so the screen data is
@@ -363,7 +363,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Query screen all windows response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region analysis response data
                         AthenaIIData.DataLayer_QueryScreenWindowsResponse(args.bit);
@@ -423,7 +423,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Query screen logical names response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region analysis response data
                         AthenaIIData.DataLayer_QueryScreenLogicalNamesResponse(args.bit);
@@ -474,7 +474,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Set screen logical names response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region get send param and notify user operation complete
                         var param = args.arg as SendParamInfo;
@@ -521,7 +521,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Open screen window response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region anlysis response data
                         var infoArg = args.arg as SendParamInfo;
@@ -583,7 +583,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Close screen window response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region analysis response data
                         AthenaIIData.DataLayer_CloseScreenWindowResponse(args.bit);
@@ -635,7 +635,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Close all screen windows response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region notify user close all passed
                         var infoArg = args.arg as SendParamInfo;
@@ -686,7 +686,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Modify screen's window parameter response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region notify user modify passed
                         var infoArg = args.arg as SendParamInfo;
@@ -732,7 +732,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Modify screen's window signal response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region notify user operation is passed
                         var infoArg = args.arg as SendParamInfo;
@@ -782,7 +782,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Modify screen's window zindex response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region notify user operation is passed
                         var infoArg = args.arg as SendParamInfo;
@@ -832,7 +832,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Set screen information response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region get send param and notify user operation is complete
                         var param = args.arg as SendParamInfo;
@@ -883,7 +883,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Query screen mapping information response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region get send param and notify user operation is complete
                         var param = args.arg as SendParamInfo;
@@ -957,7 +957,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Set screen mapping information response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region get send param and notify user operation is complete
                         var param = args.arg as SendParamInfo;
@@ -1010,7 +1010,7 @@ namespace EvdeVex.Core.Services
                 {
                     logger.Info(string.Format("Query screen display information response, state:{0}", args.bit.StateCode));
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         #region analysis response data
                         var param = args.arg as SendParamInfo;

@@ -578,7 +578,7 @@ namespace EvdeVex.Core.Services
 
                     // Only StateCode 200 counts as success; any other code is reported to
                     // listeners as a failure together with that code.
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // The input-card data layer is updated only for the AthenaII application
                         // type. Other types still receive the success event, but no stored data
@@ -647,7 +647,7 @@ namespace EvdeVex.Core.Services
                         return;
                     }
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // The data layer is updated before listeners are notified, so handlers of
                         // the completion event see the new VGA data.
@@ -718,7 +718,7 @@ namespace EvdeVex.Core.Services
                         return;
                     }
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         // A set request changes no local data. On success, listeners only receive
                         // the port that was echoed back through ParamInt.
@@ -786,7 +786,7 @@ namespace EvdeVex.Core.Services
                         return;
                     }
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo sendParam = args.arg as SendParamInfo;
                         if (sendParam != null)
@@ -851,7 +851,7 @@ namespace EvdeVex.Core.Services
                         return;
                     }
 
-                    if (args.bit.StateCode == 200)
+                    if (args.bit.StateCode == BITStateCode.Command_OK)
                     {
                         SendParamInfo sendParam = args.arg as SendParamInfo;
                         if (sendParam != null)
