@@ -299,12 +299,22 @@ namespace Valtano.Utilitys.CentralConfigurationTool.UserControls
         {
             if (ControlArea.Children.Contains(widget))
             {
-                // Only the group widget is removed here. Its own id stays in the panel's id list,
-                // and each child is added with its stored ID through AddWidgetItem.
+                // The group widget is removed and its id freed from the panel's id list. Each child
+                // then takes the lowest id free on this panel, as a drop does, and is added through
+                // AddWidgetItem.
                 ControlArea.Children.Remove(widget);
+                List<int> idList = CentralConfigData.EditPannelListIDMapping[viewModel.PanelID];
+                idList.Remove(widget.viewModel.WidgetInfo.ID);
 
                 foreach (CentralWidgetInfo info in list)
                 {
+                    int leaseIndex = 0;
+                    while (idList.Contains(leaseIndex))
+                    {
+                        leaseIndex++;
+                    }
+
+                    info.ID = leaseIndex;
                     AddWidgetItem(info);
                 }
             }
