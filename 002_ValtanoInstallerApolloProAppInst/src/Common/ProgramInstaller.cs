@@ -102,9 +102,9 @@ namespace Valtano.Installer.ApolloProAppInstall.Common
                         catch (Exception ex)
                         {
                             System.ComponentModel.Win32Exception win32Error = ex.InnerException as System.ComponentModel.Win32Exception;
-                            if (win32Error != null && win32Error.NativeErrorCode == 5)
+                            if (win32Error != null && (win32Error.NativeErrorCode == 5 || new ServiceController(strServiceNameEnglish).Status.Equals(ServiceControllerStatus.Running)))
                             {
-                                OnInstallMessageEvent(false, "Lacking authority, Please install with administration account.");
+                                OnInstallMessageEvent(false, win32Error.NativeErrorCode == 5 ? "Lacking authority, Please install with administration account." : win32Error.Message);
                                 return;
                             }
                             if (!new ServiceController(strServiceNameEnglish).Status.Equals(ServiceControllerStatus.Stopped))

@@ -89,13 +89,13 @@ namespace Valtano.Installer.ApolloProAppUninstall.Common
                         }
                         catch (Exception ex)
                         {
-                            // If Stop is refused for lack of rights, reports it and ends the
-                            // uninstall; otherwise, while the service is not yet Stopped, waits
-                            // 10 ms and retries.
+                            // If Stop is refused, for lack of rights or with the service still
+                            // Running, reports it and ends the uninstall; otherwise, while the
+                            // service is not yet Stopped, waits 10 ms and retries.
                             Win32Exception win32Error = ex.InnerException as Win32Exception;
-                            if (win32Error != null && win32Error.NativeErrorCode == 5)
+                            if (win32Error != null && (win32Error.NativeErrorCode == 5 || new ServiceController(strServiceNameEnglish).Status.Equals(ServiceControllerStatus.Running)))
                             {
-                                OnInstallMessageEvent(false, "Lacking authority, please uninstall application with administration account.");
+                                OnInstallMessageEvent(false, win32Error.NativeErrorCode == 5 ? "Lacking authority, please uninstall application with administration account." : win32Error.Message);
                                 return;
                             }
                             if (!(new ServiceController(strServiceNameEnglish).Status.Equals(ServiceControllerStatus.Stopped)))
