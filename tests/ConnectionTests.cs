@@ -157,6 +157,13 @@ namespace Tests
                     Assert.Equal(5, other.cardbit.Sequence);
                     Assert.Equal(new byte[] { 0xCC }, other.cardbit.Content);
                     Assert.Equal(3, ((SendParamInfo)other.arg).ParamInt);
+
+                    // A body over 255 bytes carries its length's high byte in the sequence byte.
+                    card.SendMessage(new RequestArgs(CardBITBuildRequest.GetInfraredSendCommandRequest(new byte[300]), "infrared"));
+                    byte[] large = new byte[306];
+                    stream.ReadExactly(large);
+                    Assert.Equal(new byte[] { 0xFD, 0xAB, 0xCD, 1, 0x2C, 0 }, large[..6]);
+                    Assert.Equal(0xFE, large[305]);
                 }
             }
             finally

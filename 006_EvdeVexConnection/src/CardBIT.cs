@@ -52,9 +52,9 @@ namespace EvdeVex.Connection
 
         public byte[] ToBytes()
         {
-            // Buffer size is header plus declared Length plus end tag; Length must equal
-            // Content.Length or the copy below overruns or leaves zero bytes before the tag.
-            byte[] bitBytes = new byte[HeaderLength + Length+TagLength];
+            // Buffer size is header plus content plus end tag. The Length byte holds only the low
+            // byte of a body over 255 bytes, so the buffer is sized from Content.Length.
+            byte[] bitBytes = new byte[HeaderLength + Content.Length+TagLength];
 
             bitBytes[0] = FlagStartOne;
 
@@ -68,9 +68,9 @@ namespace EvdeVex.Connection
             // Content starts at offset 5, directly after the header.
             Array.Copy(Content, 0, bitBytes, 5, Content.Length);
 
-            // End tag sits right after the content, e.g. Length 3 puts it at index 8 of a 9-byte
-            // frame.
-            uint index = HeaderLength + Length;
+            // End tag sits right after the content, e.g. 3 content bytes put it at index 8 of a
+            // 9-byte frame.
+            uint index = HeaderLength + (uint)Content.Length;
             bitBytes[index] = FlagEnd[0];
 
             return bitBytes;
