@@ -53,8 +53,8 @@ namespace EvdeVex.Connection
         private static int ClearQueueTimeSpan = 40 * 1000;
 
         /// <summary>
-        /// This locker is never taken by the shown code; RequestMapping is accessed without it from
-        /// several threads.
+        /// Guards RequestMapping, which the sender threads, the timer thread and the read callback
+        /// all use.
         /// </summary>
         private static object RequestMappingLocker = new object();
 
@@ -116,37 +116,40 @@ namespace EvdeVex.Connection
         {
             try
             {
-                List<uint> ListTempKey = new List<uint>();
-                foreach (RequestArgs requestInfo in RequestMapping.Values)
+                lock (RequestMappingLocker)
                 {
-                    TimeSpan span = DateTime.Now - requestInfo.timeStamp;
-                    if (span.TotalSeconds >= 20)
+                    List<uint> ListTempKey = new List<uint>();
+                    foreach (RequestArgs requestInfo in RequestMapping.Values)
                     {
-                        requestInfo.requestState = 2001;
-                        // The state is also written into the BIT, so handlers that read only the
-                        // message still see the timeout.
-                        requestInfo.bit.StateCode = 2001;
-                        // Makes the protocol number odd for an even request, so the timeout looks
-                        // like a reply to handlers. Example: 200 becomes 201.
-                        requestInfo.bit.ProtocolNumber += 1;//避免在过站等过程中协议号冲突
-                        ListTempKey.Add(requestInfo.bit.Sequence);
-                        if (BITReceiveMsgEvent != null)
+                        TimeSpan span = DateTime.Now - requestInfo.timeStamp;
+                        if (span.TotalSeconds >= 20)
                         {
-                            BITReceiveMsgEvent(requestInfo);
+                            requestInfo.requestState = 2001;
+                            // The state is also written into the BIT, so handlers that read only the
+                            // message still see the timeout.
+                            requestInfo.bit.StateCode = 2001;
+                            // Makes the protocol number odd for an even request, so the timeout looks
+                            // like a reply to handlers. Example: 200 becomes 201.
+                            requestInfo.bit.ProtocolNumber += 1;//避免在过站等过程中协议号冲突
+                            ListTempKey.Add(requestInfo.bit.Sequence);
+                            if (BITReceiveMsgEvent != null)
+                            {
+                                BITReceiveMsgEvent(requestInfo);
+                            }
                         }
                     }
-                }
-                // Removed after enumeration, since changing the dictionary inside the foreach
-                // throws.
-                foreach (uint num in ListTempKey)
-                {
-                    if (RequestMapping.ContainsKey(num))
+                    // Removed after enumeration, since changing the dictionary inside the foreach
+                    // throws.
+                    foreach (uint num in ListTempKey)
                     {
-                        RequestMapping.Remove(num);
+                        if (RequestMapping.ContainsKey(num))
+                        {
+                            RequestMapping.Remove(num);
+                        }
                     }
-                }
 
-                timer.Change(ClearQueueTimeSpan, 0);
+                    timer.Change(ClearQueueTimeSpan, 0);
+                }
             }
             catch (System.Exception ex)
             {
@@ -171,7 +174,10 @@ namespace EvdeVex.Connection
                     timer = null;
                 }
                 // Pending requests are dropped without a timeout event.
-                RequestMapping.Clear();
+                lock (RequestMappingLocker)
+                {
+                    RequestMapping.Clear();
+                }
             }
             catch (System.Exception ex)
             {
@@ -183,23 +189,26 @@ namespace EvdeVex.Connection
         {
             try
             {
-                // Replies have odd protocol numbers and are matched by Sequence. Removing the
-                // entry first stops a later sweep from also reporting it as timed out.
-                if ((bit.ProtocolNumber % 2 != 0) && (RequestMapping.ContainsKey(bit.Sequence)))
+                lock (RequestMappingLocker)
                 {
-                    RequestArgs tempRequestInfo = RequestMapping[bit.Sequence];
-                    RequestMapping.Remove(bit.Sequence);
-                    tempRequestInfo.bit = bit;
-                    tempRequestInfo.requestState = 2000;
-                    if (BITReceiveMsgEvent != null)
+                    // Replies have odd protocol numbers and are matched by Sequence. Removing the
+                    // entry first stops a later sweep from also reporting it as timed out.
+                    if ((bit.ProtocolNumber % 2 != 0) && (RequestMapping.ContainsKey(bit.Sequence)))
                     {
+                        RequestArgs tempRequestInfo = RequestMapping[bit.Sequence];
+                        RequestMapping.Remove(bit.Sequence);
+                        tempRequestInfo.bit = bit;
+                        tempRequestInfo.requestState = 2000;
+                        if (BITReceiveMsgEvent != null)
+                        {
+                            BITReceiveMsgEvent(tempRequestInfo);
+                        }
+                    }
+                    else if (BITReceiveMsgEvent != null)
+                    {
+                        RequestArgs tempRequestInfo = new RequestArgs(bit, null);
                         BITReceiveMsgEvent(tempRequestInfo);
                     }
-                }
-                else if (BITReceiveMsgEvent != null)
-                {
-                    RequestArgs tempRequestInfo = new RequestArgs(bit, null);
-                    BITReceiveMsgEvent(tempRequestInfo);
                 }
             }
             catch (System.Exception ex)
@@ -232,10 +241,18 @@ namespace EvdeVex.Connection
             try
             {
                 // A duplicate pending Sequence is ignored without sending.
-                if (!RequestMapping.ContainsKey(args.bit.Sequence))
+                bool registered = false;
+                lock (RequestMappingLocker)
                 {
-                    args.timeStamp = System.DateTime.Now;
-                    RequestMapping.Add(args.bit.Sequence, args);
+                    if (!RequestMapping.ContainsKey(args.bit.Sequence))
+                    {
+                        args.timeStamp = System.DateTime.Now;
+                        RequestMapping.Add(args.bit.Sequence, args);
+                        registered = true;
+                    }
+                }
+                if (registered)
+                {
                     conn.SendMessage(args.bit);
                 }
             }
