@@ -57,9 +57,11 @@ namespace EvdeVex.Connection
         private static int ClearQueueTimeSpan = 50 * 1000;
 
         /// <summary>
-        /// RequestMapping is used from sender threads, the timer thread and the read callback, with
-        /// no locking.
+        /// Guards RequestMapping, which the sender threads, the timer thread and the read callback
+        /// all use.
         /// </summary>
+        private static object RequestMappingLocker = new object();
+
         public delegate void BITNetworkSystemHandler(RequestArgs e);
         public static event BITNetworkSystemHandler BITPreviewReceiveMsgEvent;
         #endregion
@@ -110,36 +112,39 @@ namespace EvdeVex.Connection
         {
             try
             {
-                List<uint> ListTempKey = new List<uint>();
-                foreach (RequestArgs requestInfo in RequestMapping.Values)
+                lock (RequestMappingLocker)
                 {
-                    TimeSpan span = DateTime.Now - requestInfo.timeStamp;
-                    if (span.TotalSeconds >= 4)
+                    List<uint> ListTempKey = new List<uint>();
+                    foreach (RequestArgs requestInfo in RequestMapping.Values)
                     {
-                        requestInfo.requestState = 2001;
-                        // An odd number reads as a reply in ReceiveMessageEvent. For example, an
-                        // even request number 100 becomes 101 on timeout.
-                        requestInfo.bit.ProtocolNumber += 1;//避免在过站等过程中协议号冲突
-                        ListTempKey.Add(requestInfo.bit.Sequence);
-                        if (BITPreviewReceiveMsgEvent != null)
+                        TimeSpan span = DateTime.Now - requestInfo.timeStamp;
+                        if (span.TotalSeconds >= 4)
                         {
-                            BITPreviewReceiveMsgEvent(requestInfo);
+                            requestInfo.requestState = 2001;
+                            // An odd number reads as a reply in ReceiveMessageEvent. For example, an
+                            // even request number 100 becomes 101 on timeout.
+                            requestInfo.bit.ProtocolNumber += 1;//避免在过站等过程中协议号冲突
+                            ListTempKey.Add(requestInfo.bit.Sequence);
+                            if (BITPreviewReceiveMsgEvent != null)
+                            {
+                                BITPreviewReceiveMsgEvent(requestInfo);
+                            }
                         }
                     }
-                }
-                // Keys are removed after the loop, because removing them while enumerating Values
-                // throws.
-                foreach (uint num in ListTempKey)
-                {
-                    if (RequestMapping.ContainsKey(num))
+                    // Keys are removed after the loop, because removing them while enumerating Values
+                    // throws.
+                    foreach (uint num in ListTempKey)
                     {
-                        RequestMapping.Remove(num);
+                        if (RequestMapping.ContainsKey(num))
+                        {
+                            RequestMapping.Remove(num);
+                        }
                     }
-                }
 
-                // Not reached if a sweep throws, which stops all later sweeps until Connect
-                // re-arms the timer.
-                timer.Change(ClearQueueTimeSpan, 0);
+                    // Not reached if a sweep throws, which stops all later sweeps until Connect
+                    // re-arms the timer.
+                    timer.Change(ClearQueueTimeSpan, 0);
+                }
             }
             catch (System.Exception ex)
             {
@@ -180,30 +185,33 @@ namespace EvdeVex.Connection
         {
             try
             {
-                // Odd protocol numbers are replies. A reply is matched to its request by Sequence,
-                // and the entry is removed so a timeout can no longer fire for it; state 2000
-                // marks success.
-                if ((bit.ProtocolNumber % 2 != 0) && (RequestMapping.ContainsKey(bit.Sequence)))
+                lock (RequestMappingLocker)
                 {
-                    RequestArgs tempRequestInfo = RequestMapping[bit.Sequence];
-                    RequestMapping.Remove(bit.Sequence);
-                    tempRequestInfo.bit = bit;
-                    tempRequestInfo.requestState = 2000;
-                    if (BITPreviewReceiveMsgEvent != null)
+                    // Odd protocol numbers are replies. A reply is matched to its request by Sequence,
+                    // and the entry is removed so a timeout can no longer fire for it; state 2000
+                    // marks success.
+                    if ((bit.ProtocolNumber % 2 != 0) && (RequestMapping.ContainsKey(bit.Sequence)))
                     {
+                        RequestArgs tempRequestInfo = RequestMapping[bit.Sequence];
+                        RequestMapping.Remove(bit.Sequence);
+                        tempRequestInfo.bit = bit;
+                        tempRequestInfo.requestState = 2000;
+                        if (BITPreviewReceiveMsgEvent != null)
+                        {
+                            BITPreviewReceiveMsgEvent(tempRequestInfo);
+                        }
+                    }
+                    else if (BITPreviewReceiveMsgEvent != null)
+                    {
+                        RequestArgs tempRequestInfo = new RequestArgs(bit, null);
+                        if (40008 == bit.ProtocolNumber)
+                        {
+                            // For protocol 40008 the handler also receives the connected host.
+                            tempRequestInfo.arg = CurHost;
+                        }
+
                         BITPreviewReceiveMsgEvent(tempRequestInfo);
                     }
-                }
-                else if (BITPreviewReceiveMsgEvent != null)
-                {
-                    RequestArgs tempRequestInfo = new RequestArgs(bit, null);
-                    if (40008 == bit.ProtocolNumber)
-                    {
-                        // For protocol 40008 the handler also receives the connected host.
-                        tempRequestInfo.arg = CurHost;
-                    }
-
-                    BITPreviewReceiveMsgEvent(tempRequestInfo);
                 }
 
             }
@@ -232,12 +240,20 @@ namespace EvdeVex.Connection
             {
                 // A Sequence already pending is skipped without sending or any error, so each
                 // outstanding request needs a distinct Sequence.
-                if (!RequestMapping.ContainsKey(args.bit.Sequence))
+                bool registered = false;
+                lock (RequestMappingLocker)
                 {
-                    // The timestamp is set before sending, so the timeout age includes the send
-                    // itself.
-                    args.timeStamp = System.DateTime.Now;
-                    RequestMapping.Add(args.bit.Sequence, args);
+                    if (!RequestMapping.ContainsKey(args.bit.Sequence))
+                    {
+                        // The timestamp is set before sending, so the timeout age includes the send
+                        // itself.
+                        args.timeStamp = System.DateTime.Now;
+                        RequestMapping.Add(args.bit.Sequence, args);
+                        registered = true;
+                    }
+                }
+                if (registered)
+                {
                     conn.SendMessage(args.bit);
                 }
             }
