@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using EvdeVex.Common.DefineKeys;
 using EvdeVex.Common.Models;
 using EvdeVex.Connection;
@@ -116,6 +118,24 @@ namespace Tests
             Assert.Equal(new[] { DeviceType.Athena, DeviceType.Screen }, AthenaIIData.TopologyList.Select(t => t.Type));
             Assert.Equal(new[] { "20000001" }, AthenaIIData.TopologyList[0].Children.Select(c => c.Uri));
             Assert.Equal("Wall", AthenaIIData.TopologyList[1].ScreenName);
+        }
+
+        [Fact]
+        public void ConfigurationDisconnectClosesTheOpenCardConnection()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+            try
+            {
+                CentralCardService.SystemNet_Configuration.Connect("127.0.0.1", port, 0);
+                CentralCardService.Disconnect_Configuration();
+                Assert.False(CentralCardService.SystemNet_Configuration.IsConnected);
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
 
         [Fact]

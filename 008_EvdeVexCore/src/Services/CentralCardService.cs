@@ -355,7 +355,7 @@ namespace EvdeVex.Core.Services
         public static void Disconnect_Configuration()
         {
             SystemNet_Configuration.BITReceiveMsgEvent -= CardBITNetworkSystem_BITReceiveMsgEvent_Config;
-            if (!SystemNet_Configuration.IsConnected)
+            if (SystemNet_Configuration.IsConnected)
             {
                 SystemNet_Configuration.DisConnect();
             }
