@@ -121,7 +121,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ConfigurationDisconnectClosesTheOpenCardConnection()
+        public void CardConnectionsAreClosedOnDisconnectAndForgottenOnClear()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -131,6 +131,12 @@ namespace Tests
                 CentralCardService.SystemNet_Configuration.Connect("127.0.0.1", port, 0);
                 CentralCardService.Disconnect_Configuration();
                 Assert.False(CentralCardService.SystemNet_Configuration.IsConnected);
+
+                CentralCardData.Port = port;
+                CentralCardData.DeviceIDDeviceItemMapping[5] = new CentralDevice() { ID = 5, IP = "127.0.0.1" };
+                Assert.True(CentralCardService.Connect(5));
+                CentralCardService.Clear();
+                Assert.False(CentralCardService.IsDeviceConnected(5));
             }
             finally
             {

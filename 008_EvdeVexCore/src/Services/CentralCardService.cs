@@ -2438,14 +2438,15 @@ namespace EvdeVex.Core.Services
         {
             lock (ConnectionLocker)
             {
-                // Connections are dropped and their handlers removed, but the mapping entries
-                // stay. After this, IsDeviceConnected still returns true for them.
+                // Connections are dropped, their handlers removed and the mapping emptied, so the
+                // next connect or send builds a new connection with its handlers.
                 foreach (CardBITNetworkSystem SystemNet in ConnectionMapping.Values)
                 {
                     SystemNet.BITNetworkLostEvent -= CardBITNetworkSystem_BITNetworkLostEvent;
                     SystemNet.BITReceiveMsgEvent -= CardBITNetworkSystem_BITReceiveMsgEvent;
                     SystemNet.DisConnect();
                 }
+                ConnectionMapping.Clear();
             }
             if (timer != null)
             {
