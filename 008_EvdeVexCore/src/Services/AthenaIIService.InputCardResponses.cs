@@ -211,7 +211,11 @@ namespace EvdeVex.Core.Services
             catch (Exception ex)
             {
                 logger.Error(ex.Message, ex);
-                OnLoginCompleteEvent(false, false, ex.Message);
+                SendParamInfo info = args.arg as SendParamInfo;
+                if (info != null)
+                {
+                    OnQueryInputCardCascadeInfoCompleteEvent(false, info.SlotID, string.Format("Operation failed.\r\n{0}{1}", Application.Current.FindResource(@"DataLayer_ErrorCode").ToString(), args.bit.StateCode), -1, false, false);
+                }
             }
         }
         #endregion
