@@ -744,7 +744,14 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         {
             if (PreviewIsChecked)
             {
-                StopPreview();
+                if (Is320Echo)
+                {
+                    Stop320Preview();
+                }
+                else
+                {
+                    StopPreview();
+                }
             }
             // Removal through a new delegate works because delegates compare equal when they have
             // the same target and method.
