@@ -1387,7 +1387,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
 
                 foreach (PortIPInfo portInfo in AthenaIIData.PortIDIPInfoMapping.Values)
                 {
-                    if (AthenaIIData.Preview320SignalInfoList.ContainsKey(portInfo.PortID + 1))
+                    if (AthenaIIData.Preview320SignalInfoList.ContainsKey(portInfo.PortID))
                     {
                         AthenaIIService.Start320Preview(portInfo.IP, 0);
                         AthenaIIService.Start320Preview(portInfo.IP, 1);
