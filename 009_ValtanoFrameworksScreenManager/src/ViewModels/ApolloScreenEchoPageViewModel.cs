@@ -1058,9 +1058,9 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                 }
                 foreach (PortIPInfo item in AthenaIIData.PortIDIPInfoMapping.Values)
                 {
-                    // Start checks PortID + 1 against Preview320SignalInfoList, while
-                    // Stop320Preview checks PortID itself.
-                    if (AthenaIIData.Preview320SignalInfoList.ContainsKey(item.PortID + 1))
+                    // Start checks PortID against Preview320SignalInfoList, as Stop320Preview
+                    // does.
+                    if (AthenaIIData.Preview320SignalInfoList.ContainsKey(item.PortID))
                     {
                         // Both sub-channels 0 and 1 are started for every matching port IP, so two
                         // ports that share an IP each send their own start requests.
