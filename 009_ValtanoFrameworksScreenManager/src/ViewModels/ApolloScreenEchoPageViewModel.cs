@@ -67,6 +67,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         public ApolloScreenEchoPageViewModel()
         {
             AthenaIIService.OnQueryInputCardInfoComplete += new QueryComplateWithIntParam(AthenaIIService_OnQueryInputCardInfoComplete);
+            AthenaIIService.OnQueryApolloScreenDisplayInfoComplete += new QueryScreenDisplayInfoComplete(AthenaIIService_OnQueryApolloScreenDisplayInfoComplete);
             AthenaIIService.OnQueryScreenLogicalMappingComplete += new QueryScreenLogicalMappingComplete(AthenaIIService_OnQueryScreenLogicalMappingComplete);
             AthenaIIService.OnQueryApolloOutput2LogicalComplete += new QueryComplete(AthenaIIService_OnQueryApolloOutput2LogicalComplete);
             AthenaIIService.OnSetApolloLogicalMappingComplete += new SetApolloLogicalMappingComplete(AthenaIIService_OnSetApolloLogicalMappingComplete);
@@ -1164,8 +1165,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             {
                 if (isSuccess)
                 {
-                    // Display-info completion rebuilds the whole view model on the UI thread. That
-                    // handler is removed in Clear but never added in the constructor.
+                    // Display-info completion rebuilds the whole view model on the UI thread.
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         InitViewModel();
