@@ -248,9 +248,17 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                     }
 
                     this.viewModel.RateList.Clear();
-                    // Rates come only from InterlacedRateMapping under the resolution's Name. With
-                    // no entry, the list stays empty.
-                    if (this.viewModel.CurrentLocationInfo.InterlacedRateMapping.ContainsKey(pixelInfo.Name))
+                    // Normal and high modes list the rates of the resolution's own items. Interlaced
+                    // rates come from InterlacedRateMapping under the resolution's Name; with no
+                    // entry, the list stays empty.
+                    if (this.viewModel.PixelMode != PixelModeType.InterlacedPixel)
+                    {
+                        foreach (ScreenPixelItemInfo item in pixelInfo.PixelItemList)
+                        {
+                            this.viewModel.RateList.Add(item.Freq);
+                        }
+                    }
+                    else if (this.viewModel.CurrentLocationInfo.InterlacedRateMapping.ContainsKey(pixelInfo.Name))
                     {
                         var rateList = this.viewModel.CurrentLocationInfo.InterlacedRateMapping[pixelInfo.Name];
                         foreach (var rate in rateList)

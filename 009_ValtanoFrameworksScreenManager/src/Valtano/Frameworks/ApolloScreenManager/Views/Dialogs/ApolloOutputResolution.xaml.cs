@@ -120,10 +120,18 @@ namespace Valtano.Frameworks.ApolloScreenManager.Views.Dialogs
                         viewModel.F1_TSize = pixelItemInfo.F1_TSize;
                     }
 
-                    // The rate list is rebuilt per preset, keyed by its Name. A preset with no
-                    // mapping leaves the list empty.
+                    // The rate list is rebuilt per preset: in normal and high modes from its own
+                    // items, in interlaced mode from InterlacedRateMapping keyed by its Name. An
+                    // interlaced preset with no mapping leaves the list empty.
                     viewModel.RateList.Clear();
-                    if (viewModel.CurrentLocationInfo.InterlacedRateMapping.ContainsKey(selPixelInfo.Name))
+                    if (viewModel.PixelMode != PixelModeType.InterlacedPixel)
+                    {
+                        foreach (ScreenPixelItemInfo item in selPixelInfo.PixelItemList)
+                        {
+                            viewModel.RateList.Add(item.Freq);
+                        }
+                    }
+                    else if (viewModel.CurrentLocationInfo.InterlacedRateMapping.ContainsKey(selPixelInfo.Name))
                     {
                         List<int> interlacedRateList = viewModel.CurrentLocationInfo.InterlacedRateMapping[selPixelInfo.Name];
                         foreach (int item in interlacedRateList)

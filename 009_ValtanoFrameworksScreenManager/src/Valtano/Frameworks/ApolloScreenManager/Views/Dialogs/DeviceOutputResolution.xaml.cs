@@ -119,10 +119,18 @@ namespace Valtano.Frameworks.ApolloScreenManager.Views.Dialogs
                         viewModel.F1_TSize = itemInfo.F1_TSize;
                     }
 
-                    // Rates come only from InterlacedRateMapping, keyed by the resolution name.
-                    // With no entry, the list stays empty.
+                    // Normal and high modes list the rates of the resolution's own items. Interlaced
+                    // rates come from InterlacedRateMapping, keyed by the resolution name; with no
+                    // entry, the list stays empty.
                     viewModel.RateList.Clear();
-                    if(viewModel.CurrentLocationInfo.InterlacedRateMapping.ContainsKey(pixelInfo.Name))
+                    if (viewModel.PixelMode != PixelModeType.InterlacedPixel)
+                    {
+                        foreach (ScreenPixelItemInfo item in pixelInfo.PixelItemList)
+                        {
+                            viewModel.RateList.Add(item.Freq);
+                        }
+                    }
+                    else if(viewModel.CurrentLocationInfo.InterlacedRateMapping.ContainsKey(pixelInfo.Name))
                     {
                         var rates = viewModel.CurrentLocationInfo.InterlacedRateMapping[pixelInfo.Name];
                         foreach(var rate in rates)
