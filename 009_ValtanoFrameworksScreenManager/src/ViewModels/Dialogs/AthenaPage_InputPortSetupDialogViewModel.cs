@@ -765,7 +765,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
                 if (LoadingVisibled != Visibility.Visible)
                 {
                     LoadingVisibled = Visibility.Visible;
-                    AthenaIIService.QueryNetCardIP(PortID);
+                    AthenaIIService.QueryNetCardIP(PortID + SelectedChannelIndex);
                 }
             }
         }
@@ -776,7 +776,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels.Dialogs
         public void SetNetIP()
         {
             LoadingVisibled = Visibility.Visible;
-            AthenaIIService.SetNetCardIP(PortID, IP, SubMask, GateWay, Mac);
+            AthenaIIService.SetNetCardIP(PortID + SelectedChannelIndex, IP, SubMask, GateWay, Mac);
         }
         #endregion
 
