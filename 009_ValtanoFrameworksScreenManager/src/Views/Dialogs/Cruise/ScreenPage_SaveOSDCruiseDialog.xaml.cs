@@ -183,12 +183,13 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs.Cruise
 
                 if (dragData != null)
                 {
-                    // Unlike the scene dialog, no new item is built. The dragged OSDListItem
-                    // itself gets the default stay time and is added, so it is shared with its row
-                    // in OSDList. Dropping it twice adds one object twice, and a later stay-time
-                    // change shows in every entry holding it.
-                    dragData.StayTime = this.viewModel.StayTime;
-                    this.viewModel.CruiseOSDList.Add(dragData);
+                    // As in the scene dialog, each drop builds a new item, so an OSD may be added
+                    // several times, each starting with the default stay time at drop time.
+                    OSDListItem item = new OSDListItem();
+                    item.ID = dragData.ID;
+                    item.Name = dragData.Name;
+                    item.StayTime = this.viewModel.StayTime;
+                    this.viewModel.CruiseOSDList.Add(item);
                     if (this.viewModel.CruiseOSDList.Count > 0)
                     {
                         this.viewModel.TextInfoVisible = Visibility.Collapsed;
