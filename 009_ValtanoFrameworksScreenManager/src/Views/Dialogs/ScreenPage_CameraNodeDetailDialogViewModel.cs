@@ -205,6 +205,17 @@ namespace Valtano.Frameworks.ScreenManager.Views.Dialogs
                     Type = item.Type;
                     Name = item.Name;
                     ID = item.ID;
+                    // The list item carries no pinyin, so the node's stored one is looked up in
+                    // the camera tree; EditNode sends it back.
+                    foreach (CameraInfo root in AthenaIIData.CameraInfoList)
+                    {
+                        CameraInfo node = AthenaIIData.FindCurrentNode(root, item.ID);
+                        if (node != null)
+                        {
+                            NamePY = node.Py;
+                            break;
+                        }
+                    }
                     // Camera-only fields are loaded only for cameras, so groups keep empty
                     // defaults. Index 1 selects the camera entry in the type combo.
                     if (Type == AthenaII_CameraType.cam)
