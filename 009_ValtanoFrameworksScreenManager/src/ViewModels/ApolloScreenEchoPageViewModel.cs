@@ -67,6 +67,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         public ApolloScreenEchoPageViewModel()
         {
             AthenaIIService.OnQueryInputCardInfoComplete += new QueryComplateWithIntParam(AthenaIIService_OnQueryInputCardInfoComplete);
+            AthenaIIService.OnQueryApolloScreenDisplayInfoComplete += new QueryScreenDisplayInfoComplete(AthenaIIService_OnQueryApolloScreenDisplayInfoComplete);
             AthenaIIService.OnQueryScreenLogicalMappingComplete += new QueryScreenLogicalMappingComplete(AthenaIIService_OnQueryScreenLogicalMappingComplete);
             AthenaIIService.OnQueryApolloOutput2LogicalComplete += new QueryComplete(AthenaIIService_OnQueryApolloOutput2LogicalComplete);
             AthenaIIService.OnSetApolloLogicalMappingComplete += new SetApolloLogicalMappingComplete(AthenaIIService_OnSetApolloLogicalMappingComplete);
@@ -1058,9 +1059,9 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
                 }
                 foreach (PortIPInfo item in AthenaIIData.PortIDIPInfoMapping.Values)
                 {
-                    // Start checks PortID + 1 against Preview320SignalInfoList, while
-                    // Stop320Preview checks PortID itself.
-                    if (AthenaIIData.Preview320SignalInfoList.ContainsKey(item.PortID + 1))
+                    // Start checks PortID against Preview320SignalInfoList, as Stop320Preview
+                    // does.
+                    if (AthenaIIData.Preview320SignalInfoList.ContainsKey(item.PortID))
                     {
                         // Both sub-channels 0 and 1 are started for every matching port IP, so two
                         // ports that share an IP each send their own start requests.
@@ -1164,8 +1165,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
             {
                 if (isSuccess)
                 {
-                    // Display-info completion rebuilds the whole view model on the UI thread. That
-                    // handler is removed in Clear but never added in the constructor.
+                    // Display-info completion rebuilds the whole view model on the UI thread.
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         InitViewModel();

@@ -744,7 +744,14 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         {
             if (PreviewIsChecked)
             {
-                StopPreview();
+                if (Is320Echo)
+                {
+                    Stop320Preview();
+                }
+                else
+                {
+                    StopPreview();
+                }
             }
             // Removal through a new delegate works because delegates compare equal when they have
             // the same target and method.
@@ -1380,7 +1387,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
 
                 foreach (PortIPInfo portInfo in AthenaIIData.PortIDIPInfoMapping.Values)
                 {
-                    if (AthenaIIData.Preview320SignalInfoList.ContainsKey(portInfo.PortID + 1))
+                    if (AthenaIIData.Preview320SignalInfoList.ContainsKey(portInfo.PortID))
                     {
                         AthenaIIService.Start320Preview(portInfo.IP, 0);
                         AthenaIIService.Start320Preview(portInfo.IP, 1);
