@@ -1068,6 +1068,7 @@ namespace Valtano.Frameworks.ScreenManager.ViewModels
         {
             if (ScreenInfomation != null)
             {
+                SceneList.Clear();
                 foreach (SceneInfo scene in AthenaIIData.SceneIDSceneInfoMapping.Values)
                 {
                     SceneListItem item = new SceneListItem();
