@@ -119,6 +119,42 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ConnectingAgainClosesTheEarlierSocketOfThePreviewAndTheControlChannel()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            BlockingCollection<RequestArgs> received = new BlockingCollection<RequestArgs>();
+            try
+            {
+                BITNetworkPreviewSystem.Connect("127.0.0.1", port.ToString(), BitContentType.Txt);
+                using (TcpClient first = listener.AcceptTcpClient())
+                {
+                    BITNetworkPreviewSystem.Connect("127.0.0.1", port.ToString(), BitContentType.Txt);
+                    first.ReceiveTimeout = 5000;
+                    Assert.Equal(0, first.GetStream().Read(new byte[1], 0, 1));
+                }
+                BITNetworkPreviewSystem.DisConnect();
+                listener.AcceptTcpClient().Dispose();
+
+                ManualResetEventSlim lost = ConnectControl(port, received);
+                using (TcpClient first = listener.AcceptTcpClient())
+                {
+                    BITNetworkSystem.Connect("127.0.0.1", port.ToString(), BitContentType.XMLType);
+                    first.ReceiveTimeout = 5000;
+                    Assert.Equal(0, first.GetStream().Read(new byte[1], 0, 1));
+                }
+                listener.AcceptTcpClient().Dispose();
+                Assert.True(lost.Wait(5000), "closed connection not reported");
+            }
+            finally
+            {
+                BITNetworkSystem.BITReceiveMsgEvent -= received.Add;
+                listener.Stop();
+            }
+        }
+
         private static byte[] Frame(BIT bit)
         {
             bit.Length = (uint)(bit.BitContent ?? Encoding.UTF8.GetBytes(bit.Content)).Length;

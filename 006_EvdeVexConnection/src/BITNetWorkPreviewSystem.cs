@@ -69,13 +69,19 @@ namespace EvdeVex.Connection
         #region 公共方法
         /// <summary>
         /// Connection errors are logged and swallowed here. On failure IsConnected keeps its
-        /// previous value and conn may still point at an old client.
+        /// previous value and conn may still point at the old, closed client.
         /// </summary>
         public static void Connect(string host, string port, BitContentType type)
         {
             try
             {
                 contentType = type;
+                // A client left open by an earlier Connect is closed and unsubscribed first.
+                if (conn != null)
+                {
+                    conn.ReceiveMsgEvent -= new BITNetworkPreviewClient.ReceiveMessageHandler(ReceiveMessageEvent);
+                    conn.DisConnect();
+                }
 
                 conn = new BITNetworkPreviewClient(host, port, contentType);
                 IsConnected = true;

@@ -75,6 +75,13 @@ namespace EvdeVex.Connection
             try
             {
                 contentType = type;
+                // A client left open by an earlier Connect is closed and unsubscribed first.
+                if (conn != null)
+                {
+                    conn.ReceiveMsgEvent -= new BITNetworkClient.ReceiveMessageHandler(ReceiveMessageEvent);
+                    conn.LostConnectEvent -= new BITNetworkClient.LostConnectHandler(conn_LostConnectEvent);
+                    conn.DisConnect();
+                }
 
                 conn = new BITNetworkClient(host, port, contentType);
                 IsConnected = true;
