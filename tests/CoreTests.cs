@@ -149,6 +149,7 @@ namespace Tests
         {
             byte[] serial = CentralCardService.GetSerialCMD(2, CentralBaudRateType.BaudRate9600, CentralStopBitType.StopBit2, CentralDataLengthType.DataLength8, CentralCheckType.No, "01-0A");
             Assert.Equal(new byte[] { 0x11, 2, 0x03, 0x07, 0x01, 0x0A }, serial);
+            Assert.Equal(0x07, CentralCardService.GetSerialCMD(2, CentralBaudRateType.BaudRate115200, CentralStopBitType.StopBit2, CentralDataLengthType.DataLength8, CentralCheckType.No, "01")[2]);
             Assert.Equal(new byte[] { 0x33, 1, 0xBB }, CentralCardService.GetRelayCMD(1, 1));
             Assert.Equal(new byte[] { 0x33, 1, 0xAA }, CentralCardService.GetRelayCMD(1, 0));
             Assert.Equal(new byte[] { 0x22, 4, 0x2C, 0xFF }, CentralCardService.GetInfraredCMD(4, 300, "FF"));

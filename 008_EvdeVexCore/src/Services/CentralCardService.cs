@@ -1491,7 +1491,7 @@ namespace EvdeVex.Core.Services
 
             }
 
-            // Only rates up to 57600 are mapped here. Any other rate leaves code 0.
+            // Same code table as GetSerialBaudRateByte. Any other rate leaves code 0.
             switch (baudrateType)
             {
                 case CentralBaudRateType.BaudRate1200:
@@ -1514,6 +1514,12 @@ namespace EvdeVex.Core.Services
                     break;
                 case CentralBaudRateType.BaudRate57600:
                     baudrate = 0x06;
+                    break;
+                case CentralBaudRateType.BaudRate115200:
+                    baudrate = 0x07;
+                    break;
+                case CentralBaudRateType.BaudRate256000:
+                    baudrate = 0x08;
                     break;
             }
             string stopBit = "0";
